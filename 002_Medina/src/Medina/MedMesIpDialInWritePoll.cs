@@ -1,0 +1,61 @@
+namespace Medina {
+    using System;
+    using System.Net;
+    using System.Collections.Generic;
+    using Support;
+    
+    /// <summary>
+    /// This class represents a Medina IP Dial In Write Message.
+    /// </summary>
+    public class MedMesIpDialInWritePoll : MedinaMessagePoll {
+        
+        private System.Collections.Generic.List<System.Net.IPEndPoint> ipEndPoints;
+        
+        public MedMesIpDialInWritePoll(int groupAddress, int outstationNumber, bool isAlternate, System.Collections.Generic.List<System.Net.IPEndPoint> ips) : 
+                base(groupAddress, outstationNumber, isAlternate) {
+            if ((ips == null)) {
+                throw new System.ArgumentNullException(StringResources.ReadString(0x71F0));
+            }
+            if ((ips.Count > ConstantResources.ReadInt32(0x18CC))) {
+                throw new System.ArgumentOutOfRangeException(StringResources.ReadString(0x71F0), StringResources.ReadString(0x71F7) 
+                                + (ips.Count 
+                                + StringResources.ReadString(0x727B)));
+            }
+            this._messageName = StringResources.ReadString(0x7290);
+            this._messageIdent = StringResources.ReadString(0x72BB);
+            this.ipEndPoints = ips;
+        }
+        
+        public System.Collections.Generic.List<System.Net.IPEndPoint> IpEndPoints {
+            get {
+                return this.ipEndPoints;
+            }
+        }
+        
+        /// <summary>
+        /// Encodes the object into a class appropriate Medina Message.
+        /// </summary>
+        public override byte[] Encode() {
+            this.EncodeMessageStart(((char)(ConstantResources.ReadInt32(0x18B0))));
+            this._buf.Add(System.Convert.ToByte(((char)(ConstantResources.ReadInt32(0x18B4)))));
+            this._buf.Add(System.Convert.ToByte(((char)(ConstantResources.ReadInt32(0x18B8)))));
+            this._buf.Add(System.Convert.ToByte(this.ipEndPoints.Count));
+            for (int i = ConstantResources.ReadInt32(0x18BC); (i < this.ipEndPoints.Count); i = (i + ConstantResources.ReadInt32(0x18C0))) {
+                this.AddIPEndPoint(this.ipEndPoints[i]);
+            }
+            return this._buf.ToArray();
+        }
+        
+        public override string ToString() {
+            System.Text.StringBuilder b = new System.Text.StringBuilder();
+            b.Append(base.ToString());
+            b.Append((StringResources.ReadString(0x71B4) + this.ipEndPoints.Count));
+            b.Append(StringResources.ReadString(0x71C7));
+            for (int i = ConstantResources.ReadInt32(0x18C4); (i < this.ipEndPoints.Count); i = (i + ConstantResources.ReadInt32(0x18C8))) {
+                b.Append((StringResources.ReadString(0x71E6) 
+                                + (this.ipEndPoints[i] + StringResources.ReadString(0x71ED))));
+            }
+            return b.ToString();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace PointCommon
+{
+    using Localization;
+
+    /// <summary>
+    /// Numbering starts at 1, so zero is not a valid protocol.
+    /// </summary>
+    public enum MediaProtocolType
+    {
+        [LocalizableDescription("TCP", typeof(StringResources))]
+        TCP = 1,
+
+        [LocalizableDescription("UDP", typeof(StringResources))]
+        UDP = 2
+    }
+}

@@ -1,0 +1,16 @@
+namespace PointCommon
+{
+    using Localization;
+
+    /// <summary>
+    /// The explicit values are 17 and 12, not 0 and 1, so neither is the default.
+    /// </summary>
+    public enum RadioBandType
+    {
+        [LocalizableDescription("Americas", typeof(StringResources))]
+        Americas = 17,
+
+        [LocalizableDescription("RestOfWorld", typeof(StringResources))]
+        RestOfWorld = 12
+    }
+}

@@ -1,0 +1,19 @@
+namespace PointCommon
+{
+    using Localization;
+
+    /// <summary>
+    /// The value 1 is skipped, so casting 1 gives an unnamed member.
+    /// </summary>
+    public enum WitsActionType
+    {
+        [LocalizableDescription("NoAction", typeof(StringResources))]
+        NoAction = 0,
+
+        [LocalizableDescription("RaiseEvent", typeof(StringResources))]
+        RaiseEvent = 2,
+
+        [LocalizableDescription("RaiseEventAndContactMaster", typeof(StringResources))]
+        RaiseEventAndContactMaster = 3
+    }
+}
