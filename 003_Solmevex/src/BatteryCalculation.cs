@@ -10,6 +10,8 @@ namespace Solmevex
     using System.Windows.Controls;
     using PointCommon;
     using Solmevex.Properties;
+    using EnumToFriendlyNameConverter = Medina.EnumToFriendlyNameConverter;
+    using PointNatureType = PointCommon.Point.PointNature;
 
     /// <summary>
     /// Works out the daily mAh of each subsystem (loop supply, sensor supply, modem, wake-ups,
@@ -1254,7 +1256,7 @@ namespace Solmevex
             // Each instance subscribes to the configuration and the settings and starts its own
             // timer. Calcs selects which total BattUsage returns. Setting Calcs here raises
             // nothing, because no handler is attached yet.
-            var bestCalcs = new BatteryCalculation(p) { Calcs = "best" },
+            BatteryCalculation bestCalcs = new BatteryCalculation(p) { Calcs = "best" },
             loopCalcs = new BatteryCalculation(p) { Calcs = "loop" },
             sensorCalcs = new BatteryCalculation(p) { Calcs = "sensor" },
             pbdCalcs = new BatteryCalculation(p) { Calcs = "spbd" },

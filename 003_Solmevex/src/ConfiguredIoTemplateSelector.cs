@@ -94,9 +94,9 @@ namespace Solmevex
             }
 
             FrameworkElement viewParent = container as FrameworkElement;
-            // FindResource searches up the element tree and then the application resources, and
-            // throws if no resource has this key.
-            DataTemplate viewTemplate = viewParent.FindResource(identifier) as DataTemplate;
+            // TryFindResource searches up the element tree and then the application resources, and
+            // gives null if no resource has this key, so the tab sets' add commands go on.
+            DataTemplate viewTemplate = viewParent.TryFindResource(identifier) as DataTemplate;
             return viewTemplate;
         }
     }

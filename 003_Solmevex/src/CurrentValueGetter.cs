@@ -63,7 +63,10 @@ namespace Solmevex
         {
             AIsOnly,
             DIsOnly,
-            AllCVs
+            AllCVs,
+            // The monitor and the main window read the values of every point kind.
+            Current = AllCVs,
+            AutoRead = AllCVs
         }
     }
 }

@@ -4,6 +4,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using PointCommon;
+using Nature = PointCommon.Point.PointNature;
 
 #endregion
 

@@ -634,14 +634,14 @@ namespace Solmevex
 			labelPinUse22.Text = "---";
 			labelPinUse13.Text = "---";
 			labelPinUse23.Text = "---";
-			// fill with any 
-			for (int pin = 0; pin < 10000; pin += 100)
+			// fill with any; the table counts terminals from 0 (pin 11 is cell 10)
+			for (int pin = 0; pin < IoConfig.TotalPins; pin++)
 			{
 				// This can be null for pin types that belong to no channel. io is read only in the
 				// cases that show a channel name. Power, serial-line and unused cases write fixed
 				// text.
 				IoChannel io = PointConfig.IoConfiguration.AllocatedIoConfig.FindIoChannel(pin);
-				int pinNo = IoConfig.GetPinNumber(pin);
+				int pinNo = IoConfig.GetPinNumber(pin) - 1;
 				switch (PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(pin))
 				{
 					case PinType.Digital:
@@ -784,7 +784,7 @@ namespace Solmevex
 				labelPinUse22.Text = cellString;
 				ChangeDockShapeColour(cellString, pinNo);
 			}
-			if (pinNo == 7)
+			if (pinNo == 10)
 			{
 				labelPinUse23.Text = cellString;
 				ChangeDockShapeColour(cellString, pinNo);

@@ -869,15 +869,14 @@ namespace Solmevex
             labelDiPin6.Text = "";
             labelDiPin7.Text = "";
 
-            // Channels are looked up by index in steps of ten (0, 10, ... 90), which gives ten
-            // lookups. GetPinNumber turns each index into the terminal pin number used for the
-            // labels.
-            for (int i = 0; i < 100; i += 10)
+            // Channels are looked up by pin index. GetPinNumber turns each index into the terminal
+            // pin number, and the labels count terminals from 0 (pin 11 is label 10).
+            for (int i = 0; i < IoConfig.TotalPins; i++)
             {
                 // The cases that read io.PdbName assume a channel exists at this index, so those
                 // pin uses must come from an allocated channel.
                 IoChannel io = PointConfig.IoConfiguration.AllocatedIoConfig.FindIoChannel(i);
-                int pin = IoConfig.GetPinNumber(i);
+                int pin = IoConfig.GetPinNumber(i) - 1;
 
                 PinType use = PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(i);
                 switch (use)
@@ -1057,7 +1056,7 @@ namespace Solmevex
                 SetIoPinPainting(UsedFor, IoPinNumber);
             }
 
-            if (IoPinNumber == 7)
+            if (IoPinNumber == 10)
             {
                 labelDiPin7.Text = UsedFor;
                 SetIoPinPainting(UsedFor, IoPinNumber);

@@ -260,12 +260,12 @@ namespace Solmevex
       t6_s.Text = "-";
       t7_s.Text = "-";
 
-      // The loop walks pin indexes, and GetPinNumber maps each index to the terminal number used
-      // by the table. pinChannel is read only for pin uses that carry a channel name.
+      // The loop walks pin indexes, and GetPinNumber maps each index to the terminal number; the
+      // table counts terminals from 0 (pin 11 is cell 10). pinChannel is read only for pin uses that carry a channel name.
       for (int pin = 0; pin < IoConfig.TotalPins; pin++)
       {
         IoChannel pinChannel = PointConfig.IoConfiguration.AllocatedIoConfig.FindIoChannel(pin);
-        int pinNumber = IoConfig.GetPinNumber(pin);
+        int pinNumber = IoConfig.GetPinNumber(pin) - 1;
         PinType pinType = PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(pin);
         switch (pinType)
         {
@@ -279,13 +279,13 @@ namespace Solmevex
           // otherwise it is shown as plain digital I/O.
           case PinType.Dio_sdi12:
             if ((PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(
-              IoChannel.PinIndex(IoChannel.Pin.Dio1)) == PinType.Sdi12) && (pinNumber == 1))
+              IoConfig.Pin2) == PinType.Sdi12) && (pinNumber == 1))
             {
               UpdatePin(pinNumber, "SDI-12 D01");
               break;
             }
             else if ((PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(
-              IoChannel.PinIndex(IoChannel.Pin.Dio0)) == PinType.Sdi12) && (pinNumber == 0))
+              IoConfig.Pin1) == PinType.Sdi12) && (pinNumber == 0))
             {
               UpdatePin(pinNumber, "SDI-12 D00");
               break;
@@ -308,11 +308,11 @@ namespace Solmevex
             UpdatePin(pinNumber, pinChannel.PdbName);
             break;
           case PinType.Counter:
-            // The counter is labelled after an AV channel found by scanning pin indexes 0, 4 and
-            // 8; if several are AV, the last one found wins. Having no AV pin is treated as an
+            // The counter is labelled after an AV channel found by scanning pin indexes 0 and 4;
+            // if several are AV, the last one found wins. Having no AV pin is treated as an
             // inconsistent configuration and throws.
             int associatedChannel = -1;
-            for (int pinLoop = 0; pinLoop < 12; pinLoop += 4)
+            for (int pinLoop = 0; pinLoop < IoConfig.TotalPins; pinLoop += 4)
             {
               if (PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(pinLoop) == PinType.Av)
               {
@@ -350,10 +350,10 @@ namespace Solmevex
             UpdatePin(pinNumber, "Face Button 4 (RED)");
             break;
           case PinType.Red_Dio6:
-            // Same AV lookup as the Counter case: the last AV pin among indexes 0, 4 and 8 names
+            // Same AV lookup as the Counter case: the last AV pin among indexes 0 and 4 names
             // the counter, and none found throws.
             int associatedChannelRed = -1;
-            for (int pinLoop = 0; pinLoop < 12; pinLoop += 4)
+            for (int pinLoop = 0; pinLoop < IoConfig.TotalPins; pinLoop += 4)
             {
               if (PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(pinLoop) == PinType.Av)
               {
@@ -403,7 +403,7 @@ namespace Solmevex
         t6_s.Text = name;
         SetRectangleFill(name, pinNumber);
       }
-      if (pinNumber == 7)
+      if (pinNumber == 10)
       {
         t7_s.Text = name;
         SetRectangleFill(name, pinNumber);

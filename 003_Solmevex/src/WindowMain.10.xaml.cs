@@ -133,12 +133,12 @@ namespace Solmevex
             // Set Logging preferences
             if (Solmevex.Properties.Settings.Default.SuppressLoggingOnFileTransfer)
             {
-                SetLoggingLevel(netLoggingLevel_, false, false);
+                SetLoggingLevel(OldLoggingLevel, false, false);
             }
 
             // While a submersion calibration runs, a connection only compares the uploaded
             // constants file; the CV update and trend save are skipped.
-            if (menuItemTalnoVel.IsChecked && SubmersionCalibrationWindow != null && SubmersionCalibrationWindow.CalibrationRunning)
+            if (menuItemAutoConnect.IsChecked && SubmersionCalibrationWindow != null && SubmersionCalibrationWindow.CalibrationRunning)
             {
                 SubmersionCalibrationWindow.CompareUploadedConstsFile();
             }
@@ -181,16 +181,16 @@ namespace Solmevex
                 {
                     // The current level is kept so the failure path and later calls can put it
                     // back.
-                    netLoggingLevel_ = GetLoggingLevel();
+                    OldLoggingLevel = GetLoggingLevel();
 
                     if (Solmevex.Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                     {
-                        SetLoggingLevel(prevLevel, false, false);
+                        SetLoggingLevel(SuppressedLoggingLevel, false, false);
                     }
 
                     // Retries stay off while the file moves; they are switched back on near the
                     // end of this method.
-                    medinaSession_.PollRetry = false;
+                    Session.PollRetry = false;
 
                     // Same local path that OperationComplete writes and downloads, so this upload
                     // replaces the PC copy with what the unit holds.
@@ -198,7 +198,7 @@ namespace Solmevex
                     /*----------------------------------------------------------------------------------*\
                      * Get the HL7 file
                     \*----------------------------------------------------------------------------------*/
-                    if (medinaSession_.OpFileUpload(pathToHl7, PointCommon.PointConfiguration.SourceLogDataHL7Path, 0))
+                    if (Session.OpFileUpload(pathToHl7, PointCommon.PointConfiguration.SourceLogDataHL7Path, 0))
                     {
                         // The next connection then checks the uploaded file once, in the branch
                         // that reads its first line.
@@ -209,9 +209,9 @@ namespace Solmevex
                     }
                     else
                     {
-                        SetLoggingLevel(netLoggingLevel_, false, false);
+                        SetLoggingLevel(OldLoggingLevel, false, false);
                         log.Error("Upload failure");
-                        medinaSession_.PollRetry = false;  // Stop the retries.
+                        Session.PollRetry = false;  // Stop the retries.
                         MessageBoxResult result = MessageBox.Show("File transfer failed.\nSolmevex will now try resetting the RTU and reboot.",
                                             AppHelper.GetAppHelper().Product,
                                             MessageBoxButton.OK, MessageBoxImage.Error);
@@ -262,10 +262,10 @@ namespace Solmevex
                 EnableOperations();
             }
             // Retries are switched back on after every connection, whichever branch ran.
-            medinaSession_.PollRetry = true;
+            Session.PollRetry = true;
 
             CheckForPemFile();
-            bool success = medinaSession_.OpGetTimeLong();
+            bool success = Session.OpGetTimeLong();
             log.Debug("RtuConnected() execution end.");
         }
 
@@ -277,7 +277,7 @@ namespace Solmevex
             // Set UI preferences
             if (Solmevex.Properties.Settings.Default.SuppressLoggingOnFileTransfer)
             {
-                SetLoggingLevel(netLoggingLevel_, false, false);
+                SetLoggingLevel(OldLoggingLevel, false, false);
             }
 
             /*----------------------------------------------------------------------------------*\
@@ -292,8 +292,8 @@ namespace Solmevex
                 softRtuReset = true;
                 // Window cannot be closed.
                 canNotCloseWindow = true;
-                medinaSession_.PollRetry = false;
-                bool success = medinaSession_.OpResetRTU();
+                Session.PollRetry = false;
+                bool success = Session.OpResetRTU();
                 return;
 
             }
@@ -307,8 +307,8 @@ namespace Solmevex
                 operationProgress.IsIndeterminate = true;
                 softRtuReset = true;
                 canNotCloseWindow = true;
-                medinaSession_.PollRetry = false;
-                bool success = medinaSession_.OpResetRTU();
+                Session.PollRetry = false;
+                bool success = Session.OpResetRTU();
                 return;
             }
 
@@ -335,14 +335,14 @@ namespace Solmevex
                     log.Debug("Current Default BCV Version in " + temppath);
 
                     // Set the NetLogging mode for upload and reset operations
-                    netLoggingLevel_ = GetLoggingLevel();
+                    OldLoggingLevel = GetLoggingLevel();
                     if (Solmevex.Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                     {
-                        SetLoggingLevel(prevLevel, false, false);
+                        SetLoggingLevel(SuppressedLoggingLevel, false, false);
                     }
 
-                    medinaSession_.PollRetry = false;
-                    if (medinaSession_.OpFileDownload(temppath, PointCommon.PointConfiguration.SourceLogDataHL7Path, 1))
+                    Session.PollRetry = false;
+                    if (Session.OpFileDownload(temppath, PointCommon.PointConfiguration.SourceLogDataHL7Path, 1))
                     {
                         statusTextBlock.Text = "Transfer Successful";
                         // The next completion then sees operationComplete and sends the reset.
@@ -351,8 +351,8 @@ namespace Solmevex
                         return;
                     }
 
-                    SetLoggingLevel(netLoggingLevel_, false, false);
-                    medinaSession_.PollRetry = false;  // Stop the retries.
+                    SetLoggingLevel(OldLoggingLevel, false, false);
+                    Session.PollRetry = false;  // Stop the retries.
                     log.Error("Transfer failure");
                     MessageBoxResult result = MessageBox.Show("File transfer failed.\nSolmevex will now try resetting the RTU and reboot.",
                                         AppHelper.GetAppHelper().Product,
@@ -366,12 +366,12 @@ namespace Solmevex
                 operationProgress.IsIndeterminate = true;
                 softRtuReset = true;
                 canNotCloseWindow = true;
-                medinaSession_.PollRetry = false;
-                medinaSession_.OpResetRTU();
+                Session.PollRetry = false;
+                Session.OpResetRTU();
                 return;
             }
 
-            if (menuItemTalnoVel.IsChecked && SubmersionCalibrationWindow != null)
+            if (menuItemAutoConnect.IsChecked && SubmersionCalibrationWindow != null)
             {
                 try
                 {
@@ -391,23 +391,23 @@ namespace Solmevex
                 if (TalnoVelConnectedAndReady)
                 {
                     // If another operation is already running, nothing is uploaded on this call.
-                    if (!medinaSession_.OperationInProgress)
+                    if (!Session.OperationInProgress)
                     {
-                        netLoggingLevel_ = GetLoggingLevel();
+                        OldLoggingLevel = GetLoggingLevel();
                         if (Solmevex.Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                         {
-                            SetLoggingLevel(prevLevel, false, false);
+                            SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
-                        medinaSession_.PollRetry = false;
-                        if (medinaSession_.OpFileUpload(SubmersionCalibrationWindow.TempConstantsFileUp, PointCommon.PointConfiguration.TargetCVCGCPath, 1))
+                        Session.PollRetry = false;
+                        if (Session.OpFileUpload(SubmersionCalibrationWindow.TempConstantsFileUp, PointCommon.PointConfiguration.TargetCVCGCPath, 1))
                         {
                             log.Info("Uploaded File; Size = " + SubmersionCalibrationWindow.TempConstantsFileDown + " bytes");
                             statusTextBlock.Text = "Constants successfully uploaded";
                             return;
                         }
 
-                        SetLoggingLevel(netLoggingLevel_, false, false);
-                        medinaSession_.PollRetry = false;  // Stop the retries.
+                        SetLoggingLevel(OldLoggingLevel, false, false);
+                        Session.PollRetry = false;  // Stop the retries.
                         log.Error("Upload failure;In WindowMain.xaml.cs line 132,");
                         MessageBoxResult result = MessageBox.Show("File transfer failed. Solmevex will now close."
                                             , AppHelper.GetAppHelper().Product,
@@ -421,18 +421,18 @@ namespace Solmevex
                 // Default state of UI
                 statusTextBlock.Text = "Transferring Point-Remote Controller Calibration Constants...";
                 // Retries are switched off here and are switched back on in RtuConnected.
-                medinaSession_.PollRetry = false;
+                Session.PollRetry = false;
                 CheckForPemFile();
             }
         }
 
         private void RtuConnectionError()
         {
-            new StringBuilder(medinaSession_.ConnectedRtu.FileExsistsName);
+            new StringBuilder(Session.ConnectedRtu.FileExsistsName);
 
             // Records whether the unit reports the file, so a later connection knows its state
             // without asking again.
-            if (medinaSession_.ConnectedRtu.FileExists)
+            if (Session.ConnectedRtu.FileExists)
             {
                 PemFileExists = true;
                 log.Info("File Exists according to session.conectedRtu.FileExists - WindowMain.xaml.cs RtuConnectionError()");
@@ -444,7 +444,7 @@ namespace Solmevex
 
             }
             // The time request is still sent after a connection error.
-            bool success = medinaSession_.OpGetTimeLong();
+            bool success = Session.OpGetTimeLong();
             log.Debug("RtuConnected() execution end.");
         }
 
@@ -453,7 +453,7 @@ namespace Solmevex
             // Set UI preferences
             if (Solmevex.Properties.Settings.Default.SuppressLoggingOnGetCVs)
             {
-                SetLoggingLevel(netLoggingLevel_, false, false);
+                SetLoggingLevel(OldLoggingLevel, false, false);
             }
 
             // The monitor window may not be open; only then are the CV controls refreshed.
@@ -483,30 +483,65 @@ namespace Solmevex
                 calibrationTimeout_ += 15;
                 SaveTrendInfo();
             }
-            else if (menuItemWebTool.IsChecked && windowUploadTrends_ != null)
+            else if (menuItemMedinaUploadTrends.IsChecked && uploadTrendsWindow != null)
             {
-                switch (windowUploadTrends_.RequestedOperation)
+                switch (uploadTrendsWindow.RequestedOperation)
                 {
                     case WindowUploadTrends.RequestedOperationEnum.StackChange:
                         {
-                            windowUploadTrends_.UpdateTrendInfo();
+                            uploadTrendsWindow.UpdateTrendInfo();
                             break;
                         }
                     case WindowUploadTrends.RequestedOperationEnum.Scale:
                         {
-                            windowUploadTrends_.ApplyScalingIfNecessary();
+                            uploadTrendsWindow.ApplyScalingIfNecessary();
                             break;
                         }
                     case WindowUploadTrends.RequestedOperationEnum.UserSensorDef:
                         {
-                            windowUploadTrends_.UpdateTrendInfo();
+                            uploadTrendsWindow.UpdateTrendInfo();
                             // After a user sensor definition the request falls back to
                             // StackChange, so the next call only refreshes trend info.
-                            windowUploadTrends_.RequestedOperation = WindowUploadTrends.RequestedOperationEnum.StackChange;
+                            uploadTrendsWindow.RequestedOperation = WindowUploadTrends.RequestedOperationEnum.StackChange;
                             break;
                         }
                 }
             }
+        }
+
+        /// <summary>
+        /// Reads the calibration (current) values of the connected RTU.
+        /// </summary>
+        private void UpdateCalibrationValues()
+        {
+            CurrentValueGetter.Instance.GetCurrentValues(this, this, CurrentValueGetter.CvType.AllCVs);
+        }
+
+        /// <summary>
+        /// Configures the trend of the next point that has trending enabled.
+        /// </summary>
+        private void SaveTrendInfo()
+        {
+            CheckTrends();
+        }
+
+        /// <summary>
+        /// Shows the window idle and asks for the command states again.
+        /// </summary>
+        private void EnableOperations()
+        {
+            statusTextBlock.Text = (string)Solmevex_Strings.IdleText;
+            operationProgress.IsIndeterminate = false;
+            System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+        }
+
+        /// <summary>
+        /// Takes the configuration file that the finished upload brought from the RTU
+        /// (PccFileSpec) into the window.
+        /// </summary>
+        private void OperationProgress()
+        {
+            LoadPccFile();
         }
 
         /// <summary>
@@ -538,7 +573,7 @@ namespace Solmevex
             // Cleared so the completion of this transfer is not taken as the signal to reset the
             // RTU.
             appComplete = false;
-            medinaSession_.PollRetry = false;
+            Session.PollRetry = false;
         }
         #endregion UI Handlers
     }

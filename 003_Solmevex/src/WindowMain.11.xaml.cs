@@ -14,8 +14,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
-using PointCommon.Analysis;
-using PointCommon.Reporting;
 using log4net;
 using System.Windows.Interop;
 using System.Text;
@@ -46,7 +44,7 @@ namespace Solmevex
             {
                 WINDOWPLACEMENT placement;
                 // The struct is filled through the out parameter before it is serialized.
-                c9a0a86bc677cce017336854c2de4f7cd(windowHandle, out placement);
+                GetWindowPlacement(windowHandle, out placement);
 
                 // Disposing the writer also closes this stream, so its bytes are read inside the
                 // using block.
@@ -55,11 +53,11 @@ namespace Solmevex
                 // bytes read back start with it.
                 using (var xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8))
                 {
-                    c70e19b3cafa9a03edf50b381cd3de8a1.Serialize(xmlTextWriter, placement);
+                    xs.Serialize(xmlTextWriter, placement);
 
                     byte[] xmlBytes = memoryStream.ToArray();
 
-                    return cd4f7143f83f9345a02bcf63031ed5062.GetString(xmlBytes);
+                    return enc.GetString(xmlBytes);
                 }
             }
 

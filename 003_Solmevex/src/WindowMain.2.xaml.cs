@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Timers;
@@ -6,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using iclib;
 using LogicNP.CryptoLicensing;
 using Medina;
 using Microsoft.Win32;
@@ -42,13 +43,13 @@ namespace Solmevex
                         if (!Session.OperationInProgress)
                         {
                             // The current logging level is kept in
-                            // c21497ed2c61cafda7ce3ad3a33453b43 before it may be lowered, so the
+                            // OldLoggingLevel before it may be lowered, so the
                             // failure branch can restore it. On success it is not restored in this
                             // method.
-                            c21497ed2c61cafda7ce3ad3a33453b43 = GetLoggingLevel();
+                            OldLoggingLevel = GetLoggingLevel();
                             if ( Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                             {
-                                SetLoggingLevel(c9913067c8c02ea3ea04a87479e299f93, false, false);
+                                SetLoggingLevel(SuppressedLoggingLevel, false, false);
                             }
                             // PollRetry stays false while the transfer runs. Only the failure
                             // branch sets it back to true.
@@ -57,13 +58,13 @@ namespace Solmevex
                             if (Session.OpFileUpload(PccFileSpec, Solmevex_Strings.PccRemoteFileName, (ushort)ushort.MaxValue))
                             {
                                 // This flag is set only when the upload was started.
-                                c123d61350f93bbff80e7af7d0db6c51f = true;
+                                fileTransferWasSuccessful_ = true;
                                 log.Info("WindowMain.ExecutedUploadFileCommand [File " + PccFileSpec + " uploaded successfully to Medina]");
-                                c7958baa188f10c5c9c40f0aa8a318a6f.Text = (string)Solmevex_Strings.IdleText;
+                                statusTextBlock.Text = (string)Solmevex_Strings.IdleText;
                             }
                             else
                             {
-                                SetLoggingLevel(c21497ed2c61cafda7ce3ad3a33453b43, true, true);
+                                SetLoggingLevel(OldLoggingLevel, true, true);
                                 log.Error("WindowMain.ExecutedUploadFileCommand [Call to OpFileUpload NOT successful]");
                                 Session.PollRetry = true; 
                                 MessageBox.Show( (string)Solmevex_Strings.UploadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
@@ -94,11 +95,11 @@ namespace Solmevex
             // The menu item's checked state decides whether to open or close the window. It is
             // unchecked before the modal dialog opens, and ShowDialog blocks until that window
             // closes.
-            if (cf0eb8718db2f5ac91c1b61699d9425d7.IsChecked)
+            if (menuItemSubmersionCalibration.IsChecked)
             {
                 if (SubmersionCalibrationWindow == null)
                 {
-                    cf0eb8718db2f5ac91c1b61699d9425d7.IsChecked = false;
+                    menuItemSubmersionCalibration.IsChecked = false;
                     SubmersionCalibrationWindow = new WindowSubmersionCalibration();
                     SubmersionCalibrationWindow.Owner = this;
                     SubmersionCalibrationWindow.ShowInTaskbar = false;
@@ -108,9 +109,9 @@ namespace Solmevex
                     SubmersionCalibrationWindow.ShowDialog();
                 }
             }
-            else if (SubmersionCalibrationWindow != null && !cf0eb8718db2f5ac91c1b61699d9425d7.IsChecked)
+            else if (SubmersionCalibrationWindow != null && !menuItemSubmersionCalibration.IsChecked)
             {
-                cf0eb8718db2f5ac91c1b61699d9425d7.IsChecked = false;
+                menuItemSubmersionCalibration.IsChecked = false;
                 SubmersionCalibrationWindow.Close();
                 SubmersionCalibrationWindow = null;
             }
@@ -163,25 +164,25 @@ namespace Solmevex
                 {
                     if (!Session.OperationInProgress)
                     {
-                        c21497ed2c61cafda7ce3ad3a33453b43 = GetLoggingLevel();
+                        OldLoggingLevel = GetLoggingLevel();
 
                         if (Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                         {
-                            SetLoggingLevel(c9913067c8c02ea3ea04a87479e299f93, false, false);
+                            SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
                         Session.PollRetry = false;
                         if (Session.OpFileDownload(dlg.FileName, Solmevex_Strings.UpgrdRemoteFileName, (ushort)ushort.MaxValue))
                         {
-                            c7958baa188f10c5c9c40f0aa8a318a6f.Text = (string)Solmevex_Strings.UpgrdText;
+                            statusTextBlock.Text = (string)Solmevex_Strings.UpgrdText;
 
                             // Unlike the PEM update, a firmware download also sets this flag.
-                            c0efe42f518c19ea0bfa10a1dbb637960 = true;
+                            _IsFirmwareDownload = true;
                             // The progress bar leaves indeterminate mode and is reset to a zero
                             // range (Minimum = Maximum = Value = 0) before the download begins.
-                            c751529e13d372071113ffb0bd6da93cf.IsIndeterminate = false;
-                            c751529e13d372071113ffb0bd6da93cf.Minimum = (double)0;
-                            c751529e13d372071113ffb0bd6da93cf.Maximum = (double)0;
-                            c751529e13d372071113ffb0bd6da93cf.Value = (double)0;
+                            operationProgress.IsIndeterminate = false;
+                            operationProgress.Minimum = (double)0;
+                            operationProgress.Maximum = (double)0;
+                            operationProgress.Value = (double)0;
 
                             log.Info("Performing firmware upgrade with file " + dlg.FileName + " (firmware download started)");
                             return;
@@ -190,7 +191,7 @@ namespace Solmevex
                         {
                             // On failure the saved logging level and polling retry are restored.
                             // On success they are left as they are.
-                            SetLoggingLevel(c21497ed2c61cafda7ce3ad3a33453b43, true, true);
+                            SetLoggingLevel(OldLoggingLevel, true, true);
                             Session.PollRetry = true; 
 
                             log.Error("Call to OpFileDownload was NOT successful");
@@ -223,28 +224,28 @@ namespace Solmevex
                 {
                     if (!Session.OperationInProgress)
                     {
-                        c21497ed2c61cafda7ce3ad3a33453b43 = GetLoggingLevel();
+                        OldLoggingLevel = GetLoggingLevel();
 
                         if (Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                         {
-                            SetLoggingLevel(c9913067c8c02ea3ea04a87479e299f93, false, false);
+                            SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
                         Session.PollRetry = false; 
                         if (Session.OpFileDownload(dlg.FileName, Solmevex_Strings.PointPemRemoteFileName, (ushort)ushort.MaxValue))
                         {
-                            c7958baa188f10c5c9c40f0aa8a318a6f.Text = (string)Solmevex_Strings.PemUploading;
+                            statusTextBlock.Text = (string)Solmevex_Strings.PemUploading;
 
-                            c751529e13d372071113ffb0bd6da93cf.IsIndeterminate = false;
-                            c751529e13d372071113ffb0bd6da93cf.Minimum = (double)0;
-                            c751529e13d372071113ffb0bd6da93cf.Maximum = (double)0;
-                            c751529e13d372071113ffb0bd6da93cf.Value = (double)0;
+                            operationProgress.IsIndeterminate = false;
+                            operationProgress.Minimum = (double)0;
+                            operationProgress.Maximum = (double)0;
+                            operationProgress.Value = (double)0;
 
                             log.Info("Performing PEM update with file " + dlg.FileName + " (PEM download started)");
                             return;
                         }
                         else
                         {
-                            SetLoggingLevel(c21497ed2c61cafda7ce3ad3a33453b43, true, true);
+                            SetLoggingLevel(OldLoggingLevel, true, true);
                             Session.PollRetry = true; 
 
                             log.Error("Call to OpFileDownload was NOT successful");
@@ -264,11 +265,11 @@ namespace Solmevex
 
         private void ExecutedSaveCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            // When c0d65851ce92b8f968a286632919cc3fd is set, saving writes through SavePcc and
+            // When _IsSettingChange is set, saving writes through SavePcc and
             // WriteConfig is skipped.
-            if (c0d65851ce92b8f968a286632919cc3fd)
+            if (_IsSettingChange)
             {
-                SavePcc(WindowMain.SavePccAs.WriteToFile);
+                SaveFileAs(WindowMain.SavePccAs.WriteToFile);
                 return;
             }
 
@@ -286,7 +287,7 @@ namespace Solmevex
                 {
                     // The settings are read after the dialog closes, so they hold the values
                     // chosen in it.
-                    DoNewConfig(
+                    GetNewConfiguration(
                         Solmevex.Properties.Settings.Default.ColourToConfigure,
                         Solmevex.Properties.Settings.Default.StackToConfigure,
                         Solmevex.Properties.Settings.Default.ModemToConfigure);
@@ -313,8 +314,8 @@ namespace Solmevex
                 // downloaded as one.
                 strWriter.WriteLine("Z2007");
                 strWriter.WriteLine("evento Module Reset initiated from command line.");
-                // {0} is replaced with the PccVersion of cd4f534a3e5df01fd9abd56e35b5234b9.
-                strWriter.WriteLine("Nurse calling routine run by user - This machine: {0}", cd4f534a3e5df01fd9abd56e35b5234b9.PccVersion);
+                // {0} is replaced with the PccVersion of PointConfig.
+                strWriter.WriteLine("Nurse calling routine run by user - This machine: {0}", PointConfig.PccVersion);
                 strWriter.WriteLine("sleeprtu");
             }
             finally
@@ -332,27 +333,27 @@ namespace Solmevex
                 {
                     if (folderPath != null)
                     {
-                        c21497ed2c61cafda7ce3ad3a33453b43 = GetLoggingLevel();
+                        OldLoggingLevel = GetLoggingLevel();
 
 
                         if (Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                         {
-                            SetLoggingLevel(c9913067c8c02ea3ea04a87479e299f93, false, false);
+                            SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
                         Session.PollRetry = false; 
                         // The command file goes to the same remote name, PccRemoteFileName, that
                         // the configuration upload reads from.
                         if (Session.OpFileDownload(folderPath, Solmevex_Strings.PccRemoteFileName, (ushort)ushort.MaxValue))
                         {
-                            c7958baa188f10c5c9c40f0aa8a318a6f.Text = (string)Solmevex_Strings.DownloadingFileToPointText;
+                            statusTextBlock.Text = (string)Solmevex_Strings.DownloadingFileToPointText;
                             // This flag is set only after the sleep command download has started.
-                            cf1ee9956059d9c1aff8ed680db10f800 = true;
+                            _IsConfigDownload = true;
                             log.Info("Downloading sleepRTU commands to RTU using file " + folderPath + " (sleep command download started)");
                             return;
                         }
                         else
                         {
-                            SetLoggingLevel(c21497ed2c61cafda7ce3ad3a33453b43, true, true);
+                            SetLoggingLevel(OldLoggingLevel, true, true);
                             Session.PollRetry = true; 
 
                             log.Error("Call to OpFileDownload was NOT successful");
@@ -400,6 +401,252 @@ namespace Solmevex
             SetRtuState();
         }
 
+        private void ExecutedMenuOpenCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            // Another configuration is opened only when ConfigWasSaved returns true.
+            if (ConfigWasSaved())
+            {
+                Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
+                dlg.Filter = "Point configuration files (*.pcc)|*.pcc|All Files (*.*)|*.*";
+                dlg.FilterIndex = 1;
+                dlg.RestoreDirectory = true;
+                if (dlg.ShowDialog() == true)
+                {
+                    OpenPointConfigFile(dlg.FileName);
+                }
+            }
+        }
+
+        private void ExecutedMenuSaveAsCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            SaveFileAs(SavePccAs.WriteToFile);
+        }
+
+        private void ExecutedMenuExportAsPakCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            ExportPack("PAK files (*.pak)|*.pak|All Files (*.*)|*.*", "Export as PAK");
+        }
+
+        private void ExecutedMenuExportWitsPackCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            ExportPack("WITS pack files (*.zip)|*.zip|All Files (*.*)|*.*", "Export WITS pack");
+        }
+
+        /// <summary>
+        /// Opens a configuration file of any release and saves it as a file of this release.
+        /// </summary>
+        private void ExecutedMenuConvertConfigurationCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (ConfigWasSaved())
+            {
+                Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
+                dlg.Filter = "Point configuration files (*.pcc)|*.pcc|All Files (*.*)|*.*";
+                dlg.FilterIndex = 1;
+                dlg.RestoreDirectory = true;
+                if (dlg.ShowDialog() == true && OpenPointConfigFile(dlg.FileName))
+                {
+                    SaveFileAs(SavePccAs.WriteToFile);
+                }
+            }
+        }
+
+        private void ExecutedMenuExitCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            // windowMain_Closing asks about unsaved changes and may keep the window open.
+            Close();
+        }
+
+        private void ExecutedDownloadFileCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            // The configuration being edited is written to the user app data folder and that file
+            // is downloaded under the configuration's remote name.
+            string localFileSpec = App.GetUserAppDataPath() + Solmevex_Strings.PccRemoteFileName;
+            PointConfigurationSerializer.WriteTalnoVelConfiguration(localFileSpec, PointConfig);
+
+            if (TalnoVelConnectedAndReady)
+            {
+                if (!Session.OperationInProgress)
+                {
+                    OldLoggingLevel = GetLoggingLevel();
+                    if (Properties.Settings.Default.SuppressLoggingOnFileTransfer)
+                    {
+                        SetLoggingLevel(SuppressedLoggingLevel, false, false);
+                    }
+                    Session.PollRetry = false;
+                    if (Session.OpFileDownload(localFileSpec, Solmevex_Strings.PccRemoteFileName, (ushort)ushort.MaxValue))
+                    {
+                        statusTextBlock.Text = (string)Solmevex_Strings.DownloadingFileToPointText;
+                        _IsConfigDownload = true;
+                        log.Info("Downloading configuration to RTU using file " + localFileSpec + " (configuration download started)");
+                        return;
+                    }
+                    else
+                    {
+                        SetLoggingLevel(OldLoggingLevel, true, true);
+                        Session.PollRetry = true;
+
+                        log.Error("Call to OpFileDownload was NOT successful");
+
+                        MessageBox.Show((string)Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
+                }
+            }
+
+            MessageBox.Show((string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+            log.Error("User tried to download the configuration when 'TalnoVelConnectedAndReady' flag is false");
+        }
+
         #endregion
+
+        /// <summary>
+        /// Packs the configuration being edited, as a configuration file, into a zip archive the
+        /// user names.
+        /// </summary>
+        private void ExportPack(string filter, string title)
+        {
+            Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
+            dlg.Filter = filter;
+            dlg.Title = title;
+            dlg.FilterIndex = 1;
+            dlg.RestoreDirectory = true;
+            dlg.OverwritePrompt = true;
+            if (dlg.ShowDialog() == true)
+            {
+                string pccFileSpec = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(dlg.FileName) + ".pcc");
+                try
+                {
+                    PointConfigurationSerializer.WriteTalnoVelConfiguration(pccFileSpec, PointConfig);
+                    // The dialog has already asked about overwriting.
+                    File.Delete(dlg.FileName);
+                    using (ZipArchive zip = ZipFile.Open(dlg.FileName, ZipArchiveMode.Create))
+                    {
+                        zip.CreateEntryFromFile(pccFileSpec, Path.GetFileName(pccFileSpec));
+                    }
+                    File.Delete(pccFileSpec);
+                    log.Info("Configuration exported to " + dlg.FileName);
+                }
+                catch (Exception ex)
+                {
+                    log.Error("Unable to export the configuration to " + dlg.FileName);
+                    log.Error(ex.ToString());
+                    MessageBox.Show("Unable to export the configuration to " + dlg.FileName + "." + Environment.NewLine + ex.Message, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Uploads one diagnostics file of the RTU to a file the user names.
+        /// </summary>
+        private void DoSelectiveDiagsUpload(string remoteFileName)
+        {
+            Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
+            dlg.Filter = "Diagnostic files (*.txt)|*.txt|All Files (*.*)|*.*";
+            dlg.Title = "Save Diagnostic file as";
+            dlg.FileName = Path.GetFileNameWithoutExtension(remoteFileName) + "_" + GetTimeNow() + ".txt";
+            dlg.FilterIndex = 1;
+            dlg.RestoreDirectory = true;
+            dlg.OverwritePrompt = true;
+            if (dlg.ShowDialog() == true)
+            {
+                DiagFileSpec = dlg.FileName;
+                if (TalnoVelConnectedAndReady)
+                {
+                    if (!Session.OperationInProgress)
+                    {
+                        OldLoggingLevel = GetLoggingLevel();
+                        if (Properties.Settings.Default.SuppressLoggingOnFileTransfer)
+                        {
+                            SetLoggingLevel(SuppressedLoggingLevel, false, false);
+                        }
+                        Session.PollRetry = false;
+                        if (Session.OpFileUpload(DiagFileSpec, remoteFileName, (ushort)ushort.MaxValue))
+                        {
+                            syncTime_ = true;
+                            statusTextBlock.Text = "Fetching diagnostic file " + remoteFileName;
+                            log.Info("Fetching diagnostic file " + remoteFileName + " to " + DiagFileSpec);
+                            return;
+                        }
+                        else
+                        {
+                            SetLoggingLevel(OldLoggingLevel, true, true);
+                            Session.PollRetry = true;
+                            log.Error("Call to OpFileUpload was NOT successful");
+                            MessageBox.Show((string)Solmevex_Strings.UploadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
+                    }
+                }
+
+                MessageBox.Show((string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                log.Error("User tried to upload diagnostics when 'TalnoVelConnectedAndReady' flag is false");
+            }
+        }
+
+        /// <summary>
+        /// True when the configuration being edited may be left: it has no unsaved change, the
+        /// user saved it, or the user chose not to save it.
+        /// </summary>
+        private bool ConfigWasSaved()
+        {
+            if (PointConfig == null || !PointConfig.Dirty)
+            {
+                return true;
+            }
+            MessageBoxResult result = MessageBox.Show("The configuration has unsaved changes.\r\n\r\nSave them first?", AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.WarningCaption, MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
+            if (result == MessageBoxResult.Cancel)
+            {
+                return false;
+            }
+            if (result == MessageBoxResult.Yes)
+            {
+                // A save that was cancelled or failed leaves the configuration dirty.
+                ExecutedSaveCommand(this, null);
+                return !PointConfig.Dirty;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Saves the configuration to its file; one that has no file yet is saved as a new file.
+        /// </summary>
+        private void WriteConfig()
+        {
+            if (string.IsNullOrEmpty(PointConfigFileSpec))
+            {
+                SaveFileAs(SavePccAs.WriteToFile);
+                return;
+            }
+            TransferConfigurationFile(PointConfigFileSpec, true);
+        }
+
+        /// <summary>
+        /// Starts a new configuration of the given colour, stack and modem. The names are those of
+        /// ColourType and StackType; a name outside them gives the enum's first member.
+        /// </summary>
+        private void GetNewConfiguration(string colour, string stack, ModemType modem)
+        {
+            ColourType colourType;
+            StackType stackType;
+            Enum.TryParse(colour, out colourType);
+            Enum.TryParse(stack, out stackType);
+            PointConfiguration pc;
+            switch (colourType)
+            {
+                case ColourType.Blue:
+                    pc = new PointConfigurationBlue(stackType, modem);
+                    break;
+                case ColourType.Green:
+                    pc = new PointConfigurationGreen(stackType, modem);
+                    break;
+                default:
+                    pc = new PointConfigurationOrange(stackType, modem);
+                    break;
+            }
+            // A new configuration has no file yet, so a save asks for one.
+            PointConfigFileSpec = null;
+            _IsSettingChange = false;
+            SetNewConfig(pc);
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace Solmevex
             string question = "Are you sure you want to reset the RTU?";
             // Session.ConnectedRtu must be a non-null TalnoVelRtu here, because this cast runs
             // before any readiness check.
-            if (((TalnoVelRtu)Session.ConnectedRtu).OperationalState == RtuOperationalState.Logging)
+            if (((TalnoVelRtu)Session.ConnectedRtu).OperationalState == OperationalState.Logging)
             {
                 question = "The RTU is currently logging. Are you sure you want to reset the RTU?";
             }
@@ -45,8 +45,8 @@ namespace Solmevex
                 {
                     // Both flags are cleared only after a successful reset; on failure they keep
                     // their values.
-                    ca3cbdbf4e2ce1edc45dd020577e9ede7 = false;
-                    c0ad38547218ecf84c92fc62027805f6b = false;
+                    _IsDevicesBusy = false;
+                    _ExitAll = false;
                     log.Debug("Reset RTU command completed");
                     return;
                 }
@@ -76,10 +76,10 @@ namespace Solmevex
             // and both are then forced to the same state. The second one's IsChecked is nullable:
             // null counts as unchecked here and as not false in the close test. A window is
             // created only when none is open, so repeated commands never stack windows.
-            if ((c6b354c4daf8de619646e35b198fc8fc8.IsChecked || c15346d7eef5a450ff36e672051275d85.IsChecked == true) && MonitorWindow == null)
+            if ((menuItemTDataMonitor.IsChecked || buttonDataMonitor.IsChecked == true) && MonitorWindow == null)
             {
-                c6b354c4daf8de619646e35b198fc8fc8.IsChecked = true;
-                c15346d7eef5a450ff36e672051275d85.IsChecked = true;
+                menuItemTDataMonitor.IsChecked = true;
+                buttonDataMonitor.IsChecked = true;
                 MonitorWindow = new WindowMonitor();
                 // UpdateChildWindows runs after the field is set, so it sees the new window, and
                 // before Show.
@@ -91,10 +91,10 @@ namespace Solmevex
                 // through the branch below.
                 MonitorWindow.Closing += new CancelEventHandler(monitorWindow_Closing);
             }
-            else if ((!c6b354c4daf8de619646e35b198fc8fc8.IsChecked || c15346d7eef5a450ff36e672051275d85.IsChecked == false) && MonitorWindow != null)
+            else if ((!menuItemTDataMonitor.IsChecked || buttonDataMonitor.IsChecked == false) && MonitorWindow != null)
             {
-                c6b354c4daf8de619646e35b198fc8fc8.IsChecked = false;
-                c15346d7eef5a450ff36e672051275d85.IsChecked = false;
+                menuItemTDataMonitor.IsChecked = false;
+                buttonDataMonitor.IsChecked = false;
                 MonitorWindow.Close();
                 // Clearing the field lets the next command create a fresh window.
                 MonitorWindow = null;
@@ -103,20 +103,20 @@ namespace Solmevex
 
         private void ExecutedCallProgressCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            if ((c4ed548aaa2d283ce43ce09d5e58090b7.IsChecked || cd7694fd1d41ecb9c2e9b7e9593771228.IsChecked == true) && CallProgressWindow == null)
+            if ((menuItemSmsMonitor.IsChecked || buttonSmsMonitor.IsChecked == true) && CallProgressWindow == null)
             {
-                c4ed548aaa2d283ce43ce09d5e58090b7.IsChecked = true;
-                cd7694fd1d41ecb9c2e9b7e9593771228.IsChecked = true;
+                menuItemSmsMonitor.IsChecked = true;
+                buttonSmsMonitor.IsChecked = true;
                 CallProgressWindow = new WindowCallProgress();
                 CallProgressWindow.ShowInTaskbar = true;
                 CallProgressWindow.Owner = this;
                 CallProgressWindow.Show();
                 CallProgressWindow.Closing += new CancelEventHandler(callProgressWindow_Closing);
             }
-            else if ((!c4ed548aaa2d283ce43ce09d5e58090b7.IsChecked || cd7694fd1d41ecb9c2e9b7e9593771228.IsChecked == false) && CallProgressWindow != null)
+            else if ((!menuItemSmsMonitor.IsChecked || buttonSmsMonitor.IsChecked == false) && CallProgressWindow != null)
             {
-                c4ed548aaa2d283ce43ce09d5e58090b7.IsChecked = false;
-                cd7694fd1d41ecb9c2e9b7e9593771228.IsChecked = false;
+                menuItemSmsMonitor.IsChecked = false;
+                buttonSmsMonitor.IsChecked = false;
                 CallProgressWindow.Close();
                 CallProgressWindow = null;
             }
@@ -126,22 +126,22 @@ namespace Solmevex
         {
             // This window has a single check item, so its state alone decides between opening and
             // closing.
-            if (c45d1d0a4d36311d1bd93a989b7e5de69.IsChecked && c092867f0d556f73c07b747cb16040f8d == null)
+            if (menuItemMedinaUploadTrends.IsChecked && uploadTrendsWindow == null)
             {
-                c45d1d0a4d36311d1bd93a989b7e5de69.IsChecked = true;
-                c092867f0d556f73c07b747cb16040f8d = new WindowUploadTrends();
+                menuItemMedinaUploadTrends.IsChecked = true;
+                uploadTrendsWindow = new WindowUploadTrends();
                 UpdateChildWindows();
-                c092867f0d556f73c07b747cb16040f8d.ShowInTaskbar = true;
-                c092867f0d556f73c07b747cb16040f8d.Owner = this;
-                c092867f0d556f73c07b747cb16040f8d.Show();
-                c092867f0d556f73c07b747cb16040f8d.Closing += new CancelEventHandler(uploadTrendsWindow_Closing);
+                uploadTrendsWindow.ShowInTaskbar = true;
+                uploadTrendsWindow.Owner = this;
+                uploadTrendsWindow.Show();
+                uploadTrendsWindow.Closing += new CancelEventHandler(uploadTrendsWindow_Closing);
                 return;
             }
-            if (!c45d1d0a4d36311d1bd93a989b7e5de69.IsChecked && c092867f0d556f73c07b747cb16040f8d != null)
+            if (!menuItemMedinaUploadTrends.IsChecked && uploadTrendsWindow != null)
             {
-                c45d1d0a4d36311d1bd93a989b7e5de69.IsChecked = false;
-                c092867f0d556f73c07b747cb16040f8d.Close();
-                c092867f0d556f73c07b747cb16040f8d = null;
+                menuItemMedinaUploadTrends.IsChecked = false;
+                uploadTrendsWindow.Close();
+                uploadTrendsWindow = null;
             }
         }
 
@@ -150,20 +150,20 @@ namespace Solmevex
             // This window opens whatever the check state is, and the item is ticked only after
             // Show. While it is open, the command closes it only if the item is unchecked; a
             // checked item leaves it open.
-            if (c5215308647babd5ffaf1cd939aab70ce == null)
+            if (pointsListSummaryWindow == null)
             {
-                c5215308647babd5ffaf1cd939aab70ce = new WindowPointsListSummary();
-                c5215308647babd5ffaf1cd939aab70ce.ShowInTaskbar = true;
-                c5215308647babd5ffaf1cd939aab70ce.Owner = this;
-                c5215308647babd5ffaf1cd939aab70ce.Show();
-                cf92966536fe6ff7367e0fa7b04fcd8db.IsChecked = true;
-                c5215308647babd5ffaf1cd939aab70ce.Closing += new CancelEventHandler(pointsListSummaryWindow_Closing);
+                pointsListSummaryWindow = new WindowPointsListSummary();
+                pointsListSummaryWindow.ShowInTaskbar = true;
+                pointsListSummaryWindow.Owner = this;
+                pointsListSummaryWindow.Show();
+                menuItemMedinaPortsSummary.IsChecked = true;
+                pointsListSummaryWindow.Closing += new CancelEventHandler(pointsListSummaryWindow_Closing);
                 return;
             }
-            if (!cf92966536fe6ff7367e0fa7b04fcd8db.IsChecked)
+            if (!menuItemMedinaPortsSummary.IsChecked)
             {
-                c5215308647babd5ffaf1cd939aab70ce.Close();
-                c5215308647babd5ffaf1cd939aab70ce = null;
+                pointsListSummaryWindow.Close();
+                pointsListSummaryWindow = null;
             }
         }
 
@@ -178,23 +178,23 @@ namespace Solmevex
 
         private void ExecutedMenuBatteryLifeCalculatorCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            if ((c7cd2a552a6cd39d669d9e3a02acb2412.IsChecked || ca322cf71a3f20798cb11606f4f14e22a.IsChecked == true) && c1cc1eda2d80d58381283a8b61a97461c == null)
+            if ((menuItemBatteryCalculator.IsChecked || buttonBatteryLife.IsChecked == true) && batteryLifeWindow == null)
             {
-                c7cd2a552a6cd39d669d9e3a02acb2412.IsChecked = true;
-                ca322cf71a3f20798cb11606f4f14e22a.IsChecked = true;
+                menuItemBatteryCalculator.IsChecked = true;
+                buttonBatteryLife.IsChecked = true;
                 // The calculator receives PointConfig as it is when the window opens.
-                c1cc1eda2d80d58381283a8b61a97461c = new WindowBatteryLifeCalculator(PointConfig);
-                c1cc1eda2d80d58381283a8b61a97461c.ShowInTaskbar = true;
-                c1cc1eda2d80d58381283a8b61a97461c.Owner = this;
-                c1cc1eda2d80d58381283a8b61a97461c.Show();
-                c1cc1eda2d80d58381283a8b61a97461c.Closing += new CancelEventHandler(batteryLifeWindow_Closing);
+                batteryLifeWindow = new WindowBatteryLifeCalculator(PointConfig);
+                batteryLifeWindow.ShowInTaskbar = true;
+                batteryLifeWindow.Owner = this;
+                batteryLifeWindow.Show();
+                batteryLifeWindow.Closing += new CancelEventHandler(batteryLifeWindow_Closing);
             }
-            else if ((!c7cd2a552a6cd39d669d9e3a02acb2412.IsChecked || ca322cf71a3f20798cb11606f4f14e22a.IsChecked == false) && c1cc1eda2d80d58381283a8b61a97461c != null)
+            else if ((!menuItemBatteryCalculator.IsChecked || buttonBatteryLife.IsChecked == false) && batteryLifeWindow != null)
             {
-                c7cd2a552a6cd39d669d9e3a02acb2412.IsChecked = false;
-                ca322cf71a3f20798cb11606f4f14e22a.IsChecked = false;
-                c1cc1eda2d80d58381283a8b61a97461c.Close();
-                c1cc1eda2d80d58381283a8b61a97461c = null;
+                menuItemBatteryCalculator.IsChecked = false;
+                buttonBatteryLife.IsChecked = false;
+                batteryLifeWindow.Close();
+                batteryLifeWindow = null;
             }
         }
 
@@ -230,7 +230,7 @@ namespace Solmevex
                 {
                     // Process.Start opens the file with the shell's associated program. A missing
                     // file or a missing association throws, and the catch below reports it.
-                    Process.Start(logFile);
+                    Process.Start(new ProcessStartInfo(logFile) { UseShellExecute = true });
                 }
             }
             catch (Exception ex)
@@ -240,6 +240,73 @@ namespace Solmevex
                 log.Error("Message: " + ex.Message);
                 log.Error("Details: " + ex.ToString());
             }
+        }
+
+        /// <summary>
+        /// Logs to a rolling file in the user app data folder, through an appender on the root
+        /// logger, at the level named in logLevel.
+        /// </summary>
+        private void ConfigureLogging()
+        {
+            RollingFileAppender appender = new RollingFileAppender();
+            appender.File = App.GetUserAppDataPath() + AppHelper.GetAppHelper().Product + ".log";
+            appender.AppendToFile = true;
+            appender.RollingStyle = RollingFileAppender.RollingMode.Size;
+            appender.MaxSizeRollBackups = 5;
+            appender.MaximumFileSize = "1MB";
+            appender.StaticLogFileName = true;
+            PatternLayout layout = new PatternLayout("%date [%thread] %-5level %logger - %message%newline");
+            layout.ActivateOptions();
+            appender.Layout = layout;
+            appender.ActivateOptions();
+            log4net.Config.BasicConfigurator.Configure(appender);
+
+            SetLoggingLevel(logLevel, true, false);
+        }
+
+        /// <summary>
+        /// Name of the logging level in force: Default, Debug, Information, Warning or Error.
+        /// </summary>
+        public string GetLoggingLevel()
+        {
+            return logLevel;
+        }
+
+        /// <summary>
+        /// Sets the root logger to the named level. An unknown name counts as Default, which is
+        /// Information. logChange writes the change to the log, as a restore when restored is set.
+        /// </summary>
+        public void SetLoggingLevel(string levelName, bool logChange, bool restored = false)
+        {
+            Level level;
+            switch (levelName)
+            {
+                case "Debug":
+                    level = Level.Debug;
+                    break;
+                case "Warning":
+                    level = Level.Warn;
+                    break;
+                case "Error":
+                    level = Level.Error;
+                    break;
+                default:
+                    level = Level.Info;
+                    break;
+            }
+            if (logChange)
+            {
+                log.Info("Logging level " + (restored ? "restored" : "set") + " to " + levelName);
+            }
+            logLevel = levelName;
+            ((Hierarchy)LogManager.GetRepository()).Root.Level = level;
+            ((Hierarchy)LogManager.GetRepository()).RaiseConfigurationChanged(EventArgs.Empty);
+        }
+
+        private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            log.Fatal("Unhandled exception", e.ExceptionObject as Exception);
+            MessageBox.Show("An unexpected error occurred." + Environment.NewLine + (e.ExceptionObject as Exception)?.Message, AppHelper.GetAppHelper().Product + " - Error", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         private void ExecutedHelpCommand(object sender, ExecutedRoutedEventArgs e)
@@ -259,12 +326,12 @@ namespace Solmevex
 
         private void ExecutedMenuUpgradeToProCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            string machineCode = c2c4522c0157088c21efe282b99258b95.GetLocalMachineCodeAsString();
+            string machineCode = license.GetLocalMachineCodeAsString();
             // This is the same as machineCode.Length > 0; an empty machine code goes to the error
             // branch.
             if ((Convert.ToInt32((machineCode.Length > 0))) == 1)
             {
-                WindowRequestLicense licenseWindow = new WindowRequestLicense(machineCode, c2c4522c0157088c21efe282b99258b95);
+                WindowRequestLicense licenseWindow = new WindowRequestLicense(machineCode, license);
                 licenseWindow.ShowInTaskbar = true;
                 licenseWindow.Owner = this;
                 licenseWindow.ShowDialog();
@@ -290,8 +357,8 @@ namespace Solmevex
                 MessageBoxResult result;
                 // The key is read back from Settings.Default.LicenseKey, not from the dialog. The
                 // dialog must therefore have stored it there before returning true.
-                c2c4522c0157088c21efe282b99258b95.LicenseCode = Solmevex.Properties.Settings.Default.LicenseKey;
-                if (c2c4522c0157088c21efe282b99258b95.Status == LicenseStatus.Valid)
+                license.LicenseCode = Solmevex.Properties.Settings.Default.LicenseKey;
+                if (license.Status == LicenseStatus.Valid)
                 {
                     result = MessageBox.Show("A valid license key was entered.", AppHelper.GetAppHelper().Product + " - License", MessageBoxButton.OK, MessageBoxImage.Information);
                     log.Info("Valid license key found");
@@ -302,15 +369,15 @@ namespace Solmevex
                 }
                 else
                 {
-                    result = MessageBox.Show("Invalid license key: " + c2c4522c0157088c21efe282b99258b95.Status.ToString(), AppHelper.GetAppHelper().Product + " - License", MessageBoxButton.OK, MessageBoxImage.Error);
-                    log.Error("Invalid license key found: " + c2c4522c0157088c21efe282b99258b95.Status.ToString());
+                    result = MessageBox.Show("Invalid license key: " + license.Status.ToString(), AppHelper.GetAppHelper().Product + " - License", MessageBoxButton.OK, MessageBoxImage.Error);
+                    log.Error("Invalid license key found: " + license.Status.ToString());
                 }
             }
         }
 
         private void ExecutedAboutCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            WindowAbout aboutWindow = new WindowAbout(this, c2c4522c0157088c21efe282b99258b95);
+            WindowAbout aboutWindow = new WindowAbout(this, license);
             aboutWindow.ShowInTaskbar = true;
             aboutWindow.Owner = this;
             aboutWindow.ShowDialog();
@@ -358,21 +425,21 @@ namespace Solmevex
 
                     // WPF re-queries CanExecute often, so these five tooltips follow the validity
                     // of the configuration as it changes.
-                    this.cb60aaacbdb9fc25fc7a02d725e550e1b.ToolTip = null;
-                    this.c4bdc6a31522ca0c90b14a2dda29b72ad.ToolTip = null;
-                    this.c3e34855e69cb8763953482a412f494b6.ToolTip = null;
-                    this.ce83ef30f4b5dea6e1fd215b22ef7ae60.ToolTip = null;
-                    this.c7e488663cea7b7a931ea34a1903d5982.ToolTip = null;
+                    this.menuItemSave.ToolTip = null;
+                    this.menuItemSaveAs.ToolTip = null;
+                    this.menuItemExportAsPak.ToolTip = null;
+                    this.menuItemExportWitsPack.ToolTip = null;
+                    this.buttonSave.ToolTip = null;
                 }
                 else
                 {
                     e.CanExecute = false;
 
-                    this.cb60aaacbdb9fc25fc7a02d725e550e1b.ToolTip = "The configuration is not valid";
-                    this.c4bdc6a31522ca0c90b14a2dda29b72ad.ToolTip = "The configuration is not valid";
-                    this.c3e34855e69cb8763953482a412f494b6.ToolTip = "The configuration is not valid";
-                    this.ce83ef30f4b5dea6e1fd215b22ef7ae60.ToolTip = "The configuration is not valid";
-                    this.c7e488663cea7b7a931ea34a1903d5982.ToolTip = "The configuration is not valid";
+                    this.menuItemSave.ToolTip = "The configuration is not valid";
+                    this.menuItemSaveAs.ToolTip = "The configuration is not valid";
+                    this.menuItemExportAsPak.ToolTip = "The configuration is not valid";
+                    this.menuItemExportWitsPack.ToolTip = "The configuration is not valid";
+                    this.buttonSave.ToolTip = "The configuration is not valid";
                 }
             }
             else
@@ -381,11 +448,11 @@ namespace Solmevex
                 // even though validation never ran.
                 e.CanExecute = false;
 
-                this.cb60aaacbdb9fc25fc7a02d725e550e1b.ToolTip = "The configuration is not valid";
-                this.c4bdc6a31522ca0c90b14a2dda29b72ad.ToolTip = "The configuration is not valid";
-                this.c3e34855e69cb8763953482a412f494b6.ToolTip = "The configuration is not valid";
-                this.ce83ef30f4b5dea6e1fd215b22ef7ae60.ToolTip = "The configuration is not valid";
-                this.c7e488663cea7b7a931ea34a1903d5982.ToolTip = "The configuration is not valid";
+                this.menuItemSave.ToolTip = "The configuration is not valid";
+                this.menuItemSaveAs.ToolTip = "The configuration is not valid";
+                this.menuItemExportAsPak.ToolTip = "The configuration is not valid";
+                this.menuItemExportWitsPack.ToolTip = "The configuration is not valid";
+                this.buttonSave.ToolTip = "The configuration is not valid";
             }
         }
 
@@ -397,8 +464,7 @@ namespace Solmevex
                 {
                     // The command is enabled only when CryptoLicense_IsValid returns true for the
                     // current license object.
-                    e.CanExecute = CryptoLicense_IsValid(c2c4522c0157088c21efe282b99258b95);
-                    c2c4522c0157088c21efe282b99258b95.Dispose();
+                    e.CanExecute = CryptoLicense_IsValid(license);
                 }
                 else
                 {
@@ -409,8 +475,7 @@ namespace Solmevex
             {
                 if ((Convert.ToInt32((e.Source is ContentPresenter))) == 1)
                 {
-                    e.CanExecute = CryptoLicense_IsValid(c2c4522c0157088c21efe282b99258b95);
-                    c2c4522c0157088c21efe282b99258b95.Dispose();
+                    e.CanExecute = CryptoLicense_IsValid(license);
                 }
                 else
                 {

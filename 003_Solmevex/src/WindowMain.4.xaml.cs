@@ -32,43 +32,41 @@ namespace Solmevex
             {
                 if (e.Source is Control)
                 {
-                    if (c2c4522c0157088c21efe282b99258b95.Status == LicenseStatus.Valid)
+                    if (license.Status == LicenseStatus.Valid)
                     {
                         e.CanExecute = true;
-                        c7cd2a552a6cd39d669d9e3a02acb2412.ToolTip = null;
-                        c4ed548aaa2d283ce43ce09d5e58090b7.ToolTip = null;
-                        ca322cf71a3f20798cb11606f4f14e22a.ToolTip = "WITS0 configuration.";
-                        cd7694fd1d41ecb9c2e9b7e9593771228.ToolTip = "Configure FTP client.";
+                        menuItemBatteryCalculator.ToolTip = null;
+                        menuItemSmsMonitor.ToolTip = null;
+                        buttonBatteryLife.ToolTip = "WITS0 configuration.";
+                        buttonSmsMonitor.ToolTip = "Configure FTP client.";
                     }
                     else
                     {
                         e.CanExecute = false;
-                        c7cd2a552a6cd39d669d9e3a02acb2412.ToolTip = "Wits config requires Pro license";
-                        c4ed548aaa2d283ce43ce09d5e58090b7.ToolTip = "Wits config requires Pro license";
-                        ca322cf71a3f20798cb11606f4f14e22a.ToolTip = "Wits config requires Pro license";
-                        cd7694fd1d41ecb9c2e9b7e9593771228.ToolTip = "Wits config requires Pro license";
+                        menuItemBatteryCalculator.ToolTip = "Wits config requires Pro license";
+                        menuItemSmsMonitor.ToolTip = "Wits config requires Pro license";
+                        buttonBatteryLife.ToolTip = "Wits config requires Pro license";
+                        buttonSmsMonitor.ToolTip = "Wits config requires Pro license";
                     }
-                    c2c4522c0157088c21efe282b99258b95.Dispose();
                 }
                 else if (e.Source is ContentPresenter)
                 {
-                    if (c2c4522c0157088c21efe282b99258b95.Status == LicenseStatus.Valid)
+                    if (license.Status == LicenseStatus.Valid)
                     {
                         e.CanExecute = true;
-                        c7cd2a552a6cd39d669d9e3a02acb2412.ToolTip = null;
-                        c4ed548aaa2d283ce43ce09d5e58090b7.ToolTip = null;
-                        ca322cf71a3f20798cb11606f4f14e22a.ToolTip = "WITS0 configuration.";
-                        cd7694fd1d41ecb9c2e9b7e9593771228.ToolTip = "Configure FTP client.";
+                        menuItemBatteryCalculator.ToolTip = null;
+                        menuItemSmsMonitor.ToolTip = null;
+                        buttonBatteryLife.ToolTip = "WITS0 configuration.";
+                        buttonSmsMonitor.ToolTip = "Configure FTP client.";
                     }
                     else
                     {
                         e.CanExecute = false;
-                        c7cd2a552a6cd39d669d9e3a02acb2412.ToolTip = "Wits config requires Pro license";
-                        c4ed548aaa2d283ce43ce09d5e58090b7.ToolTip = "Wits config requires Pro license";
-                        ca322cf71a3f20798cb11606f4f14e22a.ToolTip = "Wits config requires Pro license";
-                        cd7694fd1d41ecb9c2e9b7e9593771228.ToolTip = "Wits config requires Pro license";
+                        menuItemBatteryCalculator.ToolTip = "Wits config requires Pro license";
+                        menuItemSmsMonitor.ToolTip = "Wits config requires Pro license";
+                        buttonBatteryLife.ToolTip = "Wits config requires Pro license";
+                        buttonSmsMonitor.ToolTip = "Wits config requires Pro license";
                     }
-                    c2c4522c0157088c21efe282b99258b95.Dispose();
                 }
                 else
                     e.CanExecute = false;
@@ -151,7 +149,7 @@ namespace Solmevex
             {
                 //We still have to check the user may queue device config but the device may not support all of our config params.
                 //Beta fw returns zero for config version param and supports everthing
-                HelperSupportedFeatures.ConfigValid configValid = HelperSupportedFeatures.ConfigValidForConnectedRtu(Session.ConnectedRtu, cd4f534a3e5df01fd9abd56e35b5234b9);
+                HelperSupportedFeatures.ConfigValid configValid = HelperSupportedFeatures.ConfigValidForConnectedRtu(Session.ConnectedRtu, PointConfig);
                 if (!configValid.Valid)
                 {
                     e.CanExecute = false;
@@ -163,8 +161,8 @@ namespace Solmevex
             // Reached only when every check passed. One control's tooltip is cleared and the other
             // gets its normal description back.
             e.CanExecute = true;
-            cca9736769db1a4b62da1069e4c4c9875.ToolTip = null;
-            c6cb4a4b27d00696bc955c1b9beee43d1.ToolTip = "Clone master settings and download to the connected instrument.";
+            menuItemDownloadFile.ToolTip = null;
+            buttonDownloadFile.ToolTip = "Clone master settings and download to the connected instrument.";
         }
 
         /// <summary>
@@ -174,8 +172,8 @@ namespace Solmevex
         private void DownloadFromNoteSetTooltips(string tooltip)
         {
             // Both clone/download controls always show the same reason.
-            cca9736769db1a4b62da1069e4c4c9875.ToolTip = tooltip;
-            c6cb4a4b27d00696bc955c1b9beee43d1.ToolTip = tooltip;
+            menuItemDownloadFile.ToolTip = tooltip;
+            buttonDownloadFile.ToolTip = tooltip;
         }
 
         /// <summary>
@@ -210,7 +208,7 @@ namespace Solmevex
         {
             CanExecuteCommandConnected(sender, e);
             bool canExecute = false;
-            cf0eb8718db2f5ac91c1b61699d9425d7.ToolTip = null;
+            menuItemSubmersionCalibration.ToolTip = null;
             if (e.CanExecute)
             {
                 if (!Session.OperationInProgress)
@@ -218,7 +216,7 @@ namespace Solmevex
                     if (RtuAsleep)
                         canExecute = true;
                     else
-                        cf0eb8718db2f5ac91c1b61699d9425d7.ToolTip = "Device can not be awake in service mode.";
+                        menuItemSubmersionCalibration.ToolTip = "Device can not be awake in service mode.";
                 }
             }
             e.CanExecute = canExecute;
@@ -227,7 +225,7 @@ namespace Solmevex
 
         /// <summary>
         /// On top of the awake and idle rule, Suspend is enabled only when the operational state
-        /// equals Suspend.stateIdle. The cast requires ConnectedRtu to be a TalnoVelRtu; any
+        /// equals OperationalState.Running. The cast requires ConnectedRtu to be a TalnoVelRtu; any
         /// other type throws InvalidCastException.
         /// </summary>
         private void CanExecuteSuspendCommand(object sender, CanExecuteRoutedEventArgs e)
@@ -237,7 +235,7 @@ namespace Solmevex
             {
                 if (!Session.OperationInProgress)
                 {
-                    if (((TalnoVelRtu)Session.ConnectedRtu).OperationalState == (int)OperationalStates.Suspend.stateIdle)       //Can sleep if the suspend is idle
+                    if (((TalnoVelRtu)Session.ConnectedRtu).OperationalState == OperationalState.Running)       //Can sleep if the suspend is idle
                         e.CanExecute = true;
                     else
                         e.CanExecute = false;
@@ -250,7 +248,7 @@ namespace Solmevex
         }
 
         /// <summary>
-        /// Resume needs the state to equal stateSuspeneded. Suspend needs stateIdle, so one state
+        /// Resume needs the state to equal OperationalState.Sleeping. Suspend needs Running, so one state
         /// value never enables both commands at once.
         /// </summary>
         private void CanExecuteResumeCommand(object sender, CanExecuteRoutedEventArgs e)
@@ -260,7 +258,7 @@ namespace Solmevex
             {
                 if (!Session.OperationInProgress)
                 {
-                    if (((TalnoVelRtu)Session.ConnectedRtu).OperationalState == (int)OperationalStates.Suspend.stateSuspeneded)         //Can awaken if the suspend is asleep
+                    if (((TalnoVelRtu)Session.ConnectedRtu).OperationalState == OperationalState.Sleeping)         //Can awaken if the suspend is asleep
                         e.CanExecute = true;
                     else
                         e.CanExecute = false;
@@ -289,30 +287,30 @@ namespace Solmevex
                         if (ConnectedRtuStack == StackType.RtuStackMedina)
                         {
                             e.CanExecute = true;
-                            ca4beeefe9f066b25cab2eee5db579d30.ToolTip = null;
+                            menuItemUploadMedinaDiags.ToolTip = null;
                         }
                         else
                         {
                             e.CanExecute = false;
-                            ca4beeefe9f066b25cab2eee5db579d30.ToolTip = "Configuring becomes available when conencted instrument is in Medina mode.";
+                            menuItemUploadMedinaDiags.ToolTip = "Configuring becomes available when conencted instrument is in Medina mode.";
                         }
                     }
                     else
                     {
                         e.CanExecute = false;
-                        ca4beeefe9f066b25cab2eee5db579d30.ToolTip = null;
+                        menuItemUploadMedinaDiags.ToolTip = null;
                     }
                 }
                 else
                 {
                     e.CanExecute = false;
-                    ca4beeefe9f066b25cab2eee5db579d30.ToolTip = null;
+                    menuItemUploadMedinaDiags.ToolTip = null;
                 }
             }
             else
             {
                 e.CanExecute = false;
-                ca4beeefe9f066b25cab2eee5db579d30.ToolTip = null;
+                menuItemUploadMedinaDiags.ToolTip = null;
             }
         }
 
@@ -333,37 +331,37 @@ namespace Solmevex
                         if (ConnectedRtuStack == StackType.RtuStackTrends)
                         {
                             e.CanExecute = true;
-                            cfc759f257b1a2aafd3976a5da2317f01.ToolTip = null;
-                            ce7c687d3c72ba0659a6ca6908514194a.ToolTip = null;
+                            menuItemSetRtuTime.ToolTip = null;
+                            menuItemUpdatePemFile.ToolTip = null;
                         }
                         else
                         {
                             e.CanExecute = false;
-                            cfc759f257b1a2aafd3976a5da2317f01.ToolTip = "Configuring ftp client becomes enabled when connected instrument is in standalone mode." +
+                            menuItemSetRtuTime.ToolTip = "Configuring ftp client becomes enabled when connected instrument is in standalone mode." +
                                                             "If instrument is connected over ftp change stack mode to standalone.";
-                            ce7c687d3c72ba0659a6ca6908514194a.ToolTip = "Configuring ftp client becomes enabled when connected instrument is in standalone mode." +
+                            menuItemUpdatePemFile.ToolTip = "Configuring ftp client becomes enabled when connected instrument is in standalone mode." +
                                             "If instrument is connected over ftp change stack mode to standalone.";
                         }
                     }
                     else
                     {
                         e.CanExecute = false;
-                        cfc759f257b1a2aafd3976a5da2317f01.ToolTip = null;
-                        ce7c687d3c72ba0659a6ca6908514194a.ToolTip = null;
+                        menuItemSetRtuTime.ToolTip = null;
+                        menuItemUpdatePemFile.ToolTip = null;
                     }
                 }
                 else
                 {
                     e.CanExecute = false;
-                    cfc759f257b1a2aafd3976a5da2317f01.ToolTip = null;
-                    ce7c687d3c72ba0659a6ca6908514194a.ToolTip = null;
+                    menuItemSetRtuTime.ToolTip = null;
+                    menuItemUpdatePemFile.ToolTip = null;
                 }
             }
             else
             {
                 e.CanExecute = false;
-                cfc759f257b1a2aafd3976a5da2317f01.ToolTip = null;
-                ce7c687d3c72ba0659a6ca6908514194a.ToolTip = null;
+                menuItemSetRtuTime.ToolTip = null;
+                menuItemUpdatePemFile.ToolTip = null;
             }
         }
 
@@ -377,21 +375,21 @@ namespace Solmevex
             CanExecuteCommandValidConfig(sender, e);
             if (e.CanExecute)
             {
-                if (cd4f534a3e5df01fd9abd56e35b5234b9.Stack == StackType.RtuStackTrends)
+                if (PointConfig.Stack == StackType.RtuStackTrends)
                 {
                     e.CanExecute = true;
-                    ce83ef30f4b5dea6e1fd215b22ef7ae60.ToolTip = null;
+                    menuItemExportWitsPack.ToolTip = null;
                 }
                 else
                 {
                     e.CanExecute = false;
-                    ce83ef30f4b5dea6e1fd215b22ef7ae60.ToolTip = "Wits configuring can only done with instrument in standalone mode!";
+                    menuItemExportWitsPack.ToolTip = "Wits configuring can only done with instrument in standalone mode!";
                 }
             }
             else
             {
                 e.CanExecute = false;
-                ce83ef30f4b5dea6e1fd215b22ef7ae60.ToolTip = null;
+                menuItemExportWitsPack.ToolTip = null;
             }
         }
 
@@ -407,26 +405,26 @@ namespace Solmevex
                 if (ConnectedRtuStack == StackType.RtuStackTrends || ConnectedRtuStack == StackType.RtuStackMedina)
                 {
                     e.CanExecute = true;
-                    c45d1d0a4d36311d1bd93a989b7e5de69.ToolTip = null;
+                    menuItemMedinaUploadTrends.ToolTip = null;
                 }
                 else
                 {
                     if (RtuAsleep)
                     {
                         e.CanExecute = false;
-                        c45d1d0a4d36311d1bd93a989b7e5de69.ToolTip = "Instrument must be awake in Medina mode.";
+                        menuItemMedinaUploadTrends.ToolTip = "Instrument must be awake in Medina mode.";
                     }
                     else
                     {
                         e.CanExecute = false;
-                        c45d1d0a4d36311d1bd93a989b7e5de69.ToolTip = "Instrument must be awake in Medina mode.";
+                        menuItemMedinaUploadTrends.ToolTip = "Instrument must be awake in Medina mode.";
                     }
                 }
             }
             else
             {
                 e.CanExecute = false;
-                c45d1d0a4d36311d1bd93a989b7e5de69.ToolTip = null;
+                menuItemMedinaUploadTrends.ToolTip = null;
             }
         }
         #endregion
@@ -449,34 +447,50 @@ namespace Solmevex
             // untouched.
             if (license.Status == LicenseStatus.Valid)
             {
-                c7cd2a552a6cd39d669d9e3a02acb2412.ToolTip = null;
-                c4ed548aaa2d283ce43ce09d5e58090b7.ToolTip = null;
-                ca322cf71a3f20798cb11606f4f14e22a.ToolTip = "WITS0 configuration.";
-                cd7694fd1d41ecb9c2e9b7e9593771228.ToolTip = "Configure FTP client.";
-                cf92966536fe6ff7367e0fa7b04fcd8db.ToolTip = null;
-                if (c471847bc10e47400bdffd3715f3936de.Content is TabSetDnp3)
-                    (c471847bc10e47400bdffd3715f3936de.Content as TabSetDnp3).MenuItemViewConsole.ToolTip = null;
-                else if (c471847bc10e47400bdffd3715f3936de.Content is TabSetWits)
-                    (c471847bc10e47400bdffd3715f3936de.Content as TabSetWits).MenuItemViewConsole.ToolTip = null;
-                else if (c471847bc10e47400bdffd3715f3936de.Content is TabSetFtp)
-                    (c471847bc10e47400bdffd3715f3936de.Content as TabSetFtp).MenuItemViewConsole.ToolTip = null;
+                menuItemBatteryCalculator.ToolTip = null;
+                menuItemSmsMonitor.ToolTip = null;
+                buttonBatteryLife.ToolTip = "WITS0 configuration.";
+                buttonSmsMonitor.ToolTip = "Configure FTP client.";
+                menuItemMedinaPortsSummary.ToolTip = null;
+                if (tabControlTop.Content is TabSetDnp3)
+                    (tabControlTop.Content as TabSetDnp3).MenuItemViewConsole.ToolTip = null;
+                else if (tabControlTop.Content is TabSetWits)
+                    (tabControlTop.Content as TabSetWits).MenuItemViewConsole.ToolTip = null;
+                else if (tabControlTop.Content is TabSetFtp)
+                    (tabControlTop.Content as TabSetFtp).MenuItemViewConsole.ToolTip = null;
                 return true;
             }
             else
             {
-                c7cd2a552a6cd39d669d9e3a02acb2412.ToolTip = "Wits config requires Pro license";
-                c4ed548aaa2d283ce43ce09d5e58090b7.ToolTip = "Wits config requires Pro license";
-                cf92966536fe6ff7367e0fa7b04fcd8db.ToolTip = "Wits config requires Pro license";
-                ca322cf71a3f20798cb11606f4f14e22a.ToolTip = "Wits config requires Pro license";
-                cd7694fd1d41ecb9c2e9b7e9593771228.ToolTip = "Wits config requires Pro license";
-                if (c471847bc10e47400bdffd3715f3936de.Content is TabSetDnp3)
-                    (c471847bc10e47400bdffd3715f3936de.Content as TabSetDnp3).MenuItemViewConsole.ToolTip = "Wits config requires Pro license";
-                else if (c471847bc10e47400bdffd3715f3936de.Content is TabSetWits)
-                    (c471847bc10e47400bdffd3715f3936de.Content as TabSetWits).MenuItemViewConsole.ToolTip = "Wits config requires Pro license";
-                else if (c471847bc10e47400bdffd3715f3936de.Content is TabSetFtp)
-                    (c471847bc10e47400bdffd3715f3936de.Content as TabSetFtp).MenuItemViewConsole.ToolTip = "Wits config requires Pro license";
+                menuItemBatteryCalculator.ToolTip = "Wits config requires Pro license";
+                menuItemSmsMonitor.ToolTip = "Wits config requires Pro license";
+                menuItemMedinaPortsSummary.ToolTip = "Wits config requires Pro license";
+                buttonBatteryLife.ToolTip = "Wits config requires Pro license";
+                buttonSmsMonitor.ToolTip = "Wits config requires Pro license";
+                if (tabControlTop.Content is TabSetDnp3)
+                    (tabControlTop.Content as TabSetDnp3).MenuItemViewConsole.ToolTip = "Wits config requires Pro license";
+                else if (tabControlTop.Content is TabSetWits)
+                    (tabControlTop.Content as TabSetWits).MenuItemViewConsole.ToolTip = "Wits config requires Pro license";
+                else if (tabControlTop.Content is TabSetFtp)
+                    (tabControlTop.Content as TabSetFtp).MenuItemViewConsole.ToolTip = "Wits config requires Pro license";
                 return false;
             }
+        }
+
+        /// <summary>
+        /// True only for a Valid licence; the Pro tooltips follow the result.
+        /// </summary>
+        private bool CryptoLicense_IsValid(CryptoLicense license)
+        {
+            return InternalSetTooltipsAndLicenses(license);
+        }
+
+        /// <summary>
+        /// Shows the connection state as it stands each time the connection timer ticks.
+        /// </summary>
+        private void SetConnectedStatusAvailability()
+        {
+            UpdateConnectionIndicators();
         }
 
         /// <summary>
@@ -499,13 +513,13 @@ namespace Solmevex
         {
             // Between the once-per-minute time queries, the shown device time is advanced locally
             // by one second per tick.
-            c9b02d0d951b4d927684c74b2ba6f8243 = c9b02d0d951b4d927684c74b2ba6f8243.AddSeconds(1);  //Updates once per second i.e. seconds part advances at 1hz
-            c360afb441a64fca86438222907ec01ca += 1;
-            c3f5410e6d7b6b0095c986ec90f7996a3 += 1;
+            LastRtuTime = LastRtuTime.AddSeconds(1);  //Updates once per second i.e. seconds part advances at 1hz
+            _TimeQueryTicks += 1;
+            _StateQueryTicks += 1;
             // Operational state is polled every 10 ticks. The counter is reset only when a poll is
             // actually sent. While the device is not ready, busy or lacks the poll, the counter
             // stays at 10 or more and the poll is retried on the next tick that allows it.
-            if (c3f5410e6d7b6b0095c986ec90f7996a3 >= 10)
+            if (_StateQueryTicks >= 10)
             {
                 if (TalnoVelConnectedAndReady)
                 {
@@ -515,7 +529,7 @@ namespace Solmevex
                         {
                             // The counter is reset before the request, so the next poll waits a
                             // full 10 ticks whatever the result.
-                            c3f5410e6d7b6b0095c986ec90f7996a3 = 0;
+                            _StateQueryTicks = 0;
                             bool result = Session.OpGetOperationalState();
                             log.Debug("Timer triggering re-query of rtu operational state");
                         }
@@ -526,7 +540,7 @@ namespace Solmevex
 
             // Same retry pattern as the state poll: the time query is retried every tick from 60
             // onward until the device is ready and idle.
-            if (c360afb441a64fca86438222907ec01ca >= 60)
+            if (_TimeQueryTicks >= 60)
             {
                 if (TalnoVelConnectedAndReady)
                 {
@@ -534,7 +548,7 @@ namespace Solmevex
                     {
                         // Reset only when the query is issued, so a busy period delays the query
                         // rather than skipping it.
-                        c360afb441a64fca86438222907ec01ca = 0;   //Try this at least once per minute
+                        _TimeQueryTicks = 0;   //Try this at least once per minute
                         bool result = Session.OpGetTimeLong();
                         log.Debug("Timer triggering re-query of rtu time");
                     }
@@ -552,15 +566,15 @@ namespace Solmevex
         private void _waitForQueryIdFlush_Tick(object sender, EventArgs e)
         {
             //Fires once off to allow comms to flush
-            ca07a19304ad7ba001799b8674c491b2d = true;
+            _IsHandlingRequestInterval = true;
             // The flag is set before OpQueryAll is issued.
             log.Debug("Comms flush timer ticked => allowing queryid command from comms port");
 
-            bool result = c7e3d61e6b016bf79580a1b77bd1f8a52.OpQueryAll();
+            bool result = Session.OpQueryAll();
 
             // Stopping the timer makes this a one-shot. Without it, OpQueryAll would be issued
             // again on every interval.
-            cf07575c901a07f2762933af26586541d.Stop();
+            _waitForQueryIdFlush.Stop();
         }
 
         /// <summary>
@@ -577,19 +591,19 @@ namespace Solmevex
             {
                 // The ID query starts only when a connected RTU object exists and nothing else is
                 // running. Otherwise the connection warning is shown.
-                if (c7e3d61e6b016bf79580a1b77bd1f8a52.ConnectedRtu != null && !Session.OperationInProgress)
+                if (Session.ConnectedRtu != null && !Session.OperationInProgress)
                 {
                     // The status text follows the first flag that is set, in the order units,
                     // device config, app settings.
-                    if (c0efe42f518c19ea0bfa10a1dbb637960)
-                        c7958baa188f10c5c9c40f0aa8a318a6f.Text = "Validating device units.";
-                    else if (cf1ee9956059d9c1aff8ed680db10f800)
-                        c7958baa188f10c5c9c40f0aa8a318a6f.Text = "Validating device config.";
+                    if (_IsFirmwareDownload)
+                        statusTextBlock.Text = "Validating device units.";
+                    else if (_IsConfigDownload)
+                        statusTextBlock.Text = "Validating device config.";
                     else
-                        c7958baa188f10c5c9c40f0aa8a318a6f.Text = "Validating app settings.";
+                        statusTextBlock.Text = "Validating app settings.";
                     // The progress bar is indeterminate because the query's duration is not known
                     // in advance.
-                    c751529e13d372071113ffb0bd6da93cf.IsIndeterminate = true;
+                    operationProgress.IsIndeterminate = true;
                     // Result ignored; progress of the query is tracked elsewhere.
                     bool result = Session.OpQueryId();   //This is the initial heading where we connect to instrument and try to synch settings
                 }

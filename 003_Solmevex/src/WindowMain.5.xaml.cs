@@ -9,6 +9,30 @@ namespace Solmevex
 {
     public partial class WindowMain : Window, INotifyPropertyChanged
     {
+        /// <summary>
+        /// What SaveFileAs writes: the point configuration file, or a CSV file.
+        /// </summary>
+        public enum SavePccAs
+        {
+            WriteToFile,
+            WriteToCsv
+        }
+
+        /// <summary>
+        /// Writes the window's configuration to FileSpec; TransferConfigurationFile runs it on a
+        /// worker task.
+        /// </summary>
+        private class ConfigurationTransfer
+        {
+            public string FileSpec;
+            public WindowMain MainWindow;
+
+            public void Transfer()
+            {
+                PointCommon.PointConfigurationSerializer.WriteTalnoVelConfiguration(FileSpec, MainWindow.PointConfig);
+            }
+        }
+
         private void LoadCurrentConfiguration()
         {
             // Passing false leaves the dirty flag and title as they are, so reloading does not
@@ -20,17 +44,17 @@ namespace Solmevex
         /// Returns true only when a point configuration file was saved and became the current file.
         /// Returns false for a CSV export, even a successful one, and when the dialog is cancelled.
         /// </summary>
-        private bool SaveFileAs(ccaf1d8739d769a42f78f22b77ea5330d fileKind)
+        private bool SaveFileAs(SavePccAs fileKind)
         {
             bool result = false;
             Microsoft.Win32.SaveFileDialog saveConfigFileDialog = new Microsoft.Win32.SaveFileDialog();
-            if (ccaf1d8739d769a42f78f22b77ea5330d.c0b7059013ef0d31df78d4160a1080340 == fileKind)
+            if (SavePccAs.WriteToFile == fileKind)
             {
                 saveConfigFileDialog.Filter = "Point configuration files (*.pcc)|*.pcc|All Files (*.*)|*.*";
                 saveConfigFileDialog.Title = "Save Point configuration file as";
                 saveConfigFileDialog.FileName = "PointConfig.pcc";
             }
-            else if (ccaf1d8739d769a42f78f22b77ea5330d.c14faced2f6af09f47c52f95d6b7e4045 == fileKind)
+            else if (SavePccAs.WriteToCsv == fileKind)
             {
                 saveConfigFileDialog.Filter = "CSV files (*.csv)|*.csv|All Files (*.*)|*.*";
                 saveConfigFileDialog.Title = "Save CSV file as";
@@ -43,7 +67,7 @@ namespace Solmevex
             // ShowDialog returns bool?, so comparing with true treats null and false as a cancel.
             if (true == saveConfigFileDialog.ShowDialog())
             {
-                if (ccaf1d8739d769a42f78f22b77ea5330d.c0b7059013ef0d31df78d4160a1080340 == fileKind)
+                if (SavePccAs.WriteToFile == fileKind)
                 {
                     PointConfigFileSpec = saveConfigFileDialog.FileName;
                     // Passing true clears the dirty state and refreshes the title once the write
@@ -107,7 +131,7 @@ namespace Solmevex
                                     AppHelper.GetAppHelper().Product + " Compatability Alert",
                                     MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No))
                         {
-                            c0d65851ce92b8f968a286632919cc3fd = true;
+                            _IsSettingChange = true;
                             // The loaded configuration is marked dirty, so it counts as unsaved
                             // until the user saves it.
                             pointConfiguration.Dirty = true;
@@ -119,7 +143,7 @@ namespace Solmevex
                     }
                     else
                     {
-                        c0d65851ce92b8f968a286632919cc3fd = true;
+                        _IsSettingChange = true;
                         pointConfiguration.Dirty = true;
                         SetNewConfig(pointConfiguration);
                         log.Info("Point configuration " + fileSpec + " is serialized in an older format");
@@ -149,11 +173,11 @@ namespace Solmevex
         }
         private void TransferConfigurationFile(string fileSpec, bool markClean)
         {
-            c7195c6eaf64a93580419b36db9c09094 transfer = new c7195c6eaf64a93580419b36db9c09094();
-            transfer.c1e83da053ceb1eebd913e62efce06ce1 = fileSpec;
-            transfer.c95356198ee0dc7346b1c605ce28994d0 = this;
+            ConfigurationTransfer transfer = new ConfigurationTransfer();
+            transfer.FileSpec = fileSpec;
+            transfer.MainWindow = this;
             // The transfer runs on a thread-pool task, and the caller waits for it below.
-            System.Threading.Tasks.Task task = System.Threading.Tasks.Task.Factory.StartNew(transfer.cbc755e671d825b501ab6f7bdd11dbd1f);
+            System.Threading.Tasks.Task task = System.Threading.Tasks.Task.Factory.StartNew(transfer.Transfer);
             // This loop blocks the calling thread until the task finishes. Because of it, the
             // status check below only ever sees a completed task.
             while(!task.IsCompleted)
@@ -164,9 +188,9 @@ namespace Solmevex
                 // Each inner exception is logged and shown in its own message box.
                 foreach(Exception e in task.Exception.InnerExceptions)
                 {
-                    log.Error("Unable to load configuration " + transfer.c1e83da053ceb1eebd913e62efce06ce1);
+                    log.Error("Unable to load configuration " + transfer.FileSpec);
                     log.Error(e.ToString());
-                    MessageBoxResult result = MessageBox.Show("Unable to load configuration " + transfer.c1e83da053ceb1eebd913e62efce06ce1 +
+                    MessageBoxResult result = MessageBox.Show("Unable to load configuration " + transfer.FileSpec +
                         ".\r\n\r\n" + e.Message,
                         AppHelper.GetAppHelper().Product + " Alert", MessageBoxButton.OK, MessageBoxImage.Information);
 
@@ -179,12 +203,12 @@ namespace Solmevex
             { 
                 if (markClean)
                 {
-                    cd4f534a3e5df01fd9abd56e35b5234b9.Dirty = false;
-                    c0d65851ce92b8f968a286632919cc3fd = false;
+                    PointConfig.Dirty = false;
+                    _IsSettingChange = false;
                     UpdateTitle();
                 }
             }
-            log.Info("Configuration data imported/exported with " + transfer.c1e83da053ceb1eebd913e62efce06ce1 + ".");
+            log.Info("Configuration data imported/exported with " + transfer.FileSpec + ".");
         }
         private void SaveDiagnosticFile(string diagnosticId)
         {
@@ -198,7 +222,7 @@ namespace Solmevex
             saveDiagFileDialog.OverwritePrompt = true;
             if (true == saveDiagFileDialog.ShowDialog())
             {
-                c301eda319a1fea020287511acec0f881 = false;
+                syncTime_ = false;
                 // If the id matches none of the four diagnostic ids, the remote path stays empty.
                 string remoteFileSpec = "";
                 if (diagnosticId == PointCommon.Diagnostic.Diagnostic.HardwareID(false))
@@ -221,23 +245,23 @@ namespace Solmevex
                         {
                             // The current logging level is saved before it may be suppressed, so
                             // it can be put back later.
-                            c21497ed2c61cafda7ce3ad3a33453b43 = GetLoggingLevel();
+                            OldLoggingLevel = GetLoggingLevel();
                             if (Solmevex.Properties.Settings.Default.SuppressLoggingOnFileTransfer)
                             {
-                                SetLoggingLevel(c9913067c8c02ea3ea04a87479e299f93, false, false); // suppress logging
+                                SetLoggingLevel(SuppressedLoggingLevel, false, false); // suppress logging
                             }
-                            c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                            Session.PollRetry = true;
                             if (Session.OpFileUpload(DiagFileSpec, remoteFileSpec, Session.ApplicationConstants.PointRequestRetryAmount))
                             {
-                                c301eda319a1fea020287511acec0f881 = true;
+                                syncTime_ = true;
                                 log.Info($"Success fetching {diagnosticId} file from point to location {DiagFileSpec}.");
-                                c7958baa188f10c5c9c40f0aa8a318a6f.Text = "Diagnostic file fetched successfully";
+                                statusTextBlock.Text = "Diagnostic file fetched successfully";
                             }
                             else
                             {
                                 // This restores the logging level saved before the upload.
-                                SetLoggingLevel(c21497ed2c61cafda7ce3ad3a33453b43, false, false); // reset log level
-                                c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                                SetLoggingLevel(OldLoggingLevel, false, false); // reset log level
+                                Session.PollRetry = true;
                                 log.Error("Unable to fetch file from point");
                                 MessageBoxResult result = MessageBox.Show("Unable to fetch last saved diagnostic file.\r\n\r\nPoint may not be communicating\r\non the network correctly.\r\n" +
                                     "Check connection, and/or reset point.",AppHelper.GetAppHelper().Product + " Alert",

@@ -36,7 +36,7 @@ namespace Solmevex
 				sb.Append("Connected to: ");
                 // The connected flag can be true while there is no session. That case gets the
                 // unknown image and its own message instead of device details.
-                if (session == null)
+                if (Session == null)
                 {
                     imageDeviceConnected.Source = new BitmapImage(new Uri("Resources/Solmevex-Unknown.png", UriKind.Relative));
                     sb.Clear();
@@ -45,7 +45,7 @@ namespace Solmevex
                 }
                 else
                 {
-                    Rtu connectedRtu = session.ConnectedRtu;
+                    Rtu connectedRtu = Session.ConnectedRtu;
                     // With no RTU, or with the port not open, the label stays at "Connected to: "
                     // with the connected image.
                     if (connectedRtu == null)
@@ -58,7 +58,7 @@ namespace Solmevex
                         {
                             // A connected device that is not a TalnoVelRtu is reported as a
                             // mismatch, and no firmware or clock is shown.
-                            if (!(session.ConnectedRtu is TalnoVelRtu))
+                            if (!(Session.ConnectedRtu is TalnoVelRtu))
                             {
                                 imageDeviceConnected.Source = new BitmapImage(new Uri("Resources/Solmevex-Mismatch.png", UriKind.Relative));
                                 sb.Clear();
@@ -67,7 +67,7 @@ namespace Solmevex
                             }
                             else
                             {
-                                TalnoVelRtu rtu = session.ConnectedRtu as TalnoVelRtu;
+                                TalnoVelRtu rtu = Session.ConnectedRtu as TalnoVelRtu;
                                 string firmwareVersionString = connectedRtu.FirmwareVersionString;
                                 string hardwareString = connectedRtu.ConfigInfo.HardwareTypeAsString;
                                 sb.Clear();
@@ -82,12 +82,12 @@ namespace Solmevex
                                 {
                                     switch (rtu.OperationalState)
                                     {
-                                        case Medina.TalnoVelRtu.RtuOperationalState.AfterFirmwareUpgrade:
+                                        case Medina.OperationalState.AfterFirmwareUpgrade:
                                             sb.Append(", connected, but not yet commissioned." + Environment.NewLine + firmwareVersionString);
                                             break;
                                         // Only the awaiting-commissioning state changes the image.
                                         // Every other state keeps the connected image.
-                                        case Medina.TalnoVelRtu.RtuOperationalState.DormantAwaitingCommissioning:
+                                        case Medina.OperationalState.DormantAwaitingCommissioning:
                                             imageDeviceConnected.Source = new BitmapImage(new Uri("Resources/Solmevex-Uncommissioned.png", UriKind.Relative));
                                             sb.Append(", awaiting commissioning." + Environment.NewLine + firmwareVersionString);
                                             break;
@@ -102,12 +102,12 @@ namespace Solmevex
                                     if (Solmevex.Properties.Settings.Default.UseLocalTimeInUi)
                                     {
                                         // ToLocalTime treats a DateTime of unspecified kind as
-                                        // UTC, so rtuTime is taken to be UTC in both branches.
-                                        sb.Append("\nSolmevex time is currently " + rtuTime.ToLocalTime() + " (local time)");
+                                        // UTC, so LastRtuTime is taken to be UTC in both branches.
+                                        sb.Append("\nSolmevex time is currently " + LastRtuTime.ToLocalTime() + " (local time)");
                                     }
                                     else
                                     {
-                                        sb.Append("\nSolmevex time is currently " + rtuTime + " (UTC time)");
+                                        sb.Append("\nSolmevex time is currently " + LastRtuTime + " (UTC time)");
                                     }
                                 }
                             }
@@ -150,21 +150,21 @@ namespace Solmevex
 
         public void SetNewConfig(PointConfiguration pc)
         {
-			pointConfig = pc;
+			PointConfig = pc;
 			// Dirty is captured before the type, stack and tab-set changes below and written back
 			// at the end, so loading a configuration leaves its dirty flag exactly as it was on
 			// entry, whatever those steps touch.
-			bool oldDirty = pointConfig.Dirty;
+			bool oldDirty = PointConfig.Dirty;
 			pc.PropertyChanged += new PropertyChangedEventHandler(pointConfig_PointConfigChanged);
-            if (pointConfig is PointConfigurationOrange)
+            if (PointConfig is PointConfigurationOrange)
             {
                 Solmevex.Properties.Settings.Default.ColourToConfigure = "Orange";
             }
-            else if (pointConfig is PointConfigurationBlue)
+            else if (PointConfig is PointConfigurationBlue)
             {
                 Solmevex.Properties.Settings.Default.ColourToConfigure = "Blue";
             }
-            else  if (pointConfig is PointConfigurationGreen)
+            else  if (PointConfig is PointConfigurationGreen)
             {
                 Solmevex.Properties.Settings.Default.ColourToConfigure = "Green";
             }
@@ -172,7 +172,7 @@ namespace Solmevex
 
 			DataTemplate oldTemplate = tabControlTop.ContentTemplate;
 
-			switch (pointConfig.Stack)
+			switch (PointConfig.Stack)
 			{
 				case StackType.Dnp3Enabled:
 					Solmevex.Properties.Settings.Default.StackToConfigure = "DNP3";
@@ -222,7 +222,7 @@ namespace Solmevex
 			// open.
 			if (batteryLifeWindow != null)
 			{
-				ObservableCollection<BatteryCalculation> calcs = new ObservableCollection<BatteryCalculation>(BatteryCalculation.Calculate(pointConfig));
+				ObservableCollection<BatteryCalculation> calcs = new ObservableCollection<BatteryCalculation>(BatteryCalculation.Calculate(PointConfig));
 				batteryLifeWindow.calcs = calcs;
 				batteryLifeWindow.DataContext = calcs;
 			}
@@ -231,7 +231,7 @@ namespace Solmevex
 			UpdateConnectionIndicators();
 			// This has to stay after every step that can change the configuration, or the title
 			// would show an asterisk for a file the user has not edited.
-			pointConfig.Dirty = oldDirty;
+			PointConfig.Dirty = oldDirty;
 			UpdateTitle();
 		}
 
@@ -243,11 +243,11 @@ namespace Solmevex
 		{
 			if (control is TabSetDnp3)
 			{
-				(control as TabSetDnp3).PointConfig = pointConfig;
-				(control as TabSetDnp3).DataContext = pointConfig;
+				(control as TabSetDnp3).PointConfig = PointConfig;
+				(control as TabSetDnp3).DataContext = PointConfig;
 				TabSetDnp3 tsd = control as TabSetDnp3;
                 TabControl tcd = (control as TabSetDnp3).FindName("tabControlIos") as TabControl;
-                tsd.comboBoxPinUses.ItemsSource = pointConfig.IoConfiguration.AllocatedIoConfig.Channels;
+                tsd.comboBoxPinUses.ItemsSource = PointConfig.IoConfiguration.AllocatedIoConfig.Channels;
                 tsd.UpdateAvailableLabels();
                 tsd.UpdatePinUsesTable();
                 tsd.RefreshCollectionView();
@@ -256,11 +256,11 @@ namespace Solmevex
 
 			if (control is TabSetWits)
 			{
-				(control as TabSetWits).PointConfig = pointConfig;
-				(control as TabSetWits).DataContext = pointConfig;
+				(control as TabSetWits).PointConfig = PointConfig;
+				(control as TabSetWits).DataContext = PointConfig;
 				TabSetWits tsw = control as TabSetWits;
                 TabControl tcw = (control as TabSetWits).FindName("tabControlIos") as TabControl;
-                tsw.comboBoxPinUses.ItemsSource = pointConfig.IoConfiguration.AllocatedIoConfig.Channels;
+                tsw.comboBoxPinUses.ItemsSource = PointConfig.IoConfiguration.AllocatedIoConfig.Channels;
                 tsw.UpdateAvailableLabels();
                 tsw.UpdatePinUsesTable();
                 tsw.RefreshCollectionView();
@@ -269,11 +269,11 @@ namespace Solmevex
 
 			if (control is TabSetMedina)
 			{
-				(control as TabSetMedina).PointConfig = pointConfig;
-				(control as TabSetMedina).DataContext = pointConfig;
+				(control as TabSetMedina).PointConfig = PointConfig;
+				(control as TabSetMedina).DataContext = PointConfig;
 				TabSetMedina tsm = control as TabSetMedina;
                 TabControl tcm = (control as TabSetMedina).FindName("tabControlIos") as TabControl;
-                tsm.comboBoxPinUses.ItemsSource = pointConfig.IoConfiguration.AllocatedIoConfig.Channels;
+                tsm.comboBoxPinUses.ItemsSource = PointConfig.IoConfiguration.AllocatedIoConfig.Channels;
                 tsm.UpdateAvailableLabels();
                 tsm.UpdatePinUsesTable();
                 tcm.Items.Refresh();
@@ -281,11 +281,11 @@ namespace Solmevex
 
 			if (control is TabSetFtp)
 			{
-				(control as TabSetFtp).PointConfig = pointConfig;
-				(control as TabSetFtp).DataContext = pointConfig;
+				(control as TabSetFtp).PointConfig = PointConfig;
+				(control as TabSetFtp).DataContext = PointConfig;
 				TabSetFtp tsf = control as TabSetFtp;
                 TabControl tcf = (control as TabSetFtp).FindName("tabControlIos") as TabControl;
-                tsf.comboBoxPinUses.ItemsSource = pointConfig.IoConfiguration.AllocatedIoConfig.Channels;
+                tsf.comboBoxPinUses.ItemsSource = PointConfig.IoConfiguration.AllocatedIoConfig.Channels;
                 tsf.UpdateAvailableLabels();
                 tsf.UpdatePinUsesTable();
                 tsf.RefreshCollectionView();
@@ -294,11 +294,11 @@ namespace Solmevex
 
 			if (control is TabSetStandalone)
 			{
-				(control as TabSetStandalone).PointConfig = pointConfig;
-				(control as TabSetStandalone).DataContext = pointConfig;
+				(control as TabSetStandalone).PointConfig = PointConfig;
+				(control as TabSetStandalone).DataContext = PointConfig;
 				TabSetStandalone tss = control as TabSetStandalone;
                 TabControl tcss = (control as TabSetStandalone).FindName("tabControlIos") as TabControl;
-                tss.comboBoxPinUses.ItemsSource = pointConfig.IoConfiguration.AllocatedIoConfig.Channels;
+                tss.comboBoxPinUses.ItemsSource = PointConfig.IoConfiguration.AllocatedIoConfig.Channels;
                 tss.UpdateAvailableLabels();
                 tss.UpdatePinUsesTable();
                 tss.RefreshCollectionView();
@@ -330,7 +330,7 @@ namespace Solmevex
 			// There is no way to undo the Title change and we don't care who actually provided the changed text.
 			// So this method should be safe under all conditons.
 			string asterisk = "";
-			if (pointConfig.Dirty)
+			if (PointConfig.Dirty)
 			{
 				asterisk = "*";
 			}
@@ -365,20 +365,20 @@ namespace Solmevex
 				{
 					// Close Medina session regardless, in case persisted session state was left hanging about.
 
-					if (session != null)
+					if (Session != null)
 					{
-						if (session.OperationInProgress == true)
+						if (Session.OperationInProgress == true)
 						{
 							log.Warn("session.OperationInProgress is true. Session will be closed anyway.");
 						}
-						if (session.IsConnected == true)
+						if (Session.IsConnected == true)
 						{
 							log.Warn("session.IsConnected is still true! Will attempt to close session..");
 						}
 						// The handler is removed before the reference is dropped, so a late
 						// completion from this session cannot call back into the window.
-						session.OperationCompleted -= session_OperationCompleted; // Unsubscribe the event handler.
-						session = null;
+						Session.OperationCompleted -= session_OperationCompleted; // Unsubscribe the event handler.
+						Session = null;
 						log.Debug("Session closed.");
 					}
 				}
@@ -416,7 +416,7 @@ namespace Solmevex
 			}
             log.Info("Setup for device detection succeeded:" + usbClass.PointConnected.ToString());
 
-            this.DataContext = pointConfig;
+            this.DataContext = PointConfig;
 
             //  Licensing.
             if (Solmevex.Properties.Settings.Default.LicenseKey.Length > 10)
@@ -438,9 +438,6 @@ namespace Solmevex
                     }
                 }
             }
-            // ShowDialog is modal, so the expiry dialog has closed before the licence it was given
-            // is disposed.
-            license.Dispose();
         }
 
 		/// <summary>
@@ -505,7 +502,7 @@ namespace Solmevex
 
 			// Unsaved device settings cancel the close. The USB connection is closed only when the
 			// window really closes.
-			if (DeviceSettingsNotDirty())
+			if (ConfigWasSaved())
 			{
 				CloseUsbConnection();
 			}
@@ -513,6 +510,78 @@ namespace Solmevex
 			{
 				e.Cancel = true;
 			}
+        }
+
+        /// <summary>
+        /// Closes the link to the RTU and shows the window disconnected.
+        /// </summary>
+        private void DisconnectRtu()
+        {
+            CloseUsbConnection();
+            UpdateConnectionIndicators();
+        }
+
+        /// <summary>
+        /// Hands the PCC file uploaded last to the open child windows.
+        /// </summary>
+        private void UpdateChildWindows()
+        {
+            if (MonitorWindow != null)
+            {
+                MonitorWindow.UploadedPccFileSpec = PccFileSpec;
+            }
+            if (uploadTrendsWindow != null)
+            {
+                uploadTrendsWindow.UploadedPccFileSpec = PccFileSpec;
+            }
+        }
+
+        private void HideConnectMenu()
+        {
+            menuConnect.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// With auto connect ticked, an attached point is connected through the serial port that
+        /// appeared last.
+        /// </summary>
+        private void USBPort_USBDeviceAttached(object sender, EventArgs e)
+        {
+            log.Info("USB device attached.");
+            if (menuItemAutoConnect.IsChecked && usbClass.PointConnected)
+            {
+                OpenConnection(System.IO.Ports.SerialPort.GetPortNames().LastOrDefault());
+                rtuSerialPortIsOpen = serialPort != null && serialPort.IsConnectionOpen();
+            }
+            UpdateConnectionIndicators();
+        }
+
+        private void USBPort_USBDeviceRemoved(object sender, EventArgs e)
+        {
+            log.Info("USB device removed.");
+            CloseUsbConnection();
+            UpdateConnectionIndicators();
+        }
+
+        /// <summary>
+        /// Shows the RTU state after a state change was asked for.
+        /// </summary>
+        private void SetRtuState()
+        {
+            UpdateConnectionIndicators();
+            System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+        }
+
+        /// <summary>
+        /// Closes the monitor window, whose values are no longer valid; its Closing handler clears
+        /// the menu and the reference.
+        /// </summary>
+        private void MonitorInvalidClearedFromHomeWindow()
+        {
+            if (MonitorWindow != null)
+            {
+                MonitorWindow.Close();
+            }
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Solmevex
 
         private void OpenConnection(string portName)
         {
-            if (ca084dfd415715714aee830b160b1ee38 == null)
+            if (serialPort == null)
             {
                 // A null port name returns before any connection object is created, so a later
                 // call can try again.
@@ -38,35 +38,35 @@ namespace Solmevex
                                     AppHelper.GetAppHelper().Product + " Console", MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
-                ca084dfd415715714aee830b160b1ee38 = new SerialConnection(portName);
-                if (ca084dfd415715714aee830b160b1ee38.IsConnectionOpen())
+                serialPort = new SerialConnection(portName);
+                if (serialPort.IsConnectionOpen())
                 {
-                    c0ad38547218ecf84c92fc62027805f6b = false;
+                    _ExitAll = false;
                     // create Medina state and messager object
-                    c7e3d61e6b016bf79580a1b77bd1f8a52 = new MedinaSession(ca084dfd415715714aee830b160b1ee38, MedinaAgentType.Console);
+                    Session = new MedinaSession(serialPort, MedinaAgentType.Console);
 
                     // The handlers are attached as soon as the session exists, before any query is
                     // started from this method, so the first completion or progress report reaches
                     // this window.
-                    c7e3d61e6b016bf79580a1b77bd1f8a52.OperationCompleted += new EventHandler<OperationCompletedEventArgs>(session_OperationCompleted);
-                    c7e3d61e6b016bf79580a1b77bd1f8a52.OperationProgress += new EventHandler<OperationProgressEventArgs>(_session_OperationProgress);
-                    c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                    Session.OperationCompleted += new EventHandler<OperationCompletedEventArgs>(session_OperationCompleted);
+                    Session.OperationProgress += new EventHandler<OperationProgressEventArgs>(_session_OperationProgress);
+                    Session.PollRetry = true;
 
-                    // A new link starts with ca07a19304ad7ba001799b8674c491b2d cleared, so the
+                    // A new link starts with _IsHandlingRequestInterval cleared, so the
                     // first successful QueryId starts OpQueryAll.
-                    ca07a19304ad7ba001799b8674c491b2d = false;
+                    _IsHandlingRequestInterval = false;
 
-                    c4445449a936fa99c146080715a398141 = true;
+                    _SessionIsEstablished = true;
 
-                    if (c7e3d61e6b016bf79580a1b77bd1f8a52.ConnectedRtu != null && !Session.OperationInProgress)
+                    if (Session.ConnectedRtu != null && !Session.OperationInProgress)
                     {
                         TimeSpan pollRate;
 
                         // Poll interval: 1 s when both flags are set, 2 s when only
-                        // ca3cbdbf4e2ce1edc45dd020577e9ede7 is set, and 500 ms otherwise.
-                        if (ca3cbdbf4e2ce1edc45dd020577e9ede7)
+                        // _IsDevicesBusy is set, and 500 ms otherwise.
+                        if (_IsDevicesBusy)
                         {
-                            if (c0efe42f518c19ea0bfa10a1dbb637960)
+                            if (_IsFirmwareDownload)
                             {
                                 pollRate = new TimeSpan(0, 0, 1);
                             }
@@ -80,8 +80,8 @@ namespace Solmevex
                             pollRate = new TimeSpan(0, 0, 0, 0, 500);
                         }
 
-                        c7958baa188f10c5c9c40f0aa8a318a6f.Text = "Querying device...";
-                        c751529e13d372071113ffb0bd6da93cf.IsIndeterminate = true;
+                        statusTextBlock.Text = "Querying device...";
+                        operationProgress.IsIndeterminate = true;
 
                         // A DispatcherTimer raises Tick on the thread that created it. That lets
                         // deviceQueryTimer_Tick touch controls directly, provided this method runs
@@ -124,7 +124,7 @@ namespace Solmevex
                 if (e.Current != 0)
                 {
                     // we are in the scene count
-                    c751529e13d372071113ffb0bd6da93cf.IsIndeterminate = false;
+                    operationProgress.IsIndeterminate = false;
                     DeviceQueryProgressLabel.Content = e.Current;
                     DeviceQueryTotalLabel.Content = e.Total;
                 }
@@ -145,15 +145,15 @@ namespace Solmevex
                         {
                             log.Debug("DIAG: QueryId Operation Successful Occurred");
                             // The follow-up query runs only while
-                            // c0ad38547218ecf84c92fc62027805f6b is false and
-                            // c4445449a936fa99c146080715a398141 is true. OpenConnection sets both
+                            // _ExitAll is false and
+                            // _SessionIsEstablished is true. OpenConnection sets both
                             // that way when the link opens.
-                            if (!c0ad38547218ecf84c92fc62027805f6b && c4445449a936fa99c146080715a398141)
+                            if (!_ExitAll && _SessionIsEstablished)
                             {
-                                if (ca07a19304ad7ba001799b8674c491b2d)
+                                if (_IsHandlingRequestInterval)
                                 {
                                     log.Debug("DIAG: Query repeater restarted");
-                                    cf07575c901a07f2762933af26586541d.Start();
+                                    _waitForQueryIdFlush.Start();
                                 }
                                 else
                                 {
@@ -167,28 +167,28 @@ namespace Solmevex
                         {
                             // A successful Open clears these flags and turns PollRetry back on if
                             // a telemetry or ping failure had set one of them.
-                            c0ad38547218ecf84c92fc62027805f6b = false;
-                            if (c0efe42f518c19ea0bfa10a1dbb637960)
+                            _ExitAll = false;
+                            if (_IsFirmwareDownload)
                             {
-                                c0efe42f518c19ea0bfa10a1dbb637960 = false;
-                                c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                                _IsFirmwareDownload = false;
+                                Session.PollRetry = true;
                             }
 
-                            if (cf1ee9956059d9c1aff8ed680db10f800)
+                            if (_IsConfigDownload)
                             {
-                                cf1ee9956059d9c1aff8ed680db10f800 = false;
-                                c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                                _IsConfigDownload = false;
+                                Session.PollRetry = true;
                             }
 
-                            if (ca3cbdbf4e2ce1edc45dd020577e9ede7)
+                            if (_IsDevicesBusy)
                             {
-                                ca3cbdbf4e2ce1edc45dd020577e9ede7 = false;
+                                _IsDevicesBusy = false;
                             }
 
                             // The query timer is restarted only when neither
-                            // c301eda319a1fea020287511acec0f881 nor
-                            // c123d61350f93bbff80e7af7d0db6c51f is set.
-                            if (!c301eda319a1fea020287511acec0f881 && !c123d61350f93bbff80e7af7d0db6c51f)
+                            // syncTime_ nor
+                            // fileTransferWasSuccessful_ is set.
+                            if (!syncTime_ && !fileTransferWasSuccessful_)
                             {
                                 SetQueryTimer();
                             }
@@ -228,7 +228,7 @@ namespace Solmevex
 
                             // The flags are tested before anything in this handler clears them.
                             // Only a successful Open resets them.
-                            if (cf1ee9956059d9c1aff8ed680db10f800 || c0efe42f518c19ea0bfa10a1dbb637960)
+                            if (_IsConfigDownload || _IsFirmwareDownload)
                             {
                                 ShowTelemetryFail();
                             }
@@ -262,6 +262,43 @@ namespace Solmevex
                             log.Debug("DIAG: RtuSettingsConfirmation Active Notification Occurred");
                             break;
                         }
+                    // The session's own operations, each handed to the window's step for its result.
+                    case MedinaSession.Operations.UploadFile:
+                        {
+                            log.Debug("DIAG: UploadFile Operation Successful Occurred");
+                            Dispatcher.BeginInvoke((Action)RtuConnected);
+                            break;
+                        }
+                    case MedinaSession.Operations.DownloadFile:
+                        {
+                            log.Debug("DIAG: DownloadFile Operation Successful Occurred");
+                            Dispatcher.BeginInvoke((Action)OperationComplete);
+                            break;
+                        }
+                    case MedinaSession.Operations.GetCVs:
+                        {
+                            log.Debug("DIAG: GetCVs Operation Successful Occurred");
+                            Dispatcher.BeginInvoke((Action)ProcessGetCVs);
+                            break;
+                        }
+                    case MedinaSession.Operations.TimeGetLong:
+                        {
+                            log.Debug("DIAG: TimeGetLong Operation Successful Occurred");
+                            Dispatcher.BeginInvoke((Action)RefreshFromConnectedRtu);
+                            break;
+                        }
+                    case MedinaSession.Operations.OperationalState:
+                        {
+                            log.Debug("DIAG: OperationalState Operation Successful Occurred");
+                            Dispatcher.BeginInvoke((Action)SetRtuState);
+                            break;
+                        }
+                    case MedinaSession.Operations.CheckFileExists:
+                        {
+                            log.Debug("DIAG: CheckFileExists Operation Successful Occurred");
+                            Dispatcher.BeginInvoke((Action)RtuConnectionError);
+                            break;
+                        }
                     default:
                         {
                             log.Debug("DIAG: " + e.Operation.ToString() + " Active Notification Occurred");
@@ -278,13 +315,13 @@ namespace Solmevex
             {
                 // A cancelled promotion removes the diagnostic file only when a path was recorded,
                 // and turns polling retries back on.
-                if ((e.Operation == MedinaSession.Operations.PromoteFirmware) && c301eda319a1fea020287511acec0f881)
+                if ((e.Operation == MedinaSession.Operations.PromoteFirmware) && syncTime_)
                 {
                     if (DiagFileSpec.Length > 0)
                         File.Delete(DiagFileSpec);
 
                     log.Error(e.Operation.ToString() + " Cancelled");
-                    c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                    Session.PollRetry = true;
                     MessageBoxResult result = MessageBox.Show("Firmware promotion to device was cancelled. Device operation is not affected.", 
                                                     AppHelper.GetAppHelper().Product + " Console", 
                                                     MessageBoxButton.OK, MessageBoxImage.Information);
@@ -314,9 +351,9 @@ namespace Solmevex
             {
                 // This logging block is not part of the else chain below. A Close timeout can
                 // therefore be logged here and again in its own branch.
-                if (ca3cbdbf4e2ce1edc45dd020577e9ede7)
+                if (_IsDevicesBusy)
                 {
-                    if ((e.Operation == MedinaSession.Operations.Close) && !c0ad38547218ecf84c92fc62027805f6b)
+                    if ((e.Operation == MedinaSession.Operations.Close) && !_ExitAll)
                     {
                         log.Debug("DIAG: Close Operation Timeout Occurred");
                     }
@@ -326,16 +363,16 @@ namespace Solmevex
                     }
                 }
 
-                // An Open timeout without c4445449a936fa99c146080715a398141 set skips this branch
+                // An Open timeout without _SessionIsEstablished set skips this branch
                 // and reaches the final else, where it is logged as an error and may clear the
                 // monitor window.
-                if ((e.Operation == MedinaSession.Operations.Open) && c4445449a936fa99c146080715a398141)
+                if ((e.Operation == MedinaSession.Operations.Open) && _SessionIsEstablished)
                 {
-                    // Setting ca07a19304ad7ba001799b8674c491b2d makes the next successful QueryId
-                    // restart cf07575c901a07f2762933af26586541d instead of starting OpQueryAll.
+                    // Setting _IsHandlingRequestInterval makes the next successful QueryId
+                    // restart _waitForQueryIdFlush instead of starting OpQueryAll.
                     // The flag is cleared again only when OpenConnection opens a fresh link.
-                    ca07a19304ad7ba001799b8674c491b2d = true;
-                    Rtu rtu = c7e3d61e6b016bf79580a1b77bd1f8a52.ConnectedRtu;
+                    _IsHandlingRequestInterval = true;
+                    Rtu rtu = Session.ConnectedRtu;
 
                     log.Debug("DIAG: Ping Operation Active notification started");
 
@@ -358,13 +395,13 @@ namespace Solmevex
                 else if (e.Operation == MedinaSession.Operations.Ping)
                 {
                     // Both branches do the same thing. Only the message text differs, depending on
-                    // c0efe42f518c19ea0bfa10a1dbb637960.
-                    if (c0efe42f518c19ea0bfa10a1dbb637960)
+                    // _IsFirmwareDownload.
+                    if (_IsFirmwareDownload)
                     {
                         log.Error("DIAG: Ping Operation Timeout Occurred");
                         // PollRetry is turned off on a ping timeout. Only a later successful Open
                         // or a cancelled firmware promotion in this handler turns it back on.
-                        c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = false;
+                        Session.PollRetry = false;
                         MessageBoxResult result = MessageBox.Show("The connection to the " + 
                                                         AppHelper.GetAppHelper().Product + 
                                                         " device has timed out. The Supervising System is no longer communicating.", 
@@ -374,7 +411,7 @@ namespace Solmevex
                     else
                     {
                         log.Error("DIAG: Ping Operation Timeout Occurred");
-                        c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = false;
+                        Session.PollRetry = false;
                         MessageBoxResult result = MessageBox.Show("The connection to the " + 
                                                         AppHelper.GetAppHelper().Product + 
                                                         " device has timed out. The device appears to be disconnected.",
@@ -382,7 +419,7 @@ namespace Solmevex
                                                         MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
-                else if ((e.Operation == MedinaSession.Operations.Close) && !c0ad38547218ecf84c92fc62027805f6b)
+                else if ((e.Operation == MedinaSession.Operations.Close) && !_ExitAll)
                 {
                     log.Debug("DIAG: Close Operation Timeout Occurred");
                 }
@@ -420,7 +457,7 @@ namespace Solmevex
             else
             {
                 log.Error("DIAG: unimplemented status received: " + e.Operation.ToString() + " operation, " + e.CompletionState.ToString() + " return value");
-                c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = false;
+                Session.PollRetry = false;
                 MessageBox.Show("Received Unimplemented status: " + 
                                 e.Operation.ToString() + " operation, " + 
                                 e.CompletionState.ToString() + " return value",
@@ -429,13 +466,85 @@ namespace Solmevex
             }
 
             // This runs after every completion state, so the profile is saved only once no
-            // operation is in progress, ca3cbdbf4e2ce1edc45dd020577e9ede7 is false and
-            // c0ad38547218ecf84c92fc62027805f6b is true. A successful Open clears both of those
+            // operation is in progress, _IsDevicesBusy is false and
+            // _ExitAll is true. A successful Open clears both of those
             // flags, so that completion alone never triggers a save.
-            if (!c7e3d61e6b016bf79580a1b77bd1f8a52.OperationInProgress && !ca3cbdbf4e2ce1edc45dd020577e9ede7 && c0ad38547218ecf84c92fc62027805f6b)
+            if (!Session.OperationInProgress && !_IsDevicesBusy && _ExitAll)
             {
                 Dispatcher.BeginInvoke((Action)delegate() { SaveProfile(); });
             }
+        }
+
+        /// <summary>
+        /// Shows the port and connection state.
+        /// </summary>
+        private void RefreshPortLabel()
+        {
+            UpdateConnectionIndicators();
+        }
+
+        /// <summary>
+        /// Starts the device query timer of the open connection again.
+        /// </summary>
+        private void SetQueryTimer()
+        {
+            if (DeviceQueryTimer != null)
+            {
+                Dispatcher.BeginInvoke((Action)DeviceQueryTimer.Start);
+            }
+        }
+
+        /// <summary>
+        /// The command states depend on the connection, so they are asked for again.
+        /// </summary>
+        private void AreTimerDependentControlsEnabled()
+        {
+            System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+        }
+
+        private void AreNonTimerDependentControlsEnabled()
+        {
+            System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+        }
+
+        /// <summary>
+        /// Shows what is known of the connected RTU.
+        /// </summary>
+        private void DisplayRtuSettings()
+        {
+            UpdateConnectionIndicators();
+        }
+
+        private void ShowTelemetryFail()
+        {
+            log.Error("Telemetry to the RTU failed.");
+            MessageBox.Show("The transfer to the RTU failed. The RTU closed the connection.",
+                            AppHelper.GetAppHelper().Product + " Console",
+                            MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        private void DisplayReadBusAndDevicesFail()
+        {
+            log.Error("Reading the bus and devices of the RTU failed.");
+            MessageBox.Show("Reading the bus and devices of the RTU failed.",
+                            AppHelper.GetAppHelper().Product + " Console",
+                            MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        private void ShowPingFail()
+        {
+            log.Error("The RTU did not answer the ping.");
+            MessageBox.Show("The RTU did not answer the ping.",
+                            AppHelper.GetAppHelper().Product + " Console",
+                            MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        /// <summary>
+        /// Saves the user's settings.
+        /// </summary>
+        private void SaveProfile()
+        {
+            Solmevex.Properties.Settings.Default.Save();
         }
      }
 

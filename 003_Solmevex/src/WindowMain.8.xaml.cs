@@ -7,13 +7,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using log4net;
-using logicnp_wrapper;
 using PointCommon;
 using Solmevex.Properties;
 using System.Windows.Media.Effects;
 using Xceed.Wpf.Toolkit;
 using System.ComponentModel;
-using static Medina.SensiusEventLog;
 using MessageBox = System.Windows.MessageBox;
 using Point = PointCommon.Point;
 
@@ -36,22 +34,22 @@ namespace Solmevex
                     {
                         // Keeps the current logging level so it can be restored after the transfer
                         // has suppressed logging.
-                        c21497ed2c61cafda7ce3ad3a33453b43 = GetLoggingLevel();
+                        OldLoggingLevel = GetLoggingLevel();
                         if (Settings.Default.SuppressLoggingOnFileTransfer)
                         {
-                            SetLoggingLevel(c9913067c8c02ea3ea04a87479e299f93, true, false);
+                            SetLoggingLevel(SuppressedLoggingLevel, true, false);
                         }
                         // Poll retries are turned off for the transfer. When the upload cannot
                         // start, both the logging level and the retries are restored below.
-                        c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = false;
+                        Session.PollRetry = false;
                         if (Session.OpFileUpload(PccFileSpec, "PCC.TXT", 0x7ff) == true)
                         {
                             log.Info("Upload started to file " + PccFileSpec);
                         }
                         else
                         {
-                            SetLoggingLevel(c21497ed2c61cafda7ce3ad3a33453b43, false, true);
-                            c7e3d61e6b016bf79580a1b77bd1f8a52.PollRetry = true;
+                            SetLoggingLevel(OldLoggingLevel, false, true);
+                            Session.PollRetry = true;
                             log.Error("Failed to start upload Pcc");
                             MessageBoxResult result = MessageBox.Show("Cannot configure trends", AppHelper.GetAppHelper().Product + ": Error", MessageBoxButton.OK, MessageBoxImage.Error);
                         }
@@ -137,14 +135,14 @@ namespace Solmevex
             }
             // The uploaded file is passed on only to windows that are open and whose option is
             // checked.
-            if (c6b354c4daf8de619646e35b198fc8fc8.IsChecked && this.MonitorWindow != null)
+            if (menuItemTDataMonitor.IsChecked && this.MonitorWindow != null)
             {
                 this.MonitorWindow.UploadedPccFileSpec = this.PccFileSpec;
             }
 
-           if (c45d1d0a4d36311d1bd93a989b7e5de69.IsChecked && this.c092867f0d556f73c07b747cb16040f8d != null)
+           if (menuItemMedinaUploadTrends.IsChecked && this.uploadTrendsWindow != null)
            {
-               this.c092867f0d556f73c07b747cb16040f8d.UploadedPccFileSpec = this.PccFileSpec;
+               this.uploadTrendsWindow.UploadedPccFileSpec = this.PccFileSpec;
            }
     }
 
@@ -155,7 +153,7 @@ namespace Solmevex
                     log.Debug("CheckTrends is checking");
                     if (TalnoVelConnectedAndReady)
                     {
-                        if (c12a14fed8e89986ffafb2fca5b1919f3==0)
+                        if (_TrendPointIndex==0)
                         {
                             // Blocks the calling thread, polling every 10 ms, until the session is
                             // idle. Nothing bounds the wait.
@@ -168,7 +166,7 @@ namespace Solmevex
                             // The unit's clock is set in UTC, from the local clock.
                             utc = DateTime.Now.ToUniversalTime();
  
-                            bool res = this.c7e3d61e6b016bf79580a1b77bd1f8a52.OpSetTimeLong(utc);
+                            bool res = this.Session.OpSetTimeLong(utc);
                             if (res == true)
                             {
                                 log.Debug("OpSetTime " + utc.ToString());
@@ -189,7 +187,7 @@ namespace Solmevex
                     // The list of points with trends enabled is rebuilt from the PCC file only
                     // when the index is 0. Later calls reuse it, so each call configures just the
                     // one point at the current index.
-                    if (c12a14fed8e89986ffafb2fca5b1919f3==0)
+                    if (_TrendPointIndex==0)
                     {
                         bool IsExpectedBinaryOutputStatusInBitmapResult=false;
                         bool IsCHN48 = false;
@@ -197,19 +195,19 @@ namespace Solmevex
                         if (PointConfigurationSerializer.ReadPccFile(ref pointConfigurationWithCHN48, this.PccFileSpec, ref IsExpectedBinaryOutputStatusInBitmapResult, ref IsCHN48))
                         {
                             this.CheckModbusSettings(IsCHN48);//a59 True is the exception case where CHN45 and CHN48 are addresses 2 and 3
-                            this.ca5c41f6f530d8f511aa68be85723d5b1 = new List<Point>();
+                            this._Points = new List<Point>();
                             foreach (Point point in pointConfigurationWithCHN48.Points) 
                             {
                             if(point.CurrentTrend.Enabled == true)
                                 {
-                                    this.ca5c41f6f530d8f511aa68be85723d5b1.Add(point);
+                                    this._Points.Add(point);
                                 }
                             }
                         }
                     }
-                    if (this.ca5c41f6f530d8f511aa68be85723d5b1 != null && this.ca5c41f6f530d8f511aa68be85723d5b1.Count > c12a14fed8e89986ffafb2fca5b1919f3)
+                    if (this._Points != null && this._Points.Count > _TrendPointIndex)
                     {
-                        Point trendSelectedPoint = this.ca5c41f6f530d8f511aa68be85723d5b1[c12a14fed8e89986ffafb2fca5b1919f3];
+                        Point trendSelectedPoint = this._Points[_TrendPointIndex];
                         TrendPointType trendPointType = TrendPointType.Unknown;
                         // These checks run in turn and a later match overrides an earlier one. A
                         // point of none of these types stays Unknown.
@@ -242,7 +240,7 @@ namespace Solmevex
                                     }
                                     // Convert.ToByte throws OverflowException if the point number
                                     // is outside 0 to 255.
-                                    if (this.c7e3d61e6b016bf79580a1b77bd1f8a52.OpTrendCreate(trendPointType, Convert.ToByte(trendSelectedPoint.Number), statistic, periodInMinutes, localAlignment) == true)
+                                    if (this.Session.OpTrendCreate(trendPointType, Convert.ToByte(trendSelectedPoint.Number), statistic, periodInMinutes, localAlignment) == true)
                                     {
                                         log.Info("Trends.Configure " + "Point " + trendSelectedPoint.Name + " " + trendSelectedPoint.CurrentTrend.Alignment + " " + trendSelectedPoint.CurrentTrend.Period + " Ok");
                                     }
@@ -251,7 +249,7 @@ namespace Solmevex
                                         // A failed create is reported only while the session still
                                         // shows an operation in progress. Otherwise it fails with
                                         // no message or log.
-                                        if (this.c7e3d61e6b016bf79580a1b77bd1f8a52.OperationInProgress)
+                                        if (this.Session.OperationInProgress)
                                         {      
                                             MessageBoxResult result3 = MessageBox.Show("Trend of type " + trendPointType + " with number " + Convert.ToByte(trendSelectedPoint.Number) + " could not be configured.", AppHelper.GetAppHelper().Product + ": Error", MessageBoxButton.OK, MessageBoxImage.Error);
                                             log.Error("Trend of type " + trendPointType + " with number " + Convert.ToByte(trendSelectedPoint.Number) + " could not be configured.");
@@ -275,9 +273,9 @@ namespace Solmevex
             // goes back to 0, trends are no longer pending and temp files are removed. With an
             // empty list, Count - 1 is -1, so index 0 finishes at once. This reset also runs after
             // the error branch above if a list is left from an earlier call.
-            if (ca5c41f6f530d8f511aa68be85723d5b1 != null && c12a14fed8e89986ffafb2fca5b1919f3 >= (ca5c41f6f530d8f511aa68be85723d5b1.Count - 1))
+            if (_Points != null && _TrendPointIndex >= (_Points.Count - 1))
             {
-                c12a14fed8e89986ffafb2fca5b1919f3 = 0;
+                _TrendPointIndex = 0;
                 NeedToConfigureTrends = false;
                 DeleteTempFiles();
             }
@@ -292,7 +290,7 @@ namespace Solmevex
         {
            // The check runs only for a Modbus unit that is connected, idle and supports hard
            // forced polls. In any other case it returns without a warning.
-           if (this.cd4f534a3e5df01fd9abd56e35b5234b9.Stack == StackType.Modbus)
+           if (this.PointConfig.Stack == StackType.Modbus)
            {
               if (TalnoVelConnectedAndReady)
               {

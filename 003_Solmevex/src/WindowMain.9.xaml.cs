@@ -10,24 +10,13 @@ using log4net;
 
 using Microsoft.Win32;
 
-using Mts.ClientExceptions;
-using iCLib;
 
 using Medina;
-using Medina.GmtStatusPage;
-using Medina.Session;
-using MedinaConsole;
 using PointCommon;
-using Side2SideInterface;
 
-using Solmevex.CTCONFIG;
-using Solmevex.HelpInfo;
-using Solmevex.IHistorical;
 using Solmevex.Properties;
-using Medina.Server;
 using USBClassLibrary;
 
-using ModHmMan;
 using System.Windows.Markup;
 using System.ComponentModel;
 using System.Resources;
@@ -57,7 +46,7 @@ namespace Solmevex
 						if (System.Windows.MessageBoxResult.OK ==
 							MessageBox.Show($"The {AppHelper.GetAppHelper().Product} file{Environment.NewLine}{Environment.NewLine}has not been authorized to be read. Please contact{Environment.NewLine}{AppHelper.GetAppHelper().Product}{Environment.NewLine}{Environment.NewLine}to activate this feature in {AppHelper.GetAppHelper().Product}.",
 								AppHelper.GetAppHelper().Product + " Error", MessageBoxButton.OKCancel, MessageBoxImage.Information, MessageBoxResult.OK)) {
-							this.c0d65851ce92b8f968a286632919cc3fd = true;
+							this._IsSettingChange = true;
 
 							// Both branches flag the loaded configuration as dirty before handing
 							// it to SetNewConfig.
@@ -95,7 +84,7 @@ namespace Solmevex
 						}
 					}
 					else {
-						this.c0d65851ce92b8f968a286632919cc3fd = true;
+						this._IsSettingChange = true;
 
 						config.Dirty = true;
 						this.SetNewConfig(config);
@@ -109,7 +98,7 @@ namespace Solmevex
 		Return to a default configuration.", AppHelper.GetAppHelper().Product + @" Error", MessageBoxButton.OK, MessageBoxImage.Error);
 			}
 		}
-        public DateTime GetTimeNow()
+        public string GetTimeNow()
         {
             DateTime d;
             d = new DateTime();
@@ -123,7 +112,7 @@ namespace Solmevex
             {
                 d = DateTime.UtcNow;
             }
-            return d;
+            return d.ToString("yyyyMMdd_HHmmss");
         }
         private DateTime LastRtuTime;
         private void WindowMainDrop(object sender, DragEventArgs e)
@@ -139,9 +128,9 @@ namespace Solmevex
                     // Only the first existing file for which ExitApplication returns true is
                     // loaded. If ExitApplication returns false, the next file is tried and asked
                     // about again.
-                    if (File.Exists(fullFileSpec) && ExitApplication())
+                    if (File.Exists(fullFileSpec) && ConfigWasSaved())
                     {
-                        LoadAndRestartConfig(fullFileSpec);
+                        OpenPointConfigFile(fullFileSpec);
                         // The drop comes from another window, so this one is brought to the front
                         // after loading.
                         var isActive = this.Activate();
@@ -186,6 +175,14 @@ namespace Solmevex
             LastRtuTime = Session.ConnectedRtu.LastKnownTime.AsDateTime;            
             UpdateRtuExceptionsDisplay(); 
             CurrentValueGetter.Instance.GetCurrentValues(this, this, CurrentValueGetter.CvType.AutoRead);    
+        }
+
+        /// <summary>
+        /// Shows the state of the connected RTU.
+        /// </summary>
+        private void UpdateRtuExceptionsDisplay()
+        {
+            UpdateConnectionIndicators();
         }
 
         private void ReadRtuTimeLong()

@@ -12,11 +12,8 @@ using System.Windows.Forms;
 using System.IO;
 using System.ComponentModel;
 using System.Reflection;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Ionic.Zip;
 using System.IO.Compression;
 using USBClassLibrary;
-using System.Management;
 using System.Windows.Threading;
 using System.Media;
 using LogicNP.CryptoLicensing;
@@ -87,7 +84,7 @@ namespace Solmevex
             // in logLevel when logging is configured.
             logLevel = Solmevex.Properties.Settings.Default.LogLevel;
             InitializeComponent();
-            DataContext = this._main;
+            DataContext = this.PointConfig;
 
             ConfigureLogging();
 
@@ -98,7 +95,7 @@ namespace Solmevex
             // Start-up state: the RTU is treated as asleep, the connection stack as i01 and the
             // SLIP window as hidden until a device says otherwise.
             RtuAsleep = true;
-            connectionStackType = StackType.i01;
+            ConnectedRtuStack = StackType.i01;
             showSlipWindow = false;
 
             // wait until query ID has flushed through the RTU before issuing next command
@@ -214,7 +211,7 @@ namespace Solmevex
                             // new-configuration dialog, the remembered defaults and the licence
                             // key step at the end. A failed load falls through to the normal
                             // startup path.
-                            if (GetConfiguration(App.CommandLineParameters[0]))
+                            if (OpenPointConfigFile(App.CommandLineParameters[0]))
                             {
                                 return;
                             }
@@ -248,13 +245,13 @@ namespace Solmevex
                     // constructor runs.
                     HideConnectMenu();
 
-                    MenuMenuOptionsWindowMonitor.IsChecked = false;
+                    menuItemTDataMonitor.IsChecked = false;
                     MonitorWindow = null;
 
-                    MenuMenuOptionsSubmersionCalibrationWindow.IsChecked = false;
+                    menuItemSubmersionCalibration.IsChecked = false;
                     SubmersionCalibrationWindow = null;
 
-                    MenuMenuOptionsSubmersionCalibrationWindow.IsChecked = false;
+                    menuItemSubmersionCalibration.IsChecked = false;
                     SubmersionCalibrationWindow = null;
 
                     System.Environment.Exit(1);
@@ -309,11 +306,8 @@ namespace Solmevex
             // The stored licence key is handed to the licensing object only when it is non-empty.
             if (Solmevex.Properties.Settings.Default.LicenseKey.Length > 0)
             {
-                cl.LicenseCode = Solmevex.Properties.Settings.Default.LicenseKey;
+                license.LicenseCode = Solmevex.Properties.Settings.Default.LicenseKey;
             }
-
-            // The licensing object is disposed straight after the key is applied.
-            cl.Dispose();
 
         }
     }

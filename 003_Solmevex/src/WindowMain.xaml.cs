@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
+using Medina;
 
 namespace Solmevex
 {
@@ -49,7 +50,7 @@ namespace Solmevex
         /// <summary>
         /// True if the communications port is connecting somehow to a device
         /// </summary>
-        bool _SerialPortIsOpen = false;
+        bool rtuSerialPortIsOpen = false;
 
         /// <summary>
         /// True if we are connected via a 71 cable to an RTU and we successfully established a session with the device
@@ -125,24 +126,24 @@ namespace Solmevex
         /// Null until assigned. PointConfigFileSpec is derived from this object, so the two need to
         /// be kept in step.
         /// </summary>
-        private PointCommon.PointConfiguration _Configuration;
+        public PointCommon.PointConfiguration PointConfig;
 
-        private SerialConnection _SerialPort;
+        private SerialConnection serialPort;
 
-        private USBClassLibrary.USBClass _UsbCtlr;
+        private USBClassLibrary.USBClass usbClass;
 
-        private Medina.MedinaSession _ExecSession;
+        public Medina.MedinaSession Session;
 
         /// <summary>
         /// The calculator and list windows start null. A WPF window cannot be shown again once
         /// closed, because Show throws InvalidOperationException, so a closed one has to be
         /// replaced with a new instance.
         /// </summary>
-        private WindowBatteryLifeCalculator _BatteryLifeCalculator;
+        private WindowBatteryLifeCalculator batteryLifeWindow;
 
-        private WindowUploadTrends _UploadTrendsCalculator;
+        private WindowUploadTrends uploadTrendsWindow;
 
-        private WindowPointsListSummary _PointListWindow;
+        private WindowPointsListSummary pointsListSummaryWindow;
 
         /// <summary>
         /// We want the user the know when we are connected to an RTU, using a '1980s' traffic light convention for return values
@@ -172,10 +173,10 @@ namespace Solmevex
         private int _ThresholdHalfInactivityTimerTicks = 20;
 
         /// <summary>
-        /// Null until a license object is assigned. The CryptoLicensing members can only be used
-        /// after that.
+        /// The one licence object of the window: the constructor and Window_Loaded apply the stored
+        /// key to it, and the Pro gates read its status. It lives as long as the window.
         /// </summary>
-        private LogicNP.CryptoLicensing.CryptoLicense _CryptoLicense;
+        private LogicNP.CryptoLicensing.CryptoLicense license = new LogicNP.CryptoLicensing.CryptoLicense("YOUR_VALIDATION_KEY");
 
         /// <summary>
         /// Communications mode of the connected RTU
@@ -216,7 +217,145 @@ namespace Solmevex
         /// Configured points
         /// </summary>
         private List<PointCommon.Point> _Points;
+
+        /// <summary>
+        /// Name of the logging level in force: Default, Debug, Information, Warning or Error
+        /// </summary>
+        private string logLevel;
+
+        /// <summary>
+        /// Logging level kept while logging is suppressed, so it can be put back
+        /// </summary>
+        public string OldLoggingLevel;
+
+        /// <summary>
+        /// Logging level used while logging is suppressed
+        /// </summary>
+        public string SuppressedLoggingLevel = "Error";
+
+        /// <summary>
+        /// Stack of the connected RTU
+        /// </summary>
+        public PointCommon.StackType ConnectedRtuStack;
+
+        /// <summary>
+        /// True if the SLIP window is shown
+        /// </summary>
+        private bool showSlipWindow;
+
+        /// <summary>
+        /// Paces the next command after a query ID has passed through the RTU
+        /// </summary>
+        private System.Windows.Threading.DispatcherTimer _waitForQueryIdFlush;
+
+        /// <summary>
+        /// True once a firmware download has started
+        /// </summary>
+        private bool _IsFirmwareDownload;
+
+        /// <summary>
+        /// True once a configuration (or command file) download has started
+        /// </summary>
+        private bool _IsConfigDownload;
+
+        /// <summary>
+        /// True once a configuration upload has started
+        /// </summary>
+        private bool fileTransferWasSuccessful_;
+
+        /// <summary>
+        /// True once a diagnostic file fetch has started
+        /// </summary>
+        private bool syncTime_;
+
+        /// <summary>
+        /// True while the calibration values are checked after a transfer
+        /// </summary>
+        private bool checkCV_;
+
+        /// <summary>
+        /// True when the uploaded file is to be checked on the next connection
+        /// </summary>
+        private bool checkFileTransferOnComplete_;
+
+        /// <summary>
+        /// True when the RTU is to be reset once the application transfer completes
+        /// </summary>
+        private bool appComplete;
+
+        /// <summary>
+        /// True when an operation completed and the RTU still needs its reset
+        /// </summary>
+        private bool operationComplete;
+
+        /// <summary>
+        /// True when the configuration transfer of the calibration values is to be set up
+        /// </summary>
+        private bool configComplete;
+
+        /// <summary>
+        /// True while the RTU is reset by the program
+        /// </summary>
+        private bool softRtuReset;
+
+        /// <summary>
+        /// True while the window must not be closed
+        /// </summary>
+        private bool canNotCloseWindow;
+
+        /// <summary>
+        /// True while a delayed close is pending
+        /// </summary>
+        private bool delayedClosing;
+
+        /// <summary>
+        /// True if the RTU holds the file last asked about
+        /// </summary>
+        private bool PemFileExists;
+
+        /// <summary>
+        /// Seconds counted for the trend transfer
+        /// </summary>
+        private int calibrationTimeout_;
+
+        /// <summary>
+        /// Index of the trend point configured next
+        /// </summary>
+        private int _TrendPointIndex;
+
+        /// <summary>
+        /// Ticks since the RTU time was last queried
+        /// </summary>
+        private int _TimeQueryTicks;
+
+        /// <summary>
+        /// Ticks since the RTU operational state was last queried
+        /// </summary>
+        private int _StateQueryTicks;
         #endregion Fields
+
+        #region Properties
+        /// <summary>
+        /// True while the connected RTU sleeps
+        /// </summary>
+        public bool RtuAsleep { get; set; }
+
+        /// <summary>
+        /// True while the serial port to the RTU is open
+        /// </summary>
+        public bool TalnoVelConnected
+        {
+            get { return rtuSerialPortIsOpen; }
+        }
+
+        /// <summary>
+        /// True while the port is open and the session knows the connected TalnoVel RTU
+        /// </summary>
+        public bool TalnoVelConnectedAndReady
+        {
+            get { return TalnoVelConnected && Session != null && Session.IsConnected && Session.ConnectedRtu is TalnoVelRtu; }
+        }
+        #endregion Properties
 
         #region Events
         /// <summary>

@@ -15,6 +15,9 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using System.Xml;
 using System.Xml.Serialization;
+// The configuration points are PointCommon points; the connected RTU's points carry Medina natures.
+using PointNature = PointCommon.Point.PointNature;
+using StringPoint = PointCommon.StringPoint;
 
 namespace Solmevex
 {
@@ -407,7 +410,7 @@ namespace Solmevex
                                         analoguePoint.IsSelectedForUse = pointFromPcc.IsSelectedForUse;
 
                                         // Update functionality
-                                        if (analoguePoint.Nature == PointNature.Status && pointFromPcc.Nature == PointNature.ModbusInput)
+                                        if (analoguePoint.Nature == Medina.PointNature.Status && pointFromPcc.Nature == PointNature.ModbusInput)
                                         {
                                             switch ((UploadedPcc.Points.Find(p => p.Number == analoguePoint.Number) as ModbusAnalogueInputPoint).DataFormat)
                                             {
@@ -455,7 +458,7 @@ namespace Solmevex
                                                     break;
                                             }
                                         }
-                                        else if (analoguePoint.Nature == PointNature.Analogue && pointFromPcc.Nature == PointNature.Analogue)
+                                        else if (analoguePoint.Nature == Medina.PointNature.Analogue && pointFromPcc.Nature == PointNature.Analogue)
                                         {
                                             if (((AnalogueInputPoint)pointFromPcc).Scaled)
                                             {
@@ -551,7 +554,7 @@ namespace Solmevex
                                         // configuration, or it is a calculation point whose
                                         // configured nature is one of these digital kinds.
                                         if (pointFromPcc.Name == _parentWindow.Session.ConnectedRtu.Digitals[i].Name ||
-                                            _parentWindow.Session.ConnectedRtu.Digitals[i].Nature == PointNature.Calculation &&
+                                            _parentWindow.Session.ConnectedRtu.Digitals[i].Nature == Medina.PointNature.Calculation &&
                                             (pointFromPcc.Nature == PointNature.NoneDigital || pointFromPcc.Nature == PointNature.Digital ||
                                             pointFromPcc.Nature == PointNature.CommsStatus || pointFromPcc.Nature == PointNature.PowerOutage ||
                                             pointFromPcc.Nature == PointNature.BatteryTestStatus || pointFromPcc.Nature == PointNature.SecurityTripStatus))
@@ -580,7 +583,7 @@ namespace Solmevex
                                         // Counters also need IsConfigured in the configuration.
                                         // Otherwise they are never shown.
                                         if (pointFromPcc.IsConfigured && (pointFromPcc.Name == _parentWindow.Session.ConnectedRtu.PulseCounters[i].Name ||
-                                            (_parentWindow.Session.ConnectedRtu.PulseCounters[i].Nature == PointNature.Calculation && (pointFromPcc.Nature == PointNature.Counter ||
+                                            (_parentWindow.Session.ConnectedRtu.PulseCounters[i].Nature == Medina.PointNature.Calculation && (pointFromPcc.Nature == PointNature.Counter ||
                                             pointFromPcc.Nature == PointNature.CounterTimer || pointFromPcc.Nature == PointNature.RollOverCounter || pointFromPcc.Nature == PointNature.TimerMinutes ||
                                             pointFromPcc.Nature == PointNature.TimerHours || pointFromPcc.Nature == PointNature.TimerDays))))
                                         {
@@ -633,7 +636,7 @@ namespace Solmevex
                                     if (UploadedPcc.Points.Find(p => p.Number == _parentWindow.Session.ConnectedRtu.Strings[i].Number && p is StringPoint) is StringPoint pointFromPcc)
                                     {
                                         if (pointFromPcc.Name == _parentWindow.Session.ConnectedRtu.Strings[i].Name ||
-                                            _parentWindow.Session.ConnectedRtu.Strings[i].Nature == PointNature.Calculation &&
+                                            _parentWindow.Session.ConnectedRtu.Strings[i].Nature == Medina.PointNature.Calculation &&
                                             (pointFromPcc.Nature == PointNature.Calculation || pointFromPcc.Nature == PointNature.DateDDMM ||
                                              pointFromPcc.Nature == PointNature.DateMMDD || pointFromPcc.Nature == PointNature.Time12 ||
                                              pointFromPcc.Nature == PointNature.Time24 || pointFromPcc.Nature == PointNature.Timer))

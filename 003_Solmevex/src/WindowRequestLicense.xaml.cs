@@ -10,7 +10,6 @@ using PointCommon;
 using LogicNP.CryptoLicensing;
 using System.Net.Mail;
 using System.Net;
-using Solmevex.Medina;
 using Solmevex.Properties;
 
 namespace Solmevex

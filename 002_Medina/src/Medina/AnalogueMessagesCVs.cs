@@ -30,11 +30,11 @@ namespace Medina
             }
 
             if (m_ShoppingList.PointRanges[0].PointType !=
-                        MedinaMessage.eMedinaPointType.Analogue)
+                        PointType.Analogue)
             {
                 throw new ArgumentException("A " + _messageName +
                         " message must request points of type " +
-                        MedinaMessage.eMedinaPointType.Analogue.ToString() +
+                        PointType.Analogue.ToString() +
                         " not " + m_ShoppingList.PointRanges[0].PointType.ToString(), "shoppingList");
             }
         }
@@ -120,11 +120,11 @@ namespace Medina
             }
 
             if (m_ShoppingList.PointRanges[0].PointType !=
-                        MedinaMessage.eMedinaPointType.Analogue)
+                        PointType.Analogue)
             {
                 throw new ArgumentException("A " + _messageName +
                         " message must request points of type " +
-                        MedinaMessage.eMedinaPointType.Analogue.ToString() +
+                        PointType.Analogue.ToString() +
                         " not " + m_ShoppingList.PointRanges[0].PointType.ToString(), "shoppingList");
             }
 
@@ -196,10 +196,10 @@ namespace Medina
             }
 
             if (shoppingList.PointRanges[0].PointType !=
-                        MedinaMessage.eMedinaPointType.Analogue)
+                        PointType.Analogue)
             {
                 throw new ArgumentException("The point ranges must be of type " +
-                        MedinaMessage.eMedinaPointType.Analogue.ToString() +
+                        PointType.Analogue.ToString() +
                         " not " + shoppingList.PointRanges[0].PointType.ToString(), "shoppingList");
             }
 

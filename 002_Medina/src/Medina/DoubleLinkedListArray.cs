@@ -307,6 +307,17 @@ namespace Medina
 
         }
         /// <summary>
+        /// Copies the values front to back into a new array.
+        /// </summary>
+        public T[] ToArray()
+        {
+            T[] array = new T[Count];
+            int i = 0;
+            foreach (T value in HeadToTail) array[i++] = value;
+            return array;
+        }
+
+        /// <summary>
         /// Drops both ends. The list then reports Count 0 and yields nothing when enumerated.
         /// </summary>
         public void Clear()

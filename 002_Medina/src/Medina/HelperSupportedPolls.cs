@@ -7,7 +7,10 @@ namespace Medina
 		public enum PollType
 		{
 			OpGetOperationalState = 0,
-			OpFileExists = 1
+			OpFileExists = 1,
+			// Names the program asks by
+			OperationalState = OpGetOperationalState,
+			HardForced = OpFileExists
 		}
 
 		/// <summary>

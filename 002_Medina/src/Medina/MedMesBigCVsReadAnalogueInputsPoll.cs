@@ -32,11 +32,11 @@ namespace Medina
             }
 
             if (m_ShoppingList.PointRanges[0].PointType !=
-                        MedinaMessage.eMedinaPointType.Analogue)
+                        PointType.Analogue)
             {
                 throw new ArgumentException("A " + _messageName +
                         " message must request points of type " +
-                        MedinaMessage.eMedinaPointType.Analogue.ToString() +
+                        PointType.Analogue.ToString() +
                         " not " + m_ShoppingList.PointRanges[0].PointType.ToString(), "shoppingList");
             }
 
@@ -47,15 +47,15 @@ namespace Medina
          /// must not be reached through this constructor.
          /// </summary>
          public MedMesBigCVsReadAnalogueInputsPoll(int groupAddress, int outstationNumber, bool isAlternate, 
-                                                  bool isFloatingPoint, byte[] points)
+                                                  bool selectiveAccess, byte[] requestedPoints)
         : base(groupAddress, outstationNumber, isAlternate)
         {
             _messageName = "ReadAnalogueInputs";
             _messageIdent = "";
 
-			m_Mode = (byte)(isFloatingPoint ? 0x09 : 0x08);
+			m_Mode = (byte)(selectiveAccess ? 0x09 : 0x08);
 
-			m_points = points;
+			m_points = requestedPoints;
 		}
 		public ShoppingList ShoppingList { get { return m_ShoppingList; } }
 		public byte[] Points { get { return m_points; } }

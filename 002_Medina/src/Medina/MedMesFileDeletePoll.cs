@@ -65,7 +65,7 @@ namespace Medina
             _buf.Add(Convert.ToByte(MessFileDeletePoll));
             _buf.Add(Convert.ToByte(FileFtp));
 
-            AddString(_remoteFileSpec, Medina.All16BitCount);
+            AddString(_remoteFileSpec, All16BitCount);
 
             return _buf.ToArray();
         }

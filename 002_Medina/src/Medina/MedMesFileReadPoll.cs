@@ -75,7 +75,7 @@ namespace Medina
             _buf.Add(Convert.ToByte(FileFtp));
 
             AddUInt16(_blockSize);
-            AddString(_remoteFileSpec, Medina.All16BitCount);
+            AddString(_remoteFileSpec, All16BitCount);
 
             return _buf.ToArray();
         }

@@ -65,7 +65,7 @@ namespace Medina
             _buf.Add(Convert.ToByte(FileFtp));
 
             AddUInt16(_blockSize);
-            AddString(_remoteFileSpec, Medina.All16BitCount);
+            AddString(_remoteFileSpec, All16BitCount);
             AddUInt32(_fileLength);
             AddUInt32(_fileLength);
             AddUInt32(_fileId);

@@ -11,6 +11,15 @@ namespace Medina {
             this._messageName = StringResources.ReadString(0x7181);
             this._messageIdent = StringResources.ReadString(0x717A);
         }
+        
+        /// <summary>
+        /// The erase is confirmed unless the outstation flagged an error in the reply.
+        /// </summary>
+        public bool Erased {
+            get {
+                return !this._osErrBitSet;
+            }
+        }
         /// <summary>
         /// Encodes the object into a class appropriate Medina Message.
         /// </summary>

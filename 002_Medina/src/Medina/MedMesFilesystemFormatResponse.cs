@@ -28,6 +28,14 @@ namespace Medina
         #endregion
 
         /// <summary>
+        /// The filesystem is confirmed unless the outstation flagged an error in the reply.
+        /// </summary>
+        public bool Exists
+        {
+            get { return !_osErrBitSet; }
+        }
+
+        /// <summary>
         /// Encode the filesystem format response message into an array of bytes.
         /// </summary>
         /// <returns>Byte array with the encoded bytes of the message.</returns>

@@ -64,7 +64,7 @@ namespace Medina
     public class MedMesOSIdentification : MedinaMessage
     {
         public MedMesOSIdentification(int groupAddress, int outstationNumber)
-            : base(groupAddress, outstationNumber, MessageDirection.OUTSTN_TO_CENTRE)
+            : base(groupAddress, outstationNumber, MessageDirection.Response)
         {
             _messageName = "OS identification";
             _messageIdent = "94";
@@ -72,7 +72,7 @@ namespace Medina
 
         public MedMesOSIdentification(int groupAddress, int outstationNumber, bool isAlternate,
             bool osErrBitSet) :
-            base(groupAddress, outstationNumber, isAlternate, osErrBitSet, MessageDirection.OUTSTN_TO_CENTRE)
+            base(groupAddress, outstationNumber, isAlternate, osErrBitSet, MessageDirection.Response)
         {
             _messageName = "OS identification";
             _messageIdent = "94";

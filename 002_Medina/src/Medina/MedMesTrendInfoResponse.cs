@@ -184,9 +184,9 @@ namespace Medina
             {
                 // number retrieved is a string (520 compliance) only if RTU is 
                 // a 520 FDL and has config mode 17 or lower
-                if ((rtu.hwType == RtuLib.RtuHwType.Rtu520FDL ||
-                    rtu.hwType == RtuLib.RtuHwType.Rtu520FDLv2 ||
-                    rtu.hwType == RtuLib.RtuHwType.Rtu520FDLv3)
+                if ((rtu.hwType == HardwareType.Rtu520FDL ||
+                    rtu.hwType == HardwareType.Rtu520FDLv2 ||
+                    rtu.hwType == HardwareType.Rtu520FDLv3)
                     && rtu.ConfigInfo.ConfigNumberAsValue <= 17)
                 {
                     // Older 520 FDL configurations, at mode 17 or lower, send the available count

@@ -81,6 +81,24 @@ namespace Medina
         FloatSixtyFour,
         /// <value>raw value</value>
         Raw,
+        /// <value>a width that may still switch to 64 bit float (AnaloguePoint.Float)</value>
+        Either,
+        /// <value>no width required: a CVs read accepts either analogue format</value>
+        undefined,
+        // Other names the callers use for the widths above
+        /// <value>the packed analogue without the double width marker</value>
+        oneByte = SignedThirteen,
+        NARROW = SignedThirteen,
+        /// <value>the plain 16 bit analogue, sent after the double width marker</value>
+        twoByte = UnsignedSixteen,
+        Pointwidth16Bit = UnsignedSixteen,
+        _16Bit = UnsignedSixteen,
+        Word = UnsignedSixteen,
+        Bit16 = UnsignedSixteen,
+        Sixteen = SignedSixteen,
+        ThirtyTwo = SignedThirtyTwo,
+        _thirtyTwoBit = SignedThirtyTwo,
+        SixtyFour = SignedSixtyFour,
     }
 
     /// <summary>
@@ -115,6 +133,10 @@ namespace Medina
         ThirtyOneBit,
         /// <value>sixty four bit</value>
         SixtyFourBit,
+        /// <value>twenty four bit</value>
+        CounterFormat24Bit,
+        /// <value>counters read as a snapshot by the counter poll</value>
+        COUNTER_SNAPSHOT,
     }
 
     /// <summary>
@@ -130,6 +152,12 @@ namespace Medina
         Message,
         /// <value>start scanning again</value>
         BadData,
+        /// <value>no data to decode or a frame was given up</value>
+        Timeout,
+        // Names LowLevel.DecodeData uses for the values above
+        Continue = Waiting,
+        SOD = Message,
+        Data = BadData,
     }
 
     /// <summary>
@@ -218,9 +246,54 @@ namespace Medina
         /// <value>point yellow hw</value>
         [global::Medina.LocalizableDescription("HardwareTypePointYellow", typeof(global::Support.HardwareTypeResources))]
         PointYellow = 32,
+        // Hardware names RtuConfigInfo, the RTU variants and the session test for. No wire value
+        // is known for them, so they take the free values after PointYellow.
+        RTU100,
+        RTU210,
+        RTU300,
+        RTU300_V2,
+        RTU350,
+        RTU400,
+        RTU401,
+        RTU402,
+        RTU403,
+        RTU404,
+        RTU405,
+        RTU406,
+        RTU407,
+        RTU408,
+        RTU410,
+        RTU500,
+        RTU_MAX,
+        CONTROLLER,
+        TLC,
+        DATALOGGER_250_METER,
+        NODE,
+        NODE_UNRECOGNIZED,
+        NODE_H100,
+        NODE_H200,
+        NODE_H300,
+        PointPlus,
+        DuraTeleMedina,
+        Standalone_M,
+        Standalone_S,
+        NAPCOM_M,
+        Rtu520FDL,
+        Rtu520FDLv2,
+        Rtu520FDLv3,
         /// <value>this is not valid for compatability check</value>
         [global::Medina.LocalizableDescription("HardwareTypeReserved", typeof(global::Support.HardwareTypeResources))]
         Reserved = 255,
+        // Other names the callers use for the types above
+        None = Unset,
+        UNKNOWN = Unset,
+        mmim = MM4_MMIM_MM3P,
+        MmimRack = MM4_MMIM_MM3P,
+        Orange3g = PointOrange,
+        Blue3g = PointBlue,
+        Blue3gRtu = PointBlue,
+        Green3g = PointGreen,
+        Yellow = PointYellow,
     }
 
     /// <summary>
@@ -246,6 +319,14 @@ namespace Medina
         /// <param name="value">value to scale</param>
         /// <returns>the scaled value as a string</returns>
         string GetScaledValueString(float value);
+        /// <summary>
+        /// lowest raw value of the scaling
+        /// </summary>
+        int LowerRawScaling { get; }
+        /// <summary>
+        /// highest raw value of the scaling
+        /// </summary>
+        int UpperRawScaling { get; }
     }
 
     /// <summary>
@@ -283,6 +364,9 @@ namespace Medina
         LIMIT_INTEGER,
         /// <value>Limits are floats</value>
         LIMIT_FLOAT,
+        // Names LimitDefinition uses
+        format_int32 = LIMIT_INTEGER,
+        format_float = LIMIT_FLOAT,
     }
 
     /// <summary>
@@ -317,6 +401,8 @@ namespace Medina
         Slave,
         /// <value>master</value>
         Master,
+        // Name the program uses: it is the master of the RTU it polls
+        Console = Master,
     }
 
     /// <summary>
@@ -353,6 +439,14 @@ namespace Medina
         BatteryRecovery,
         /// <value>Peripheral hardware failure</value>
         HardwareFailure,
+        /// <value>new firmware loaded, not yet commissioned</value>
+        AfterFirmwareUpgrade,
+        // Names the program and the session use
+        Sleeping = Suspend,
+        Running = Wake,
+        InService = Configured,
+        Logging = Configured,
+        DormantAwaitingCommissioning = Unconfigured,
     }
 
     /// <summary>
@@ -364,6 +458,19 @@ namespace Medina
         Input,
         /// <value>Output</value>
         Output,
+        /// <value>no direction assigned</value>
+        NotSpecified,
+        /// <value>derived point</value>
+        Derived,
+        /// <value>copy of a derived point</value>
+        DerivedCopy,
+        // Other names the callers use for the directions above
+        unassigned = NotSpecified,
+        Monitor = Input,
+        Read = Input,
+        Down = Input,
+        Command = Output,
+        ReadWrite = Output,
     }
 
     /// <summary>
@@ -379,6 +486,23 @@ namespace Medina
         Modbus,
         /// <value>points that are sourced from config</value>
         Derived,
+        /// <value>point of no particular nature</value>
+        General,
+        /// <value>current value point</value>
+        Current,
+        /// <value>alarm point</value>
+        Alarm,
+        // Other names the callers use for the natures above
+        NA = General,
+        Undefined = General,
+        // PointConfiguration makes the Modbus point classes from points of this nature
+        Accumulated = Modbus,
+        // Names the monitor window matches against the configuration's natures: a Status
+        // analogue against a Modbus input, an Analogue against a physical analogue, and a
+        // Calculation against the configured kinds of a derived point
+        Status = Modbus,
+        Analogue = External,
+        Calculation = Derived,
     }
 
     /// <summary>
@@ -396,6 +520,12 @@ namespace Medina
         PulseCounter,
         /// <value>string point</value>
         String,
+        // Other names the callers use for the types above
+        pointtypeANALOGUE = Analogue,
+        pointtypeDIGITAL = Digital,
+        pointtypePULSECOUNTER = PulseCounter,
+        pointtypeSTRING = String,
+        Input = Analogue,
     }
 
     /// <summary>
@@ -446,6 +576,21 @@ namespace Medina
         /// <value>do not accept a file of this type</value>
         [global::Medina.LocalizableDescription("SoftwareTypeIllegal", typeof(global::Support.HardwareTypeResources))]
         Illegal = 9,
+        // Software names RtuConfigInfo and the session test for. No wire value is known for them.
+        REMOTE,
+        REPEATER,
+        STUB,
+        OMNI,
+        NODE,
+        Medina,
+        // Other names the callers use for the types above: an RTU variant runs its main system
+        None = Unset,
+        UNKNOWN = Unset,
+        Orange3g = MainSystem,
+        OrangeIoT = MainSystem,
+        Green3g = MainSystem,
+        ColourRtu = MainSystem,
+        MMIM_SW = MainSystem,
     }
 
     /// <summary>
@@ -461,6 +606,14 @@ namespace Medina
         AnalogueInput = '2', 
         /// <value>pulse input type &apos;3&apos;</value>
         PulseInput = '3',
+        // Other names the callers use for the types above
+        Unsupported = Error,
+        Unknown = Error,
+        Digital = DigitalInput,
+        BinaryInput = DigitalInput,
+        Analogue = AnalogueInput,
+        PulseCounter = PulseInput,
+        Counter = PulseInput,
     }
 
     /// <summary>
@@ -476,6 +629,18 @@ namespace Medina
         Maximum = 'C',
         /// <value>minimum of values seen.</value>
         Minimum = 'D',
+        /// <value>sum of values seen.</value>
+        Sum,
+        /// <value>3G signal strength looked up from the value seen.</value>
+        SignalStrengthLookupThreeG,
+        /// <value>no statistic.</value>
+        NoType = 0,
+        // Other names the callers use for the statistics above
+        Sample = CurrentValue,
+        Avg = Average,
+        Max = Maximum,
+        Min = Minimum,
+        Off = NoType,
     }
 
     /// <summary>
@@ -491,5 +656,9 @@ namespace Medina
         SixtyFour = 2,
         /// <value>unknown trend width, check the type and size passed-in.</value>
         Unknown = 99,
+        /// <value>16 bit trend width, values chopped to 16 bits</value>
+        Chop,
+        // Other name the callers use for the width above
+        Thirty2 = ThirtyTwo,
     }
 }

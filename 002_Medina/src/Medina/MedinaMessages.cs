@@ -7,7 +7,7 @@ namespace Medina
 
     public abstract class MedinaMessagePoll : MedinaMessage
     {
-        protected MedinaMessagePoll(int groupAddress, int outstationNumber, bool isAlternate) : base(groupAddress, outstationNumber, isAlternate, MessageDirection.OutofStation) {}
+        protected MedinaMessagePoll(int groupAddress, int outstationNumber, bool isAlternate) : base(groupAddress, outstationNumber, isAlternate, MessageDirection.Poll) {}
 
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
         protected override void EncodeMessageStart(char messageFirstCharacter)
@@ -48,7 +48,7 @@ namespace Medina
 
     public abstract class MedinaMessageResponse : MedinaMessage
     {
-        protected MedinaMessageResponse(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet) : base(groupAddress, outstationNumber, isAlternate, osErrBitSet, MessageDirection.IntoStation) {}
+        protected MedinaMessageResponse(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet) : base(groupAddress, outstationNumber, isAlternate, osErrBitSet, MessageDirection.Response) {}
 
         protected override void EncodeMessageStart(char messageFirstCharacter)
         {

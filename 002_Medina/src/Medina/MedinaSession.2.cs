@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using Support;
+using CounterFormats = Medina.CounterFormatType;
+using Widths = Medina.AnaloguePointWidth;
 
 
 namespace Medina {

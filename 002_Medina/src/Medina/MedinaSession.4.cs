@@ -5,8 +5,6 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Timers;
 
-using Medina.Transport;
-
 namespace Medina
 {
 	/// <summary>
@@ -72,7 +70,27 @@ namespace Medina
 			AlertAcknowledge,
 
 			Filesystem,
-			ValueSet
+			ValueSet,
+
+			ResetRtu,
+
+			// Operations the program's completion handler names that no session operation starts.
+			UpdateConduitMode,
+			TerminateConduitMode,
+			DataExport,
+			ReadRtuSettings,
+			Close,
+			ReadBusAndDevices,
+			PingFail,
+			Disconnect,
+			Ping,
+			RtuSettingsConfirmation,
+
+			// Other names the program uses. Open is the query that opens the session after
+			// identification (OpQueryAll); PromoteFirmware is the diagnostics upload the program
+			// starts through OpFileUpload.
+			Open = QueryAll,
+			PromoteFirmware = UploadFile
 		}
 
 		///<summary>
@@ -88,7 +106,20 @@ namespace Medina
 			WrongBlockSequenceNumber,
 			OpCancelled,
 			Unknown,
-			Disconnected
+			Disconnected,
+
+			Failed,
+			Unsupported,
+			InvalidBusParms,
+
+			// Other names of the states above, as the handlers and the program use them.
+			Success = OK,
+			Successful = OK,
+			Returned = OK,
+			Timeout = TimedOut,
+			Cancelled = OpCancelled,
+			Failure = Failed,
+			Err = Failed
 		}
 
 		#endregion
@@ -168,7 +199,37 @@ namespace Medina
 			SetValueAnalogue,
 
 			ValueSetRead,
-			ValueSetReadRepeated
+			ValueSetReadRepeated,
+
+			ResetRtu,
+
+			// Trend states, consecutive in the order HandleMessage takes them.
+			TrendCreate,
+			TrendDelete,
+			TrendInfo,
+			TrendRead,
+			TrendAcknowledge,
+			TrendList,
+
+			// Steps of the identification, fault and configuration reads (HandleStateMessage,
+			// HandleAcknowledgement) and of the current values poll (HandleResponse).
+			OpCtrlConfigurationRead,
+			OpCtrlOSIdentWrite,
+			OpCtrlScaledValueRead,
+			OpCtrlUpdateCfgId,
+
+			POLL_DIGITAL,
+			POLL_PULSE_COUNTERS,
+			POLL_ANALOGUE,
+			POLL_INTEGRATEDS,
+			GET_STRING,
+
+			// Other names of the states above, as HandleStateMessage and HandleAcknowledgement
+			// use them.
+			OpCtrlOSIdentification = QueryId,
+			OpCtrlOSFaultsRead = QueryFaults,
+			OpCtrlOSFaultsAcknowledgeWrite = ClearErrBits,
+			OpCtrlOperationalStateRead = OperationalState
 		}
 
 		private enum AlertReadPhase
@@ -528,6 +589,7 @@ namespace Medina
 			// Return to Idle
 			currentRtu.InFileRead = false;
 			currentRtu.InFileWrite = false;
+			currentRtu.InFileExists = false;
 
 			if (this.operationCompleted != null)
 			{

@@ -4,6 +4,8 @@ using System.Timers;
 using System.IO;
 using Support;
 using log4net;
+using HwType = Medina.HardwareType;
+using SwTypes = Medina.SoftwareType;
 
 namespace Medina
 {

@@ -247,7 +247,7 @@ namespace Medina
 								break;
 							case PointType.PulseCounter: 
 								_pulseCounterPoints[aNum] = new PulseCounterPoint (point.number, point.derived, point.Name, point.Name,
-									point.Name, _pulsecounterWidth, PointNature.Undefined);
+									point.Name, 0, PointNature.Undefined);
 								_allPoints[i++] = (Point)_pulseCounterPoints[aNum]; 
 								_trendPoints[trendIndex++] = (Point)_pulseCounterPoints[aNum]; 
 								aNum++;

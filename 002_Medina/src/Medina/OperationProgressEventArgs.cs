@@ -13,5 +13,13 @@ namespace Medina
         /// </summary>
         public int PercentComplete;
         public string Message;
+        /// <summary>
+        /// Units done so far, e.g. bytes of a file transfer; 0 when the operation has no count.
+        /// </summary>
+        public int Current;
+        /// <summary>
+        /// Units in the whole operation.
+        /// </summary>
+        public int Total;
     }
 }

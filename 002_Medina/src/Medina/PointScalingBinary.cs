@@ -25,6 +25,12 @@ namespace Medina
         }
         
         /// <summary>
+        /// A binary value is 0 or 1.
+        /// </summary>
+        public int LowerRawScaling { get { return 0; } }
+        public int UpperRawScaling { get { return 1; } }
+
+        /// <summary>
         /// Scale signalled point value.
         /// </summary>
         /// <param name="value"></param>

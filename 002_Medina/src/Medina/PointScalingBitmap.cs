@@ -63,6 +63,12 @@ namespace Medina
         }
 
         /// <summary>
+        /// From no bit to every tagged bit set.
+        /// </summary>
+        public int LowerRawScaling { get { return 0; } }
+        public int UpperRawScaling { get { return (int)_bittags.Keys.Sum(); } }
+
+        /// <summary>
         /// Scale signalled point value.
         /// </summary>
         /// <param name="value"></param>

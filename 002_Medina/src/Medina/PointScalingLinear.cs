@@ -144,6 +144,12 @@ namespace Medina
             return Convert.ToInt64((value - _offset) / _multiplier);
         }
 
+        /// <summary>
+        /// The raw range set by SetScale.
+        /// </summary>
+        public int LowerRawScaling { get { return (int)_rawMin; } }
+        public int UpperRawScaling { get { return (int)_rawMax; } }
+
         public string GetScaledValueString(long value)
         {
             StringBuilder o = new StringBuilder();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Medina
 {
@@ -61,6 +62,12 @@ namespace Medina
 
 
         }
+
+        /// <summary>
+        /// The lowest and highest raw value the table has text for.
+        /// </summary>
+        public int LowerRawScaling { get { return _inputToOutputInt.Count == 0 ? 0 : (int)_inputToOutputInt.Keys.Min(); } }
+        public int UpperRawScaling { get { return _inputToOutputInt.Count == 0 ? 0 : (int)_inputToOutputInt.Keys.Max(); } }
 
         public string GetScaledValueString(long value)
         {

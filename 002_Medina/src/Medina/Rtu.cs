@@ -311,6 +311,23 @@ namespace Medina
         /// </summary>
         public int FirmwareVersionFull { get { return Convert.ToInt16(_configInfo.VersionAndConfigString.Substring(0)); } }
         public int FirmwareVersionShort { get { return Convert.ToInt16(_configInfo.VersionAndConfigString.Substring(3)); } }
+
+        // Lowest FirmwareVersionShort of the features the program offers. No release numbers are
+        // known here, so no firmware is refused.
+        public const int MinimumGreen3gFirmware = 0;
+        public const int MinimumOrange3gFirmware = 0;
+        public const int MinimumThirtyTwoBitAIsFirmware = 0;
+        public const int MinimumDynamicTrendingFirmware = 0;
+        public const int MinimumGireadingsOrangeFirmware = 0;
+        public const int MinimumGireadingOrangeFirmware = 0;
+
+        /// <summary>
+        /// Analogues every 3G unit reports at a fixed index (see SetAdditionalScaling).
+        /// </summary>
+        public enum SystemAnalogues
+        {
+            SignalQuality = 9,
+        }
         public string FirmwareVersionString { get { return _configInfo.VersionAndConfigString; } }
         /// <summary>
         /// remote file read in progress
@@ -423,7 +440,7 @@ namespace Medina
                 // gives false. Throws if AnalogueLimits was set to null.
                 foreach (LimitDefinition ld in _analogueLimitList)
                 {
-                    if (ld.Sent != LimitDefinition.TxState.Done) limits = true;
+                    if (ld.Sent != SendState.sent) limits = true;
                 }
                 return limits;
             }

@@ -49,6 +49,11 @@ namespace Medina
         /// one. For example, 0x1234 gives "123.4". Nibbles above 9 print as two digits, so 0x012B
         /// gives "012.11".
         /// </summary>
+        /// <summary>
+        /// The firmware version is the version of the software the unit runs.
+        /// </summary>
+        public string FirmwareVersion { get { return SoftwareVersionAsString; } }
+
         public string SoftwareVersionAsString
         {
             get
@@ -179,10 +184,11 @@ namespace Medina
                 case (byte)HardwareType.RTU_MAX:
                     this._hardwareType = HardwareType.RTU_MAX;
                     break;
-                // Any byte not listed becomes UNKNOWN, and the raw value is still kept in
-                // _hardwareTypeAsByte.
+                // Any other byte that names a HardwareType member, such as the Point units that
+                // ResolveHardwareVariant tests for, becomes that member; the rest become UNKNOWN.
+                // The raw value is still kept in _hardwareTypeAsByte.
                 default:
-                    this._hardwareType = HardwareType.UNKNOWN;
+                    this._hardwareType = Enum.IsDefined(typeof(HardwareType), (int)this._hardwareTypeAsByte) ? (HardwareType)this._hardwareTypeAsByte : HardwareType.UNKNOWN;
                     break;
             }
 

@@ -361,6 +361,26 @@ namespace Medina
         {
         }
 
+        // Texts of the common digitals: the plain one for a raw 0, the Enabled one for a raw 1.
+        private const string DigitalManualKeyMessage = "Manual Key Off";
+        private const string DigitalManualKeyEnabledMessage = "Manual Key On";
+        private const string DigitalAutoKeyMessage = "Auto Key Off";
+        private const string DigitalAutoKeyEnabledMessage = "Auto Key On";
+        private const string DigitalKeySwitchMessage = "Key Switch Off";
+        private const string DigitalKeySwitchEnabledMessage = "Key Switch On";
+        private const string DigitalLowBatteryMessage = "Battery OK";
+        private const string DigitalLowBatteryEnabledMessage = "Low Battery";
+        private const string DigitalModuleFailMessage = "Module OK";
+        private const string DigitalModuleFailEnabledMessage = "Module Fail";
+        private const string DigitalModemFailMessage = "Modem OK";
+        private const string DigitalModemFailEnabledMessage = "Modem Fail";
+        private const string DigitalClockFailMessage = "Clock OK";
+        private const string DigitalClockFailEnabledMessage = "Clock Fail";
+        private const string DigitalBatterySwitchMessage = "Battery Switch Off";
+        private const string DigitalBatterySwitchEnabledMessage = "Battery Switch On";
+        private const string DigitalModemRingingMessage = "Modem Not Ringing";
+        private const string DigitalModemRingingEnabledMessage = "Modem Ringing";
+
         /// <summary>
         /// Each scale is set by position and only when the point exists, so a unit with fewer
         /// points simply skips the later ones. Point numbers here must match the helper tables'

@@ -57,7 +57,7 @@ namespace Medina
 				// An analogue point gets both the short store and the AnalogueValue store, because
 				// which one gets filled depends on firmware. A counter gets only its own store, so
 				// the other store fields stay null.
-				case PointType.Analogue:
+				case Medina.PointType.Analogue:
 				{
 					// analogue data
 					TrendDataAnalogue = new TrendData<short>();
@@ -67,7 +67,7 @@ namespace Medina
 				}
 				// Other point types, such as digital, get no store. The count properties then
 				// return 0, and the Add methods for them are guarded by the point type.
-				case PointType.PulseCounter:
+				case Medina.PointType.PulseCounter:
 				{
 					// counter data
 					TrendDataCounter = new TrendData<uint>();

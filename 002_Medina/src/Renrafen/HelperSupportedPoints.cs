@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Support;
 
-namespace Renrafen
+namespace Medina
 {
     /// <summary>
     /// All tables are built in the static initializer the first time this class is touched. If any

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Resources;
 using System.Text;
 
-namespace Renrafen
+namespace Medina
 {
 	[global::System.AttributeUsage(global::System.AttributeTargets.All, Inherited = false, AllowMultiple = true)]
 	public sealed class LocalizableDescriptionAttribute : System.ComponentModel.DescriptionAttribute

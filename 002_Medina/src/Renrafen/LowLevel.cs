@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Renrafen {
+namespace Medina {
   /// <summary>
   /// Encapsulates all the low level data link functions.
   /// 
@@ -251,20 +251,12 @@ namespace Renrafen {
           case ReceiveState.Receiving:
             // Look for the DLE or ETX - but other than that get on with reading the data
             if (be.dataPresent) {
-              if (DLE == be.data) {
-                // The DLE result here only changes the message. Either way, the bytes gathered so
-                // far are handed back and a new buffer begins with the DLE.
-                if ((be.time - lastTime) > InterEntryTimeout) {
-                  lastErrorMessage = "SOD.FTLD";
-                } else {
-                  lastErrorMessage = "SOD.M";
-                }
-                lastDecodedData = prevDecodedEntry;
-                prevDecodedEntry = new DoubleLinkedListArray<BufferEntry>();
-                prevDecodedEntry.Clear();
+              if (DLE == be.data && (be.time - lastTime) <= InterEntryTimeout) {
+                // A DLE inside the frame escapes the next byte (see AddEscapes); it is kept with
+                // the data and EncapsulateData removes it once the frame is complete.
                 prevDecodedEntry.Add(be);
-                ret = DecodeReturnValue2.Completed;
-                dnextState = ReceiveState.Framing;
+                ret = DecodeReturnValue2.Incomplete;
+                dnextState = ReceiveState.Receiving;
               } else if (ETX == be.data) {
                 // An ETX that arrives after the timeout does not close the current frame. The old
                 // data is handed back and the ETX starts a new buffer.

@@ -5,13 +5,13 @@ using System.Text;
 
 using Support;
 
-namespace Renrafen
+namespace Medina
 {
     /// <summary>
     /// Poll for digital input pages; the derived flag picks the ident, the start character and
     /// which ranges are included.
     /// </summary>
-    public class MedMesCVsReadDigitalInputsPoll : RenrafenMessagePoll
+    public class MedMesCVsReadDigitalInputsPoll : MedinaMessagePoll
     {
         private ShoppingList _shoppingList;  // the shopping list
         private bool _derived;
@@ -61,7 +61,7 @@ namespace Renrafen
             }
             List<int> lstIndexes = new List<int>(10);
             int iPageIndex;
-            foreach (Renrafen.PointRange pr in _shoppingList.PointRanges)
+            foreach (Medina.PointRange pr in _shoppingList.PointRanges)
             {
                 // Ranges whose Derived flag does not match this poll are skipped, and if none
                 // match, only the message start is sent.

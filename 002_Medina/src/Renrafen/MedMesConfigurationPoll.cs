@@ -3,13 +3,13 @@ using System.Linq;
 
 using Support;
 
-namespace Renrafen
+namespace Medina
 {
     /// <summary>
     /// Configuration poll whose legacy flag chooses both its identity and the request byte it
     /// sends.
     /// </summary>
-    public class MedMesConfigurationPoll : RenrafenMessagePoll
+    public class MedMesConfigurationPoll : MedinaMessagePoll
     {
         private bool _isLegacy;  // control variable
 

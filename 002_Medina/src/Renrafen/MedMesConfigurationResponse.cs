@@ -4,27 +4,27 @@ using System.Text;
 
 using Support;
 
-namespace Renrafen
+namespace Medina
 {
     /// <summary>
     /// Response carrying the RTU hardware and software identity, its configuration number and
     /// optional extra bytes.
     /// </summary>
-    public class MedMesConfigurationResponse : RenrafenMessageResponse
+    public class MedMesConfigurationResponse : MedinaMessageResponse
     {
         private RtuConfigInfo _configInfo;  // configuration information
 
         /// <summary>
-        /// Prepares a RenrafenMessageResponse from a RemoteTerminalUnit retrieved in the Rtu's response to a RenrafenMessagePoll.
+        /// Prepares a MedinaMessageResponse from a RemoteTerminalUnit retrieved in the Rtu's response to a MedinaMessagePoll.
         /// </summary>
         /// <param name="groupAddress">The group address of the station in the network which generated this response. This is normally the
         /// group address of the Sodsmu which polled the outstation that generated this response, or the address of the Somu which received
-        /// this response in error having sent an earlier RenrafenMessagePoll.</param>
+        /// this response in error having sent an earlier MedinaMessagePoll.</param>
         /// <param name="outstationNumber">The outstation number is the number of the outstation within the station that generated this response.
         /// This is to differentiate responses by different outstations with the same HardwareGroupAddress.</param>
         /// <param name="isAlternate">The transmission polarity of the message received, indicating whether this message was generated using the "falling
         /// edge" (alternate) receiver or the "rising edge" (normal) receiver.</param>
-        /// <param name="osErrBitSet">Indication if irregularities prevented the Rtu sending a normal response to the preceding RenrafenMessagePoll.</param>
+        /// <param name="osErrBitSet">Indication if irregularities prevented the Rtu sending a normal response to the preceding MedinaMessagePoll.</param>
         /// <param name="hwType">Identifies the hardware type.</param>
         /// <param name="swType">Identifies the software type.</param>
         /// <param name="swVer">Identifies the software version.</param>

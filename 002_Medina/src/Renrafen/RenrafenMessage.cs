@@ -4,13 +4,12 @@ using System.Linq;
 using System.Text;
 using System.Net;
 using System.Reflection;
-using Renrafen.AUWS;
 using log4net;
 using Support;
 
-namespace Renrafen
+namespace Medina
 {
-    public abstract partial class RenrafenMessage
+    public abstract partial class MedinaMessage
     {
         //build in max length for ASCII strings 250
         public const byte MaximumStringLength = 250;
@@ -89,27 +88,27 @@ namespace Renrafen
         public string MessageIdent { get { return _messageIdent; } }
 
         //Base constructor used by derived classes
-        protected RenrafenMessage() 
+        protected MedinaMessage() 
         {
-            this.Constructor(0, 0, false, false, MessageDirection.ProbeTransmission);
+            this.Constructor(0, 0, false, false, MessageDirection.Poll);
         }
-        protected RenrafenMessage(int groupAddress, int outstationNumber)
+        protected MedinaMessage(int groupAddress, int outstationNumber)
         {
-            this.Constructor(groupAddress, outstationNumber, false, false, MessageDirection.ProbeTransmission);
+            this.Constructor(groupAddress, outstationNumber, false, false, MessageDirection.Poll);
         }
-        protected RenrafenMessage(int groupAddress, int outstationNumber, MessageDirection direction)
+        protected MedinaMessage(int groupAddress, int outstationNumber, MessageDirection direction)
         {
             this.Constructor(groupAddress, outstationNumber, false, false, direction);
         }
-        protected RenrafenMessage(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet)
+        protected MedinaMessage(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet)
         {
-            this.Constructor(groupAddress, outstationNumber, isAlternate, osErrBitSet, MessageDirection.ProbeTransmission);
+            this.Constructor(groupAddress, outstationNumber, isAlternate, osErrBitSet, MessageDirection.Poll);
         }
-        protected RenrafenMessage(int groupAddress, int outstationNumber, bool isAlternate, MessageDirection direction)
+        protected MedinaMessage(int groupAddress, int outstationNumber, bool isAlternate, MessageDirection direction)
         {
             this.Constructor(groupAddress, outstationNumber, isAlternate, false, direction);
         }
-        protected RenrafenMessage(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet, MessageDirection direction)
+        protected MedinaMessage(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet, MessageDirection direction)
         {
             this.Constructor(groupAddress, outstationNumber, isAlternate, osErrBitSet, direction);
         }
@@ -141,11 +140,11 @@ namespace Renrafen
         {
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat(StringResources.ReadString(44604), this._messageName, this._messageIdent);
-            if (_direction == MessageDirection.ProbeTransmission)
+            if (_direction == MessageDirection.Poll)
             {
                 sb.Append(StringResources.ReadString(44625));
             }
-            else if (_direction == MessageDirection.UnitStationTransmission)
+            else if (_direction == MessageDirection.Response)
             {
                 sb.Append(StringResources.ReadString(44632));
             }
@@ -181,9 +180,9 @@ namespace Renrafen
         /// set for those paths. The result is never null: anything not understood comes back as a
         /// MedMesDecodeError.
         /// </summary>
-        public static RenrafenMessage Decode(byte[] mb, RenrafenAgentType renrafenAgent, Rtu rtu)
+        public static MedinaMessage Decode(byte[] mb, MedinaAgentType renrafenAgent, Rtu rtu)
         {
-            RenrafenMessage returnMessage = null;
+            MedinaMessage returnMessage = null;
             int DecodedGroupAddress; //gp
             int DecodedOutstationNumber; //rtu
             int mesType; //function code
@@ -214,10 +213,10 @@ namespace Renrafen
             osErr = ConstantResources.ReadInt32(12819) != 0;
 
             offset = ConstantResources.ReadInt32(12823);
-            log.Debug(StringResources.ReadString(44945) + Environment.NewLine + RenrafenMessage.GetBytesAsHexString(mb));
+            log.Debug(StringResources.ReadString(44945) + Environment.NewLine + MedinaMessage.GetBytesAsHexString(mb));
 
             #region Code For Trasmissions from Unit Station To Probe - Response Messages
-            if (renrafenAgent == RenrafenAgentType.UnitStationAgent)
+            if (renrafenAgent == MedinaAgentType.Master)
             {
                 // A response addressed to group 0, outstation 0 is rejected before any
                 // type-specific decoding.
@@ -509,7 +508,7 @@ namespace Renrafen
             #endregion
 
             #region Code For Trasmissions from Probe To Unit Station - Poll Messages
-            else if (renrafenAgent == RenrafenAgentType.ClientAgent)
+            else if (renrafenAgent == MedinaAgentType.Slave)
             {
                 //for Illegal Message responces
                 if ((mesType & ConstantResources.ReadInt32(12991)) != 0)
@@ -794,7 +793,7 @@ namespace Renrafen
             return returnMessage;
         }
 
-        private static RenrafenMessage OSFileResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
+        private static MedinaMessage OSFileResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
         {
             if (buffer.Length <= offset)
             {
@@ -930,7 +929,7 @@ namespace Renrafen
             return new MedMesDecodeError(groupAddress, outstationNumber, buffer, StringResources.ReadString(47703));
         }
 
-        private static RenrafenMessage BigAnalogueResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
+        private static MedinaMessage BigAnalogueResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
         {
             // Only a body starting with the big-read marker is handled. The mode byte then chooses
             // between the self-describing layouts and the ones that rely on the Rtu's analogue
@@ -959,7 +958,7 @@ namespace Renrafen
             return new MedMesDecodeError(buffer, StringResources.ReadString(47939));
         }
 
-        private static RenrafenMessage RtuControl(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, ShoppingList[] shoppingLists, AnaloguePointWidth requestedAnalogueWidth)
+        private static MedinaMessage RtuControl(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, ShoppingList[] shoppingLists, AnaloguePointWidth requestedAnalogueWidth)
         {
 
             int length;
@@ -1124,7 +1123,25 @@ namespace Renrafen
             return new PointValuesResponse(groupAddress, outstationNumber, alternate, osErr, length, slv);
         }
 
-        private static RenrafenMessage DecodeOperationalStateResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
+        // The layouts of the snapshot and control polls and of the configure command, which only
+        // an outstation or a line monitor decodes, are not known here. Null makes Decode report
+        // them as not recognised, as the other helpers do.
+        private static MedinaMessage RtuControlPoll(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
+        {
+            return null;
+        }
+
+        private static MedinaMessage RtuControlSet(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu, IdentificationMode identificationMode)
+        {
+            return null;
+        }
+
+        private static MedinaMessage RtuConfigureCommand(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, IdentificationMode identificationMode)
+        {
+            return null;
+        }
+
+        private static MedinaMessage DecodeOperationalStateResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
             if (buffer[offset] == ConstantResources.ReadInt32(13699))
             {
@@ -1140,7 +1157,7 @@ namespace Renrafen
             return null;
         }
 
-        private static RenrafenMessage DecodeOperationalStatePoll(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
+        private static MedinaMessage DecodeOperationalStatePoll(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
             if (buffer[offset] == ConstantResources.ReadInt32(13715) && buffer[offset + ConstantResources.ReadInt32(13719)] == ConstantResources.ReadInt32(13723))
             {
@@ -1163,7 +1180,7 @@ namespace Renrafen
             return null;
         }
 
-        private static RenrafenMessage CVsPoll(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
+        private static MedinaMessage CVsPoll(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
             if (buffer.Length > ConstantResources.ReadInt32(13759))
             {
@@ -1176,7 +1193,7 @@ namespace Renrafen
             return null;
         }
 
-        private static RenrafenMessage IpDialInResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
+        private static MedinaMessage IpDialInResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
             // When offset is past the end the frame is malformed. When offset equals the length,
             // it is handled next as a write acknowledgement with no body.
@@ -1231,7 +1248,7 @@ namespace Renrafen
             return null;
         }
 
-        private static RenrafenMessage IPDialInConfigureCommand(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
+        private static MedinaMessage IPDialInConfigureCommand(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
             // This is the same malformed-offset guard as the dial-in response.
             if (buffer.Length < offset)
@@ -1254,9 +1271,9 @@ namespace Renrafen
             return null;
         }
 
-        private static RenrafenMessage StringResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
+        private static MedinaMessage StringResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
-            RenrafenMessage returnMessage = null;
+            MedinaMessage returnMessage = null;
             // A body of this exact length is only a string-write acknowledgement when its first
             // byte is the write marker. Otherwise the result stays null and Decode reports an
             // error.
@@ -1293,7 +1310,7 @@ namespace Renrafen
             return returnMessage;
         }
 
-        private static RenrafenMessage TrendResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
+        private static MedinaMessage TrendResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
         {
             if (buffer.Length < offset)
             {
@@ -1371,7 +1388,7 @@ namespace Renrafen
             }
         }
 
-        private static RenrafenMessage AlertResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
+        private static MedinaMessage AlertResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
         {
             bool firstFlag, secondFlag, thirdFlag;
             ushort number;
@@ -1791,7 +1808,7 @@ namespace Renrafen
         /// </summary>
         protected void AddTime(Time t) 
         {
-            _buf.Add(t.RenrafenHour);
+            _buf.Add(t.MedinaHour);
             _buf.Add(t.Minute);
             _buf.Add(t.Second);
         }
@@ -1866,7 +1883,7 @@ namespace Renrafen
 
         public static string GetBytesAsHexString(byte[] message) 
         {
-            return RenrafenMessage.GetBytesAsHexString(message, null);
+            return MedinaMessage.GetBytesAsHexString(message, null);
         }
         /// <summary>
         /// Tool to show a string representation of a byte array

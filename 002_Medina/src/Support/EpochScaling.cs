@@ -12,6 +12,7 @@ namespace Support
         {
             Primary = 0,
             Secondary = 1,
+            Unix = 2,
         }
 
         // The scaled time is the chosen start date plus the value taken as a number of milliseconds.
@@ -21,6 +22,8 @@ namespace Support
         /// until one is changed.
         /// </summary>
         DateTime basePUT = new DateTime(2000, 01, 01, 0, 0, 0, 0);
+        // Start date of the Unix kind
+        DateTime baseUnix = new DateTime(1970, 01, 01, 0, 0, 0, 0);
 
         EpochKind _type;
 
@@ -42,6 +45,10 @@ namespace Support
             // resulting date leave the DateTime range will overflow or throw.
             TimeSpan offset = new TimeSpan(TimeSpan.TicksPerMillisecond * cvDynamic);
 
+            if (EpochKind.Unix == _type)
+            {
+                return baseUnix + offset;
+            }
             if (EpochKind.Secondary == _type)
             {
                 return baseDT_mfr + offset;
@@ -59,6 +66,10 @@ namespace Support
             // ms and -1.9 gives -1 ms.
             TimeSpan offset = new TimeSpan(TimeSpan.TicksPerMillisecond * (long)cvDynamic);
 
+            if (EpochKind.Unix == _type)
+            {
+                return baseUnix + offset;
+            }
             if (EpochKind.Secondary == _type)
             {
                 return baseDT_mfr + offset;
@@ -68,6 +79,12 @@ namespace Support
                 return basePUT + offset;
             }
         }
+
+        /// <summary>
+        /// Every raw count is a time.
+        /// </summary>
+        public int LowerRawScaling { get { return int.MinValue; } }
+        public int UpperRawScaling { get { return int.MaxValue; } }
 
         public string GetScaledValueString(long value)
         {

@@ -19,6 +19,12 @@ namespace Support
             return valueAsFraction;
         }
 
+        /// <summary>
+        /// Every 32 bit pattern is a value.
+        /// </summary>
+        public int LowerRawScaling { get { return int.MinValue; } }
+        public int UpperRawScaling { get { return int.MaxValue; } }
+
         // The raw bits of the value are read as a single-precision float.
         public string GetScaledValueString(long value)
         {

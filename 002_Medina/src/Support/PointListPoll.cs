@@ -11,14 +11,14 @@ namespace Support
     /// Poll for a list of point ranges; when detailed configuration is not required, the encoding
     /// stops after the count byte and the shopping list is not sent.
     /// </summary>
-    internal class PointListPoll : Renrafen.RenrafenMessagePoll
+    internal class PointListPoll : Medina.MedinaMessagePoll
     {
         /// <summary>
         /// Validated in the constructor against a configured minimum and maximum, so every
         /// constructed poll holds a count within range.
         /// </summary>
         private int _count;  // control variable
-        private Renrafen.ShoppingList _shoppingList;  // the shopping list
+        private Medina.ShoppingList _shoppingList;  // the shopping list
         private bool _detailedConfigurationRequired;  // Indicates whether a detailed configuration is required, or not
         
         /// <summary>
@@ -35,7 +35,7 @@ namespace Support
         /// by a RemoteTerminalUnit.</param>
         /// <param name="detailedConfigurationRequired">Indication if the poller should take a considerable
         /// extra amount of time to gather further RTU configuration information.</param>
-        public PointListPoll(int groupAddress, int outstationNumber, bool isAlternate, int count, Renrafen.ShoppingList shoppingList, bool detailedConfigurationRequired)
+        public PointListPoll(int groupAddress, int outstationNumber, bool isAlternate, int count, Medina.ShoppingList shoppingList, bool detailedConfigurationRequired)
             : base(groupAddress, outstationNumber, isAlternate)
         {
             // Name and ident come from string resources, so diagnostics and the base encoding
@@ -60,7 +60,7 @@ namespace Support
         /// <summary>
         /// Gets the ShoppingList of point ranges to query, specified at construction.
         /// </summary>
-        public Renrafen.ShoppingList PointList
+        public Medina.ShoppingList PointList
         {
             get { return _shoppingList; }  // ShoppingList
         }
@@ -90,20 +90,20 @@ namespace Support
             // count byte.
             if (_detailedConfigurationRequired)  // Encoding goes further
             {
-                Renrafen.Point p;
+                Medina.Point p;
                 int iPointStartIndex;
                 int iPointCount;
                 int iPointEncodeCount;
                 int iPointBytesCount;
                 // Add point id's for each point range required
-                foreach (Renrafen.PointRange pr in _shoppingList.PointRanges)
+                foreach (Medina.PointRange pr in _shoppingList.PointRanges)
                 {
                     // Find the point we are looking for
                     switch (pr.PointType)
                     {
-                        case Renrafen.PointType.Analogue:
+                        case Medina.PointType.Analogue:
                             // Create a fake AnaloguePoint for the purpose of lookups
-                            p = new Renrafen.AnaloguePoint(pr.FirstIndex, false, "", "", "", Renrafen.AnaloguePointWidth.Word, 0, Renrafen.PointNature.Current, Renrafen.PointDirection.NotSpecified);
+                            p = new Medina.AnaloguePoint(pr.FirstIndex, false, "", "", "", Medina.AnaloguePointWidth.Word, 0, Medina.PointNature.Current, Medina.PointDirection.NotSpecified);
                             iPointStartIndex = pr.FirstIndex;
                             iPointCount = pr.LastIndex - iPointStartIndex + 1;
                             iPointBytesCount = ConstantResources.ReadInt32(18327);
@@ -112,9 +112,9 @@ namespace Support
                             iPointEncodeCount = (iPointCount + iPointBytesCount - 1) / iPointBytesCount;
                             break;
 
-                        case Renrafen.PointType.Digital:
+                        case Medina.PointType.Digital:
                             // Create a fake DigitalPoint for the purpose of lookups
-                            p = new Renrafen.DigitalPoint(pr.FirstIndex, false, "", "", "", 0, Renrafen.PointNature.Current, Renrafen.PointDirection.NotSpecified);
+                            p = new Medina.DigitalPoint(pr.FirstIndex, false, "", "", "", 0, Medina.PointNature.Current, Medina.PointDirection.NotSpecified);
                             // Digital ranges start on a page boundary, so the count also covers
                             // the points between the page start and FirstIndex.
                             iPointStartIndex = (pr.FirstIndex / ConstantResources.ReadInt32(18351)) * ConstantResources.ReadInt32(18355);  // rounded down to page
@@ -123,9 +123,9 @@ namespace Support
                             iPointEncodeCount = (iPointCount + iPointBytesCount - 1) / iPointBytesCount;
                             break;
 
-                        case Renrafen.PointType.PulseCounter:
+                        case Medina.PointType.PulseCounter:
                             // Create a fake PulseCounterPoint for the purpose of lookups
-                            p = new Renrafen.PulseCounterPoint(pr.FirstIndex, false, "", "", "", 0, Renrafen.PointNature.Current);
+                            p = new Medina.PulseCounterPoint(pr.FirstIndex, false, "", "", "", 0, Medina.PointNature.Current);
                             iPointStartIndex = pr.FirstIndex;
                             iPointCount = pr.LastIndex - iPointStartIndex + 1;
                             iPointBytesCount = ConstantResources.ReadInt32(18387);

@@ -7,16 +7,16 @@ namespace Support
     /// <summary>
     /// Response carrying the values for a prior PointListPoll, given as one Int32 for each point.
     /// </summary>
-    internal class PointValuesResponse : Renrafen.RenrafenMessageResponse
+    internal class PointValuesResponse : Medina.MedinaMessageResponse
     {
         private int _count;  // control variable
-        private Renrafen.ShoppingListValues _values;  // ShoppingListValues with point ranges
+        private Medina.ShoppingListValues _values;  // ShoppingListValues with point ranges
         
         /// <summary>
         /// Initialises a PointValuesResponse, which is a MedMesMessage used to understand a RemoteTerminalUnit's response to a prior PointListPoll
         /// sent to request a particular set of point values.
         /// </summary>
-        public PointValuesResponse(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet, int count, Renrafen.ShoppingListValues values)
+        public PointValuesResponse(int groupAddress, int outstationNumber, bool isAlternate, bool osErrBitSet, int count, Medina.ShoppingListValues values)
             : base(groupAddress, outstationNumber, isAlternate, osErrBitSet)
         {
             _messageName = StringResources.ReadString(69281);
@@ -37,7 +37,7 @@ namespace Support
         /// <summary>
         /// Gets the point values read.
         /// </summary>
-        public Renrafen.ShoppingListValues Values
+        public Medina.ShoppingListValues Values
         {
             get { return _values; }
         }
@@ -55,7 +55,7 @@ namespace Support
             // throws if the configured char is above 255.
             _buf.Add(System.Convert.ToByte((char)ConstantResources.ReadInt32(18499)));
 
-            foreach (Renrafen.Point p in _values.Points)
+            foreach (Medina.Point p in _values.Points)
             {
                 // Each value is parsed from its string form, so a non-numeric or out-of-range
                 // ValueString throws FormatException or OverflowException during encoding.

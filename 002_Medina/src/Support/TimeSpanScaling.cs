@@ -15,6 +15,12 @@ namespace Support
             // large value can overflow without any error being raised.
             return new TimeSpan(ConstantResources.ReadInt32(10574) * value);
         }
+        /// <summary>
+        /// Every raw count is a time.
+        /// </summary>
+        public int LowerRawScaling { get { return int.MinValue; } }
+        public int UpperRawScaling { get { return int.MaxValue; } }
+
         public string GetScaledValueString(long value)
         {
             return ToTimeSpan(value).ToString();

@@ -55,5 +55,59 @@ namespace Solmevex.Properties {
                 return ResourceManager.GetString("network_operator_numbers_MCCMNCs_v2", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string for the RTU clock was not set.
+        /// </summary>
+        internal static string ClockNotSet {
+            get {
+                return ResourceManager.GetString("ClockNotSet", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string for the RTU clock was set.
+        /// </summary>
+        internal static string ClockSet {
+            get {
+                return ResourceManager.GetString("ClockSet", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string for the error caption.
+        /// </summary>
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string for the RTU clock could not be set.
+        /// </summary>
+        internal static string SetPointClockFailed {
+            get {
+                return ResourceManager.GetString("SetPointClockFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string for the local time header.
+        /// </summary>
+        internal static string LocalTime {
+            get {
+                return ResourceManager.GetString("LocalTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string for the UTC time header.
+        /// </summary>
+        internal static string UtcTime {
+            get {
+                return ResourceManager.GetString("UtcTime", resourceCulture);
+            }
+        }
     }
 }

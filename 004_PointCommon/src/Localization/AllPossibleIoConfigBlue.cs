@@ -1,5 +1,7 @@
-namespace Localization
+namespace Lookups
 {
+  using Localization;
+
   /// <summary>
   /// Pin-pattern step: when four pins hold the expected types, it rewrites four pins, counts the
   /// match and tries the remaining steps; it undoes both on failure.

@@ -1,4 +1,5 @@
-namespace Localization {
+namespace Lookups {
+	using Localization;
 	/// <summary>
 	/// A pin-matching step: it checks the current allocation, claims pins for itself, and hands on
 	/// to the following steps.

@@ -1,4 +1,5 @@
-namespace Localization {
+namespace Lookups {
+    using Localization;
     using System.Collections.Generic;
 
     /// <summary>

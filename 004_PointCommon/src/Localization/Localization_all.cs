@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PointCommon;
 
-namespace Localization
+namespace Lookups
 {
     class PinSwapRuleOne : PinMatchStep
     {

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PointCommon;
-namespace Localization
+using Localization;
+namespace Lookups
 {
     /// <summary>
     /// One link in a chain of steps. Each link may hand over to the link at a later index.

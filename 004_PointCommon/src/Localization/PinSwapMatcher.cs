@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PointCommon;
-namespace Localization
+using Localization;
+namespace Lookups
 {
     /// <summary>
     /// A backtracking step. It tries each fixed pattern in order, applies it, recurses, and reverts

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Localization;
 using Lookups;
 using PointCommon;
 
@@ -115,6 +116,8 @@ namespace Lookups
 
 namespace PointCommon
 {
+	using PointNature = Point.PointNature;
+
 	public static class HelperSupportedFeatures
     {
         public enum FeatureType
@@ -124,18 +127,19 @@ namespace PointCommon
             ThirtyTwoBitAIs,
             DynamicTrending,
             NBIoT,
-            twoGthreeG
+            twoGthreeG,
+            SignedStatus
         }
 
         /// <summary>
-        /// Anything that is not a Medina.Controller type supports no feature at all. Every other
+        /// Anything that is not a controller (TalnoVelRtu) supports no feature at all. Every other
         /// unit starts at supported, and each case only turns the result off, so an unlisted model
         /// or feature counts as supported.
         /// </summary>
         public static bool IsFeatureSupported(this Medina.Rtu connectedRtu, FeatureType feature)
         {
             // MMU and very early conrollers do not support standalone at all (MR49)
-            if (!connectedRtu.GetType().ToString().Contains("Medina.Controller"))
+            if (!(connectedRtu is Medina.TalnoVelRtu))
             {
                 return false;
             }
@@ -236,22 +240,22 @@ namespace PointCommon
             };
 
             // single shot
-            if (pointConfig.Modem == PinType.UndialableOrange && !connectedRtu.IsFeatureSupported(FeatureType.Standalone))
+            if (pointConfig.Modem == ModemType.UndialableOrange && !connectedRtu.IsFeatureSupported(FeatureType.Standalone))
             {
                 res.Valid = false;
                 res.ToolTip = CommonResources.ttMessageSingleShotInvalid;
             }
             // nbiot
-            else if (pointConfig.Modem != PinType.NBIoT && !connectedRtu.IsFeatureSupported(FeatureType.NBIoT))
+            else if (pointConfig.Modem == ModemType.NBIoT && !connectedRtu.IsFeatureSupported(FeatureType.NBIoT))
             {
-                if (pointConfig.Stack != PinType.UndialablePinpoint)
+                if (pointConfig.Stack != StackType.UndialablePinpoint)
                 {
                     res.Valid = false;
                     res.ToolTip = CommonResources.ttMessageNbiotInvalid;
                 }
             }
             // single shot    
-            else if (pointConfig.Stack == PinType.UndialableOrange && !connectedRtu.IsFeatureSupported(FeatureType.Standalone))
+            else if (pointConfig.Stack == StackType.UndialableOrange && !connectedRtu.IsFeatureSupported(FeatureType.Standalone))
             {
                 res.Valid = false;
                 res.ToolTip = CommonResources.ttMessageSingleShotInvalidStack;
@@ -270,7 +274,7 @@ namespace PointCommon
             }
 
             // 32 bit ais
-            if (pointConfig.Stack == PinType.Pinpoint || pointConfig.Stack == PinType.UndialablePinpoint)
+            if (pointConfig.Stack == StackType.Pinpoint || pointConfig.Stack == StackType.UndialablePinpoint)
             {
                 if (!connectedRtu.IsFeatureSupported(FeatureType.ThirtyTwoBitAIs))
                 {
@@ -289,7 +293,7 @@ namespace PointCommon
             }
 
             // dynamic analogue trending
-            if (pointConfig.Stack != PinType.Pinpoint && pointConfig.Stack != PinType.UndialablePinpoint)
+            if (pointConfig.Stack != StackType.Pinpoint && pointConfig.Stack != StackType.UndialablePinpoint)
             {
                 foreach (var point in pointConfig.Points)
                 {

@@ -1,8 +1,6 @@
 using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using Medina.Logging;
 
 namespace PointCommon
 {    

@@ -5,6 +5,9 @@ using System.Text;
 
 namespace PointCommon
 {
+  // The pin counts and channel types this file reads as PointCommon.* are those of PinCommon.
+  using PointCommon = PinCommon;
+
   public class AllocatedIoConfig : IoConfig
   {
     private static readonly log4net.ILog _logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);

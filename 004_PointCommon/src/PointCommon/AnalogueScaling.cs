@@ -10,7 +10,7 @@ namespace PointCommon
     /// only required duing configuration.
     /// All of this means that this class has all of the multipliers etc for the underlying measured point types.
     /// </summary>
-    public class AnalogueScaling : System.ComponentModel.IDataErrorInfo
+    public partial class AnalogueScaling : System.ComponentModel.IDataErrorInfo
     {
         int rawValueInt;
         private float rawValueFloat;

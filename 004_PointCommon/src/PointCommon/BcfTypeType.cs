@@ -14,6 +14,9 @@ namespace PointCommon
         CommsConfigured = 2,
 
         [LocalizableDescription("Template", typeof(StringResources))]
-        Template = 3
+        Template = 3,
+
+        // Other names the callers use for the members above.
+        Standard = Normal
     }
 }

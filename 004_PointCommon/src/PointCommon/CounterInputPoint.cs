@@ -4,7 +4,7 @@ using log4net;
 using System.Reflection;
 namespace PointCommon
 {
-    public enum Trend
+    public enum TrendDirection
     {
         Up,
         Down
@@ -42,7 +42,7 @@ namespace PointCommon
             // True unless the stored default string equals Consts.FALSE.
             rolloverCausesContact = ((string)DefaultSettingsManager.GetDefaultValue(DefaultableParameter.RolloverCausesContact) != Consts.FALSE);
             // new Trend() yields the enum's zero value, Up.
-            trendSetting = new Trend();
+            trendSetting = new TrendDirection();
         }
         /// <summary>
         /// Copy constructor: copies event mode, rollover flag and trend without change notices.
@@ -57,7 +57,7 @@ namespace PointCommon
 
         #region Properties ------------------------------------------------
 
-        private Trend trendSetting;
+        private TrendDirection trendSetting;
 
         private bool rolloverCausesContact;
         public bool RolloverCausesContact

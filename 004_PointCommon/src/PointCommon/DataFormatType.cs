@@ -24,6 +24,30 @@ namespace PointCommon
         FLOAT64 = 0x5,
 
         [LocalizableDescription("Siemens", typeof(StringResources))]
-        SIEMENS = 0x6
+        SIEMENS = 0x6,
+
+        // Other names the callers use for the members above.
+        Int16 = INT16,
+        Int32 = INT32,
+        Float32 = FLOAT32,
+        Double64 = FLOAT64,
+        Float = FLOAT32,
+        SixteenBitInteger = INT16,
+        SignedInt16 = INT16,
+
+        // Members the callers name that have no counterpart above.
+        UINT16 = 0x7,
+        UINT32,
+        UINT64,
+        DataType_UnsignedInt16,
+        DataType_UnsignedInt16_PlusOne,
+        DataType_UnsignedInt16_PlusTwo,
+        DataType_UnsignedInt16_PlusThree,
+        DataType_UnsignedInt32,
+        DataType_Float32,
+        UnsignedInt16,
+        SixteenBitIntegerLit,
+        LowWordFirstFloat,
+        BinaryCodedDecimal2
     }
 }

@@ -15,6 +15,9 @@ namespace PointCommon
         INT32 = 0x2,
 
         [LocalizableDescription("INT64", typeof(StringResources))]
-        INT64 = 0x3
+        INT64 = 0x3,
+
+        // Other names the callers use for the members above.
+        ThirtyTwoBitInteger = INT32
     }
 }

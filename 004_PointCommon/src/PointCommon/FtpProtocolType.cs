@@ -6,6 +6,9 @@ namespace PointCommon
     public enum FtpProtocolType
     {
         FTP,
-        FTPS
+        FTPS,
+
+        // Other names the callers use for the members above.
+        Active = FTP
     }
 }

@@ -8,7 +8,7 @@ namespace PointCommon
     /// This class is used to organize a collection of DNP3 Group/Variations (GVs).
     /// In particular it provides the strings describing GVs.
     /// </summary>
-    public class GroupAndVariation
+    public partial class GroupAndVariation
     {
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 

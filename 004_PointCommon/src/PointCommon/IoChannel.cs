@@ -1,3 +1,4 @@
+using Medina;
 using PointCommon;
 using System.ComponentModel;
 

@@ -9,7 +9,7 @@ namespace PointCommon
     /// Pin layout of the connector: seven usable pins stored as array indexes 0 to 6, mapped to
     /// connector numbers 1, 2, 4, 5, 6, 7 and 11.
     /// </summary>
-    public class IoConfig : ChannelCount
+    public partial class IoConfig : ChannelCount
     {
         // min and max, index less than 0 or greater than highest index are not valid
         public const int MinPinIndex = 0;

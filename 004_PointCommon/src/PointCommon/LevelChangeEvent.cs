@@ -13,7 +13,7 @@ namespace PointCommon
     /// in its own AnalogueScaling copy, so changes to scaling or units must be applied to all seven
     /// in turn.
     /// </summary>
-    public class LevelChangeEvent : INotifyPropertyChanged
+    public partial class LevelChangeEvent : INotifyPropertyChanged
     {
         private static readonly ILog logger = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 

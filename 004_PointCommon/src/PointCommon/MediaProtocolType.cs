@@ -11,6 +11,9 @@ namespace PointCommon
         TCP = 1,
 
         [LocalizableDescription("UDP", typeof(StringResources))]
-        UDP = 2
+        UDP = 2,
+
+        // Members the callers name that have no counterpart above.
+        TWENTYFIVE_POINT_Point = 3
     }
 }

@@ -37,6 +37,10 @@ namespace PointCommon
         MedinaRegularTrendingFrequency720 = 720,
         
         [LocalizableDescription("MedinaRegularTrendingFrequency1440", typeof(StringResources))]
-        MedinaRegularTrendingFrequency1440 = 1440
+        MedinaRegularTrendingFrequency1440 = 1440,
+
+        // Members the callers name that have no counterpart above.
+        eMedina = 1441,
+        EventOnlyNoClose
     }
 }

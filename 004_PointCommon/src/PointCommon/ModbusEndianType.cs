@@ -18,6 +18,10 @@ namespace PointCommon
         BigLittle = 3,
 
         [LocalizableDescription("LittleLittle", typeof(StringResources))]
-        LittleLittle = 2
+        LittleLittle = 2,
+
+        // Other names the callers use for the members above.
+        MostSignificantFirst = BigBig,
+        Down = LittleLittle
     }
 }

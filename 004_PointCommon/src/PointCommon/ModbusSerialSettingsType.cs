@@ -28,6 +28,15 @@ namespace PointCommon
         ModbusSerial9O1 = 5,
 
         [LocalizableDescription("ModbusSerial9E1", typeof(StringResources))]
-        ModbusSerial9E1 = 6
+        ModbusSerial9E1 = 6,
+
+        // Other names the callers use for the members above.
+        Serial8N1 = ModbusSerial8N1,
+        Serial8O1 = ModbusSerial8O1,
+
+        // Members the callers name that have no counterpart above.
+        NotUsed = 7,
+        Serial7N1,
+        Serial7E1
     }
 }

@@ -14,6 +14,22 @@ namespace PointCommon
         ThreeG = 1,
 
         [LocalizableDescription("IoT", typeof(StringResources))]
-        IoT = 2
+        IoT = 2,
+
+        // Other names the callers use for the members above.
+        Gsm = TwoG,
+        NBIoT = IoT,
+
+        // Members the callers name that have no counterpart above.
+        None = 3,
+        none,
+        Unknown,
+        UndialableOrange,
+        Iridium_9523,
+        Mercury,
+        MobileModem,
+        PCModem,
+        Quectelm95,
+        Telit
     }
 }

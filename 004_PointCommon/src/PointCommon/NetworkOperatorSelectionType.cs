@@ -6,6 +6,12 @@ namespace PointCommon
     public enum NetworkOperatorSelectionType
     {
         FromList = 0,
-        Custom = 1
+        Custom = 1,
+
+        // Other names the callers use for the members above.
+        List = FromList,
+
+        // Members the callers name that have no counterpart above.
+        Automatic = 2
     }
 }

@@ -121,7 +121,7 @@ namespace PointCommon
 			radioBand = existingPcc.radioBand;
 			authenticationType = existingPcc.authenticationType;
 			simPin = existingPcc.simPin;
-			networkMode = existingPcc.networkMode;
+			_networkOperatorSelection = existingPcc._networkOperatorSelection;
 			txPowerLevel = existingPcc.txPowerLevel;
 			rxGainLevel = existingPcc.rxGainLevel;
 			maxPacketSize = existingPcc.maxPacketSize;

@@ -129,7 +129,7 @@ namespace PointCommon
             radioBand = RadioBandType.Gsm900;
             authenticationType = AuthenticationType.None;
             simPin = "";
-            networkOperatorSelection = NetworkOperatorSelectionType.Automatic;
+            _networkOperatorSelection = NetworkOperatorSelectionType.Automatic;
             txPowerLevel = 300;
             rxGainLevel = 12980;
             // The packet size limits, the retry limit and the buffer size all start at zero.
@@ -240,15 +240,15 @@ namespace PointCommon
             // The group defaults must be set before the point loops below. Each point receives the
             // descriptor's variation, event variation and event class as values at construction,
             // so a default changed after the loops would not reach points that already exist.
-            binaryInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.Variation.NoVariation);
-            binaryInputsDescriptor.DefaultEventVariation = ((int) GroupAndVariation.Variation.BinaryInput_WithTime);
-            analogueInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.Variation.NoVariation);
-            analogueInputsDescriptor.DefaultEventVariation = ((int) GroupAndVariation.Variation.AnalogueInput_WithoutTime);
-            counterInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.Variation.CounterInput_WithoutTime);
-            counterInputsDescriptor.DefaultEventVariation = ((int) GroupAndVariation.Variation.CounterInput_WithTime);
+            binaryInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.VariationType.NoVariation);
+            binaryInputsDescriptor.DefaultEventVariation = ((int) GroupAndVariation.VariationType.BinaryInput_WithTime);
+            analogueInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.VariationType.NoVariation);
+            analogueInputsDescriptor.DefaultEventVariation = ((int) GroupAndVariation.VariationType.AnalogueInput_WithoutTime);
+            counterInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.VariationType.CounterInput_WithoutTime);
+            counterInputsDescriptor.DefaultEventVariation = ((int) GroupAndVariation.VariationType.CounterInput_WithTime);
             normalPointsDescriptor.DefaultVariation = Lookups.IntTable.ReadInt32(9163);
             normalPointsDescriptor.DefaultEventVariation = Lookups.IntTable.ReadInt32(9167);
-            stringInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.Variation.CounterInput_WithoutTime);
+            stringInputsDescriptor.DefaultVariation = ((int) GroupAndVariation.VariationType.CounterInput_WithoutTime);
             
             // The group descriptors use the same change handler as the individual points. An edit
             // to a group default is therefore handled in the same way as an edit to any point.
@@ -306,7 +306,7 @@ namespace PointCommon
                         rtu.Digitals[i].Name,
                         rtu.Digitals[i].DescriptionShort,
                         rtu.Digitals[i].DescriptionLong,
-                        rtu.Digitals[i].Nature);
+                        (Point.PointNature)rtu.Digitals[i].Nature);
                     binaryPoint.PropertyChanged += OnPointPropertyChanged;
                     if (stackState == StackType.WITS)
                     {
@@ -349,7 +349,7 @@ namespace PointCommon
                         rtu.Analogues[i].Name,
                         rtu.Analogues[i].DescriptionShort,
                         rtu.Analogues[i].DescriptionLong,
-                        rtu.Analogues[i].Nature,
+                        (Point.PointNature)rtu.Analogues[i].Nature,
                         rtu.Analogues[i].Scale);
                     analoguePoint.PropertyChanged += OnPointPropertyChanged;
 
@@ -394,7 +394,7 @@ namespace PointCommon
                         rtu.PulseCounters[i].Name,
                         rtu.PulseCounters[i].DescriptionShort,
                         rtu.PulseCounters[i].DescriptionLong,
-                        rtu.PulseCounters[i].Nature);
+                        (Point.PointNature)rtu.PulseCounters[i].Nature);
                     counterPoint.PropertyChanged += OnPointPropertyChanged;
 
                     if ((stackState == StackType.WITS) || (stackState == StackType.Medina))
@@ -433,7 +433,7 @@ namespace PointCommon
                         rtu.Strings[i].Name,
                         rtu.Strings[i].DescriptionShort,
                         rtu.Strings[i].DescriptionLong,
-                        rtu.Strings[i].Nature);
+                        (Point.PointNature)rtu.Strings[i].Nature);
                     stringPoint.PropertyChanged += OnPointPropertyChanged;
                     points.Add(stringPoint);
                 }

@@ -685,12 +685,12 @@ namespace PointCommon
         /// </summary>
         public string BatteryLowVoltageThreshold
         {
-            get { return analogueScalingPrimary.GetValue(ScaleBatteryLowVoltageProperties.Threshold, ScaleBatteryLowVoltageProperties.VoltageValue); }
+            get { return analogueScalingPrimary.GetValue(ScaleBatteryLowVoltageProperties, false); }
             set
             {
                 // The changed flag and the notification depend on SetValue returning true. When it
                 // returns false, the object is not marked and no event is raised.
-                if (analogueScalingPrimary.SetValue(value, ScaleBatteryLowVoltageProperties.Threshold, ScaleBatteryLowVoltageProperties.VoltageValue))
+                if (analogueScalingPrimary.SetValue(value, ScaleBatteryLowVoltageProperties, false))
                 {
                     Dirty = EmbeddedDataReader.ReadInt32(7619) != 0;
                     OnPointConfigChanged(new PropertyChangedEventArgs(EmbeddedStringReader.ReadString(8551)));
@@ -704,12 +704,12 @@ namespace PointCommon
         /// </summary>
         public string BatteryLowVoltageHysteresis
         {
-            get { return analogueScalingSecondary.GetValue(ScaleBatteryLowVoltageProperties.Hysteresis, ScaleBatteryLowVoltageProperties.VoltageValue); }
+            get { return analogueScalingSecondary.GetValue(ScaleBatteryLowVoltageProperties, false); }
             set
             {
                 // As with the threshold, only a true result from SetValue marks the object changed
                 // and notifies.
-                if (analogueScalingSecondary.SetValue(value, ScaleBatteryLowVoltageProperties.Hysteresis, ScaleBatteryLowVoltageProperties.VoltageValue))
+                if (analogueScalingSecondary.SetValue(value, ScaleBatteryLowVoltageProperties, false))
                 {
                     Dirty = EmbeddedDataReader.ReadInt32(7623) != 0;
                     OnPointConfigChanged(new PropertyChangedEventArgs(EmbeddedStringReader.ReadString(8604)));

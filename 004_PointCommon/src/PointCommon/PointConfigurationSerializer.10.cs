@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using log4net;
-using PointCommon.DeviceDrivers.FTP;
 using PointCommon.Properties;
 using Medina;
 

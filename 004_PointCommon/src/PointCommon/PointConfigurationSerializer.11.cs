@@ -265,7 +265,7 @@ namespace PointCommon
         // means true. From that version on it is optional and holds "True"/"False". For example,
         // "Event Buffer Overflow Contacts Master = 2" gives true on an old file, but on a newer
         // file anything other than "True" gives false.
-        if (pointConfiguration.PccVersion < new Version(4, 0, 0, 8550))
+        if (new Version(pointConfiguration.PccVersion, 0) < new Version(4, 0, 0, 8550))
         {
           pointConfiguration.EventBufferOverflowContactsMaster = 0 !=
             Convert.ToUInt64(

@@ -11,7 +11,7 @@ namespace PointCommon
 {
     public partial class PointConfigurationSerializer
     {
-        private enum AlignmentMode { Local, Utc };
+        private enum AlignmentMode { Local, Utc, Hour, OffsetFromMidnight, SecondsSince1970, TimeOfDay };
 
         /// <summary>
         ///   Check to see if the configuration is possible when we may need to swap

@@ -4,6 +4,9 @@ namespace PointCommon
   using System.Collections.Generic;
   using System.Linq;
   using System.IO;
+  // The stack and the modem kinds under the names this file uses.
+  using CommsStack = StackType;
+  using ModemName = ModemType;
 
   public partial class PointConfigurationSerializer
   {

@@ -2,6 +2,9 @@ using System.IO;
 
 namespace PointCommon
 {
+    // The stack kinds under the name this file uses.
+    using ProtocolType = StackType;
+
     public partial class PointConfigurationSerializer
     {
         static void WriteMediaSettings(StreamWriter writer, PointConfiguration config)
@@ -12,7 +15,6 @@ namespace PointCommon
             writer.WriteLine("Stack = " + config.Stack + ";"); 
             switch (config.SelectedMedia)    
             {
-                case MediaType.Gsm:
                 case MediaType.Gprs:
                 case MediaType.Gprs2:
                     // On other stacks the count includes null entries, so it can be higher than

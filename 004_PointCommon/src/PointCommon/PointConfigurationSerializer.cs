@@ -159,7 +159,7 @@ namespace PointCommon
 
             // Determine whether the task succeeded.
             modbusSettingsChangedOut = configBooleanModbusSettingsChanged;
-            // A faulted task always throws below, so the return true after the loop is only
+            // A faulted task always throws below, so the return false after the loop is only
             // reached if InnerExceptions were empty.
             if (task.Status == TaskStatus.Faulted)
             {
@@ -190,9 +190,7 @@ namespace PointCommon
                     }
                 }
 
-                // Need 'return true' to ensure that behaviour is the same as prior to the addition of try/catch
-                // Converted temp configuration config file because older version of production file
-                return true;
+                return false;
             }
 
             // These are only assigned on success; on a fault the caller's normalConfigOut and
@@ -200,9 +198,7 @@ namespace PointCommon
             normalConfigOut = configBooleanNormalConfig;
             tempConfigOut = c;
 
-            // Need 'return false' to ensure that behaviour is the same as prior to the addition of try/catch
-            // Read production file
-            return false;
+            return true;
         }
 
         /// <summary>

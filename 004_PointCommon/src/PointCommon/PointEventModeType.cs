@@ -21,6 +21,16 @@ namespace PointCommon
         StateChange,
 
         [LocalizableDescription("RolloverChange", typeof(StringResources))]
-        RolloverChange
+        RolloverChange,
+
+        // Other names the callers use for the members above.
+        None = NoEvent,
+        NoFilter = NoEvent,
+        OnChange = ValueChange,
+        CosOnContactUpdated = ValueChange,
+        SAME_AS_STATIC = ValueChange,
+        CosOnRange = LevelChange,
+        ChangeEvent = StateChange,
+        TIME_OF_OCCURRENCE = StateChange
     }
 }

@@ -11,6 +11,9 @@ namespace PointCommon
         Americas = 17,
 
         [LocalizableDescription("RestOfWorld", typeof(StringResources))]
-        RestOfWorld = 12
+        RestOfWorld = 12,
+
+        // Other names the callers use for the members above.
+        Gsm900 = RestOfWorld
     }
 }

@@ -12,6 +12,9 @@ namespace PointCommon
         Coil = 1,
 
         [LocalizableDescription("DiscreteInput", typeof(StringResources))]
-        DiscreteInput = 2
+        DiscreteInput = 2,
+
+        // Members the callers name that have no counterpart above.
+        UnSet = 0
     }
 }

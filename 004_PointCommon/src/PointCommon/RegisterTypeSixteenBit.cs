@@ -11,6 +11,9 @@ namespace PointCommon
         HoldingRegister = 3,
 
         [LocalizableDescription("InputRegister", typeof(StringResources))]
-        InputRegister = 4
+        InputRegister = 4,
+
+        // Members the callers name that have no counterpart above.
+        UnSet = 0
     }
 }

@@ -4,7 +4,7 @@ namespace PointCommon
     /// Modbus sensor settings. Each setter raises a change notice only when the value really
     /// differs.
     /// </summary>
-    public class SerialProtocolModbus : SerialProtocol
+    public partial class SerialProtocolModbus : SerialProtocol
     {
         private BaudRateType _baudRate;
         private ModbusSerialSettingsType _serialSettings;

@@ -3,7 +3,7 @@ namespace PointCommon
     /// <summary>
     /// SDI-12 settings for a single addressed sensor. Each setter notifies only on a real change.
     /// </summary>
-    public class SerialProtocolSdi12 : SerialProtocol
+    public partial class SerialProtocolSdi12 : SerialProtocol
     {
         private Sdi12SensorAddressType _sensorAddress;
         private int _sensorBootTime;
@@ -32,7 +32,7 @@ namespace PointCommon
     /// Multidrop settings apply to the whole bus, so only one shared boot time is kept rather than
     /// values per sensor.
     /// </summary>
-    public class SerialProtocolSdi12Multidrop : SerialProtocol
+    public partial class SerialProtocolSdi12Multidrop : SerialProtocol
     {
         private int _busBootTime;
 

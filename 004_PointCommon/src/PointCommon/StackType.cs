@@ -24,6 +24,52 @@ namespace PointCommon
         WITS,
 
         [LocalizableDescription("FTP", typeof(StringResources))]
-        FTP
+        FTP,
+
+        // Other names the callers use for the members above.
+        Wits = WITS,
+        DNP = DNP3,
+        Dnp3Enabled = DNP3,
+        MedinaEnabled = Medina,
+        RtuStackMedina = Medina,
+        WitsEnabled = WITS,
+        FileTransferEnabled = FTP,
+        StandaloneData = Standalone,
+        RtuStackTrends = Standalone,
+        ModbusRtu = RtuModbus,
+
+        // Members the callers name that have no counterpart above.
+        Unknown = 6,
+        Urp,
+        Datac,
+        Mds,
+        JustBalance,
+        Local,
+        Client,
+        Class,
+        Protocol,
+        Micro,
+        ReducedMicro,
+        MicroForContinuity,
+        Outstation,
+        Replay,
+        NonSecure,
+        Primary,
+        RtuModbus,
+        AsciiModbus,
+        TcpServerModbus,
+        PointHcB,
+        Shadow,
+        Pinpoint,
+        UndialablePinpoint,
+        UndialableOrange,
+        Espp,
+        EsppEthernet,
+        Modbus,
+        Serial,
+        ProfibusEnabled,
+        ReedSwitch,
+        P2,
+        i01
     }
 }

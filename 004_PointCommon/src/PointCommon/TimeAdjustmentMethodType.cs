@@ -14,6 +14,9 @@ namespace PointCommon
 
         // A value of 0 indicates that instantaneous 'jump' method should be used when making time adjustments
         [LocalizableDescription("Jump", typeof(StringResources))]
-        Jump = 0
+        Jump = 0,
+
+        // Other names the callers use for the members above.
+        SetTime = Jump
     }
 }

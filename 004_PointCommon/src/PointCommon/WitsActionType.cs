@@ -14,6 +14,11 @@ namespace PointCommon
         RaiseEvent = 2,
 
         [LocalizableDescription("RaiseEventAndContactMaster", typeof(StringResources))]
-        RaiseEventAndContactMaster = 3
+        RaiseEventAndContactMaster = 3,
+
+        // Other names the callers use for the members above.
+        None = NoAction,
+        Null = NoAction,
+        Value = RaiseEvent
     }
 }

@@ -11,6 +11,10 @@ namespace PointCommon
         /// Wits version 1.1. Identical to Witsfr1.
         /// </summary>
         [LocalizableDescription("WitsVersion11", typeof(StringResources))]
-        WitsVersion11 = 0
+        WitsVersion11 = 0,
+
+        // Other names the callers use for the members above.
+        V2 = WitsVersion11,
+        Wits1987 = WitsVersion11
     }
 }

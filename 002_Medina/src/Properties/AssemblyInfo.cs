@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests reach RtuConfigInfo's internal constructor.
+[assembly: InternalsVisibleTo("Tests")]
