@@ -158,7 +158,7 @@ namespace Solmevex
             //Instead, pass the point already configured value to a function that disables the check for configured
             RefreshCollectionView();
 
-            PointConfig.Dirty = false;
+            PointConfig.Dirty = true;
 
             mainWindow.UpdateTitle();
         }

@@ -125,8 +125,8 @@ namespace Solmevex
                 for (int i = 0; i < fileNames.Length; ++i)
                 {
                     string fullFileSpec = fileNames[i];
-                    // Only the first existing file for which ExitApplication returns true is
-                    // loaded. If ExitApplication returns false, the next file is tried and asked
+                    // Only the first existing file for which ConfigWasSaved returns true is
+                    // loaded. If ConfigWasSaved returns false, the next file is tried and asked
                     // about again.
                     if (File.Exists(fullFileSpec) && ConfigWasSaved())
                     {

@@ -45,15 +45,15 @@ namespace Medina
 
 
         /// <summary>
-        /// Each nibble of the version is printed as a decimal number, with a dot before the last
-        /// one. For example, 0x1234 gives "123.4". Nibbles above 9 print as two digits, so 0x012B
-        /// gives "012.11".
-        /// </summary>
-        /// <summary>
         /// The firmware version is the version of the software the unit runs.
         /// </summary>
         public string FirmwareVersion { get { return SoftwareVersionAsString; } }
 
+        /// <summary>
+        /// Each nibble of the version is printed as a decimal number, with a dot before the last
+        /// one. For example, 0x1234 gives "123.4". Nibbles above 9 print as two digits, so 0x012B
+        /// gives "012.11".
+        /// </summary>
         public string SoftwareVersionAsString
         {
             get

@@ -1,3 +1,4 @@
+using System;
 using Support;
 
 namespace Medina
@@ -5,17 +6,21 @@ namespace Medina
     /// <summary>
     /// The constants part of MedinaMessage. Where Decode reads a function code from the embedded
     /// data, the same read is used here, so a message is encoded with the code it is decoded by.
-    /// The codes marked "no code known" appear nowhere else in this code: their values are chosen
-    /// only to be distinct, and below 0x40 for polls, whose alternate form sets bit 0x40.
+    /// The codes marked "no code known" appear nowhere else in this code, so they have no value
+    /// here: reading one throws, and the message that needs it cannot be encoded.
     /// </summary>
     public abstract partial class MedinaMessage
     {
-        /// <summary>Bit that marks a reply to a field message set poll; 0x20 (OS error) and 0x40
-        /// (alternate) are taken by the message start.</summary>
-        public const int InboundMask = 0x80;
+        /// <summary>Bit that marks a reply to a field message set poll (no code known).</summary>
+        public static int InboundMask { get { throw CodeNotKnown("InboundMask"); } }
 
         /// <summary>Marker before two byte analogue values (no code known).</summary>
-        public const byte doubleWidthAnalogues = 0x02;
+        public static byte doubleWidthAnalogues { get { throw CodeNotKnown("doubleWidthAnalogues"); } }
+
+        internal static NotSupportedException CodeNotKnown(string name)
+        {
+            return new NotSupportedException(name + ": the protocol code is not in the repository");
+        }
 
         /// <summary>Parameter name given with the shopping list exceptions.</summary>
         public const string FOR_EXCEPTION = "shoppingList";
@@ -27,23 +32,23 @@ namespace Medina
         protected const bool All16BitCount = true;
 
         /// <summary>File transfer polls (no code known).</summary>
-        protected const char TlnPoll = '*';
+        protected static char TlnPoll { get { throw CodeNotKnown("TlnPoll"); } }
 
         /// <summary>File replies: the code Decode takes OS file responses under.</summary>
         protected static char TlnResp { get { return (char)(ConstantResources.ReadInt32(12887) + 5); } }
 
         // File transfer operations and the transfer kind, sent after TlnPoll (no codes known).
-        protected const char MessFileReadPoll = 'R';
-        protected const char MessFileWritePoll = 'W';
-        protected const char MessFileReadBlockPoll = 'r';
-        protected const char MessFileWriteBlockPoll = 'w';
-        protected const char MessFileReadBlockResponse = 'b';
-        protected const char MessFileClosePoll = 'C';
-        protected const char MessFileDeletePoll = 'D';
-        protected const char MessFileAbortTransactionPoll = 'A';
-        protected const char MessFileCloseTransactionPoll = 'c';
-        protected const char MessFileFileError = 'E';
-        protected const char FileFtp = 'F';
+        protected static char MessFileReadPoll { get { throw CodeNotKnown("MessFileReadPoll"); } }
+        protected static char MessFileWritePoll { get { throw CodeNotKnown("MessFileWritePoll"); } }
+        protected static char MessFileReadBlockPoll { get { throw CodeNotKnown("MessFileReadBlockPoll"); } }
+        protected static char MessFileWriteBlockPoll { get { throw CodeNotKnown("MessFileWriteBlockPoll"); } }
+        protected static char MessFileReadBlockResponse { get { throw CodeNotKnown("MessFileReadBlockResponse"); } }
+        protected static char MessFileClosePoll { get { throw CodeNotKnown("MessFileClosePoll"); } }
+        protected static char MessFileDeletePoll { get { throw CodeNotKnown("MessFileDeletePoll"); } }
+        protected static char MessFileAbortTransactionPoll { get { throw CodeNotKnown("MessFileAbortTransactionPoll"); } }
+        protected static char MessFileCloseTransactionPoll { get { throw CodeNotKnown("MessFileCloseTransactionPoll"); } }
+        protected static char MessFileFileError { get { throw CodeNotKnown("MessFileFileError"); } }
+        protected static char FileFtp { get { throw CodeNotKnown("FileFtp"); } }
     }
 
     /// <summary>
@@ -65,12 +70,12 @@ namespace Medina
         public static char FILE_PURGE_DIAGS_RESPONSE { get { return (char)(ConstantResources.ReadInt32(12887) + 5); } }
 
         // Polls Decode does not read back (no codes known).
-        public const char RESET_POLL = '!';
-        public const char GET_TIME_POLL = '#';
-        public const char SET_TIME_POLL = '%';
-        public const char UTC_TIME_POLL = '&';
-        public const char FILE_EXISTS_POLL = '(';
-        public const char FILE_PURGE_DIAGS = ')';
+        public static char RESET_POLL { get { throw MedinaMessage.CodeNotKnown("RESET_POLL"); } }
+        public static char GET_TIME_POLL { get { throw MedinaMessage.CodeNotKnown("GET_TIME_POLL"); } }
+        public static char SET_TIME_POLL { get { throw MedinaMessage.CodeNotKnown("SET_TIME_POLL"); } }
+        public static char UTC_TIME_POLL { get { throw MedinaMessage.CodeNotKnown("UTC_TIME_POLL"); } }
+        public static char FILE_EXISTS_POLL { get { throw MedinaMessage.CodeNotKnown("FILE_EXISTS_POLL"); } }
+        public static char FILE_PURGE_DIAGS { get { throw MedinaMessage.CodeNotKnown("FILE_PURGE_DIAGS"); } }
     }
 
     /// <summary>
