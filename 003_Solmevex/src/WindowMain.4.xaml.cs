@@ -368,14 +368,16 @@ namespace Solmevex
 
         /// <summary>
         /// This tests the Stack of the configuration being edited, not ConnectedRtuStack, and it
-        /// builds on CanExecuteCommandValidConfig rather than the connected check.
+        /// builds on CanExecuteCommandValidConfig rather than the connected check. The timers ask
+        /// for it before the start-up dialog has made a configuration, so none yet counts as not
+        /// standalone.
         /// </summary>
         private void CanExecuteCommandWitsConfig(object sender, CanExecuteRoutedEventArgs e)
         {
             CanExecuteCommandValidConfig(sender, e);
             if (e.CanExecute)
             {
-                if (PointConfig.Stack == StackType.RtuStackTrends)
+                if (PointConfig != null && PointConfig.Stack == StackType.RtuStackTrends)
                 {
                     e.CanExecute = true;
                     menuItemExportWitsPack.ToolTip = null;
