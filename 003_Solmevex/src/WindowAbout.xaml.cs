@@ -47,10 +47,9 @@ namespace Solmevex
             {
                 if (!string.IsNullOrEmpty(e.Uri.OriginalString))
                 {
-                    // In .NET Framework, ProcessStartInfo uses the shell by default, so the URI
-                    // opens in the registered handler, such as the default browser. Marking the
-                    // event handled stops the Hyperlink from navigating as well.
-                    Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+                    // The shell opens the URI in the registered handler, such as the default
+                    // browser. Marking the event handled stops the Hyperlink from navigating as well.
+                    Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
                     e.Handled = true;
                 }
             }

@@ -238,6 +238,7 @@ namespace Solmevex
                                                        Uri.EscapeDataString(CustomerName ?? "") + "\ncompany:" + Uri.EscapeDataString(Company ?? "") +
                                                        "\nemail:" + Uri.EscapeDataString(EmailAddress ?? "") +
                                                        "\nPO #:" + Uri.EscapeDataString(PurchaseOrderNumber ?? "") + "\n" + _UniqueMachineCode + "\n";
+                                p.StartInfo.UseShellExecute = true;
                                 // This hands the mailto URI to the shell's default mail handler.
                                 // Returning true counts the request as made even though the user
                                 // may never send it.
@@ -279,7 +280,7 @@ namespace Solmevex
         {
             // Opens the link in the default browser. Marking it handled stops the Hyperlink from
             // trying to navigate inside a plain Window.
-            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             e.Handled = true;
         }
 
