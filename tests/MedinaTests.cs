@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Medina;
 using Xunit;
@@ -18,9 +19,7 @@ namespace Tests
             DoubleLinkedListArray<BufferEntry> entries = new DoubleLinkedListArray<BufferEntry>();
             for (int i = 0; i < frame.Length; i++)
             {
-                BufferEntry entry = new BufferEntry(frame[i], start.AddMilliseconds(i * gapMilliseconds));
-                entry.dataPresent = true;
-                entries.Add(entry);
+                entries.Add(new BufferEntry(frame[i], start.AddMilliseconds(i * gapMilliseconds)));
             }
             return entries;
         }
@@ -63,6 +62,45 @@ namespace Tests
 
             Assert.Equal(DecodeReturnValue.BadData, result);
             Assert.StartsWith("Checksum mismatch", lowLevel.LastErrorMessage);
+        }
+
+        [Fact]
+        public void ChecksumIsTheStandardCrc8()
+        {
+            Assert.Equal(0xF4, LowLevel.CalculateChecksum(System.Text.Encoding.ASCII.GetBytes("123456789"), 0, 8));
+        }
+
+        [Theory]
+        [InlineData(new byte[] { LowLevel.ETX }, 1)]
+        [InlineData(new byte[] { LowLevel.SOH, 0x41 }, 2000)]
+        public void OneByteFrameIsReportedEmpty(byte[] bytes, int gapMilliseconds)
+        {
+            LowLevel lowLevel = new LowLevel();
+
+            Assert.Equal(DecodeReturnValue.SOD, lowLevel.DecodeData(Received(bytes, DateTime.Now, gapMilliseconds)));
+            Assert.Equal("Invalid data: null", lowLevel.LastErrorMessage);
+        }
+
+        [Fact]
+        public void TrendExportHeaderNamesEveryColumnOfARow()
+        {
+            Trend trend = new Trend(new PulseCounterPoint(0, true, "C0", "", "", 0, PointNature.External), TrendStatisticType.CurrentValue, 60);
+            trend.AddTrendDataCounter(new[] { new TrendDataEntry<uint>(new DateTime(2024, 1, 1), 7) });
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+
+            new TrendExport().Export(file, new TrendLists(new[] { trend }), "S1", false, 0);
+            string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
+            Assert.Equal(lines[1].Split(',').Length, lines[0].Split(',').Length);
+        }
+
+        [Fact]
+        public void ThirteenBitValueKeepsItsSign()
+        {
+            AnalogueValue value = new AnalogueValue(AnaloguePointWidth.SignedThirteen) { ValueI32 = 5 };
+            AnalogueValue read = new AnalogueValue(AnaloguePointWidth.SignedThirteen) { ValueByte = value.ValueByte };
+
+            Assert.Equal(5, read.ValueI64);
         }
 
         [Fact]

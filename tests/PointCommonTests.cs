@@ -19,7 +19,7 @@ namespace Tests
         [Fact]
         public void AnalogueScalingSpreadsFactorsOverTheChannelsRawRange()
         {
-            AnalogueScaling scaling = new AnalogueScaling(1, 0, "", 0, 0);
+            AnalogueScaling scaling = new AnalogueScaling(0, 0, "", 1, 0);
 
             scaling.SetMultiplierAndOffset(65535, 0, ChannelType.AnalogueInput16Channel);
 
@@ -33,7 +33,7 @@ namespace Tests
         [Fact]
         public void AnalogueScalingIgnoresOtherChannelTypes()
         {
-            AnalogueScaling scaling = new AnalogueScaling(2, 5, "", 0, 100);
+            AnalogueScaling scaling = new AnalogueScaling(0, 100, "", 2, 5);
 
             scaling.SetMultiplierAndOffset(65535, 0, ChannelType.DigitalInput);
 
@@ -49,6 +49,21 @@ namespace Tests
 
             Assert.True(point.Scaled);
             Assert.Equal(10000, point.ValueChangeScaling.RawMax);
+        }
+
+        [Theory]
+        [InlineData(ChannelType.AnalogueVoltagedB, -20000, 20000)]
+        [InlineData(ChannelType.AnalogueVoltageDc, -10000, 10000)]
+        [InlineData(ChannelType.AnalogueVoltageAc, 0, 32767)]
+        public void VoltageChannelTypeSetsRawRangeWithUnitMultiplier(ChannelType type, int rawMin, int rawMax)
+        {
+            AnalogueInputPoint point = NewAnaloguePoint(PhysicalPoints.Scaling.Vdc);
+
+            point.CorrespondingIoChanneltype = type;
+
+            Assert.Equal(rawMin, point.ValueChangeScaling.RawMin);
+            Assert.Equal(rawMax, point.ValueChangeScaling.RawMax);
+            Assert.Equal(1f, point.ValueChangeScaling.Multiplier);
         }
 
         [Fact]

@@ -17,6 +17,27 @@ namespace Tests
             return OperatingSystem.IsWindows() ? "COM250" : "/dev/ttyS-no-such-port";
         }
 
+        private class OpenConnection : IRtuConnection
+        {
+            public event EventHandler ConnectionClosed { add { } remove { } }
+            public event EventHandler<ReceivedDataEventArgs> ReceivedData;
+            public bool IsConnectionOpen() { return true; }
+            public int SendData(byte[] data) { return 0; }
+            public void CloseConnection() { }
+            public void Receive(byte[] bytes) { ReceivedData(this, new ReceivedDataEventArgs { MessageContent = bytes }); }
+        }
+
+        [Fact]
+        public void ReceivedFrameReachesTheMessageDecoder()
+        {
+            OpenConnection connection = new OpenConnection();
+            new MedinaSession(connection, MedinaAgentType.Console);
+
+            // Decode stops at the hidden data, so reaching it shows as its exception.
+            Exception e = Record.Exception(() => connection.Receive(LowLevel.EncodeData(new byte[] { 0x41, 0x42, 0x43 })));
+            Assert.Contains("MedinaMessage.Decode", e?.StackTrace);
+        }
+
         [Fact]
         public void SerialConnectionOnMissingPortIsClosedAndRefusesWrites()
         {

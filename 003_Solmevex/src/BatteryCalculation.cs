@@ -77,7 +77,7 @@ namespace Solmevex
                 {
                     this.RaisePropertyChangeEvent("AlarmFrequencies");
                     this.RaisePropertyChangeEvent("TotalLoopmAh");
-                    this.RaisePropertyChangeEvent("TotalSensor");
+                    this.RaisePropertyChangeEvent("TotalSensorSupplymAh");
                     this.RaisePropertyChangeEvent("TotalModemmAh");
                     this.RaisePropertyChangeEvent("TotalRegularWakeupmAh");
                     this.RaisePropertyChangeEvent("TotalSleepmAh");
@@ -602,12 +602,12 @@ namespace Solmevex
                     {
                         loop = ((x * Settings.Default.BattCalcsDynamicTrendingSlider)
                                 + (w * (1 - Settings.Default.BattCalcsDynamicTrendingSlider))) / 1;
-                        this.LoopSecondsPerDay = Math.Min(loop0OnSeconds / 86400.0, loop0DynamicOnSeconds / 86400.0);
+                        this.LoopSecondsPerDay = Math.Min(loop0OnSeconds, loop0DynamicOnSeconds);
                     }
                     else
                     {
                         loop = w / 1;
-                        this.LoopSecondsPerDay = loop0OnSeconds / 86400.0;
+                        this.LoopSecondsPerDay = loop0OnSeconds;
                     }
 
                     return loop;

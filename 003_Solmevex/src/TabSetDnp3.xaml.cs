@@ -682,19 +682,17 @@ namespace Solmevex
 						PlacePdbNameInPinTable(pinNo, io.PdbName);
 						break;
 					case PinType.Condition1:
-						// The sentinel 1 can never equal a searched position, since all of them
-						// are multiples of 100. When several positions match, the last one found
-						// is used.
-						int ch1 = 1;
-						// A Condition1 pin is looked for only at positions 300 and 400.
-						for (int i = 300; i < 500; i += 100)
+						// The sentinel -1 is no pin index. When several pins match, the last one
+						// found is used.
+						int ch1 = -1;
+						for (int i = 0; i < IoConfig.TotalPins; i++)
 						{
 							if (PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(i) == PinType.Condition1)
 							{
 								ch1 = i;
 							}
 						}
-						if (ch1 == 1)
+						if (ch1 == -1)
 						{
 							throw new InvalidOperationException("did not find condition pin");
 						}
@@ -728,16 +726,15 @@ namespace Solmevex
 						PlacePdbNameInPinTable(pinNo, "B");
 						break;
 					case PinType.Condition2:
-						int ch2 = 1;
-						// A Condition2 pin is looked for only at positions 100 and 200.
-						for (int i = 100; i < 300; i += 100)
+						int ch2 = -1;
+						for (int i = 0; i < IoConfig.TotalPins; i++)
 						{
 							if (PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(i) == PinType.Condition2)
 							{
 								ch2 = i;
 							}
 						}
-						if (ch2 == 1)
+						if (ch2 == -1)
 						{
 							throw new InvalidOperationException("did not find condition pin");
 						}

@@ -949,7 +949,7 @@ namespace Solmevex
                         int PinFound = -1;
                         // The continue does not stop the loop, so PinFound ends at the highest
                         // index whose use is UsedForModbusComms, not the first.
-                        for (int j = 0; j < 100; j += 10)
+                        for (int j = 0; j < IoConfig.TotalPins; j++)
                         {
                             if (PointConfig.IoConfiguration.AllocatedIoConfig.GetPinUse(j) == PinType.UsedForModbusComms)
                             {

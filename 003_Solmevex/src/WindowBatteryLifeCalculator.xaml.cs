@@ -63,12 +63,9 @@ namespace Solmevex
 			{
                 if (this.calcs.Count > 0)
                 {
-                    // Items 1, 4, 7 and 10 are refreshed by every device input. Calculate must
-                    // return at least eleven items for these indexes to exist.
+                    // Items 1 and 4 are refreshed by every device input.
                     this.calcs[1].RaisePropertyChangeEvent("Value");
                     this.calcs[4].RaisePropertyChangeEvent("Value");
-                    this.calcs[7].RaisePropertyChangeEvent("Value");
-                    this.calcs[10].RaisePropertyChangeEvent("Value");
                 }
 			}
         }
@@ -81,8 +78,6 @@ namespace Solmevex
                 {
                     this.calcs[1].RaisePropertyChangeEvent("Value");
                     this.calcs[4].RaisePropertyChangeEvent("Value");
-                    this.calcs[7].RaisePropertyChangeEvent("Value");
-                    this.calcs[10].RaisePropertyChangeEvent("Value");
                 }
             }            
         }
@@ -111,8 +106,6 @@ namespace Solmevex
 
                     this.calcs[1].RaisePropertyChangeEvent("Value");
                     this.calcs[4].RaisePropertyChangeEvent("Value");
-                    this.calcs[7].RaisePropertyChangeEvent("Value");
-                    this.calcs[10].RaisePropertyChangeEvent("Value");
                 }
             }
         }
@@ -125,8 +118,6 @@ namespace Solmevex
                 {
                     this.calcs[1].RaisePropertyChangeEvent("Value");
                     this.calcs[4].RaisePropertyChangeEvent("Value");
-                    this.calcs[7].RaisePropertyChangeEvent("Value");
-                    this.calcs[10].RaisePropertyChangeEvent("Value");
                 }
             }
         }
@@ -143,8 +134,6 @@ namespace Solmevex
 
                     this.calcs[1].RaisePropertyChangeEvent("Value");
                     this.calcs[4].RaisePropertyChangeEvent("Value");
-                    this.calcs[7].RaisePropertyChangeEvent("Value");
-                    this.calcs[10].RaisePropertyChangeEvent("Value");
                 }
             }
         }
@@ -159,8 +148,6 @@ namespace Solmevex
 
                     this.calcs[1].RaisePropertyChangeEvent("Value");
                     this.calcs[4].RaisePropertyChangeEvent("Value");
-                    this.calcs[7].RaisePropertyChangeEvent("Value");
-                    this.calcs[10].RaisePropertyChangeEvent("Value");
                 }
             }
         }

@@ -135,11 +135,10 @@ namespace Solmevex
 
         private void ExecutedOkCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            // The configuration list is cleared before the handler is attached, so the clear
-            // itself does not set Dirty. With no routes there are no adds, so this step leaves
-            // Dirty unchanged.
-            _pointConfiguration.GsmNumbers.Clear();
+            // The handler is attached before the configuration list is cleared, so the clear
+            // itself sets Dirty and saving zero routes is not lost.
             _pointConfiguration.GsmNumbers.CollectionChanged+= new NotifyCollectionChangedEventHandler(GsmNumbers_CollectionChanged);
+            _pointConfiguration.GsmNumbers.Clear();
             foreach( RouteGsm r in Routes)
             {
                 RouteGsm Route = r;

@@ -243,10 +243,9 @@ namespace Solmevex
             }
 
             // point.GprsNumbers must be an ObservableCollection for the cast below. The handler is
-            // added after Clear, so only the Adds set Dirty; saving zero routes leaves it
-            // unchanged.
-            point.GprsNumbers.Clear();
+            // added before Clear, so saving zero routes also sets Dirty.
             ((ObservableCollection<RouteGprs>)point.GprsNumbers).CollectionChanged += GprsNumbers_CollectionChanged;
+            point.GprsNumbers.Clear();
 
             foreach (var item in Routes)
             {

@@ -143,10 +143,10 @@ namespace Solmevex
                     }
                     else
                     {
-                        _IsSettingChange = true;
-                        pointConfiguration.Dirty = true;
+                        _IsSettingChange = false;
+                        pointConfiguration.Dirty = false;
                         SetNewConfig(pointConfiguration);
-                        log.Info("Point configuration " + fileSpec + " is serialized in an older format");
+                        log.Info("Point configuration " + fileSpec + " is serialized in the current format");
                         result = true;
                     }
                 }

@@ -347,8 +347,6 @@ namespace Solmevex
 
 		private void CloseUsbConnection()
 		{
-			bool connectionWasOpen = false;
-
 			// With no serial port object this method does nothing, and the session is kept.
 			if (serialPort != null)
 			{
@@ -356,12 +354,8 @@ namespace Solmevex
 				{
 					serialPort.CloseConnection();
 					serialPort = null;
-					connectionWasOpen = true;
                     log.Info("USB port closed.");
 				}
-				// The session is dropped only when a port object existed but was already closed.
-				// Closing an open port keeps the session.
-				if (!connectionWasOpen)
 				{
 					// Close Medina session regardless, in case persisted session state was left hanging about.
 
@@ -522,13 +516,14 @@ namespace Solmevex
         }
 
         /// <summary>
-        /// Hands the PCC file uploaded last to the open child windows.
+        /// Hands the PCC file uploaded last to the open child windows. The monitor's setter needs
+        /// its Loaded handler to have run first, so the monitor takes the file when it loads.
         /// </summary>
         private void UpdateChildWindows()
         {
             if (MonitorWindow != null)
             {
-                MonitorWindow.UploadedPccFileSpec = PccFileSpec;
+                MonitorWindow.Loaded += (s, a) => ((WindowMonitor)s).UploadedPccFileSpec = PccFileSpec;
             }
             if (uploadTrendsWindow != null)
             {

@@ -185,10 +185,15 @@ namespace Solmevex
                                 _IsDevicesBusy = false;
                             }
 
-                            // The query timer is restarted only when neither
+                            // A queried TalnoVel unit goes on to upload its PCC.TXT. Otherwise the
+                            // query timer is restarted only when neither
                             // syncTime_ nor
                             // fileTransferWasSuccessful_ is set.
-                            if (!syncTime_ && !fileTransferWasSuccessful_)
+                            if (TalnoVelConnectedAndReady)
+                            {
+                                Dispatcher.BeginInvoke((Action)UploadPccFile);
+                            }
+                            else if (!syncTime_ && !fileTransferWasSuccessful_)
                             {
                                 SetQueryTimer();
                             }
@@ -257,6 +262,11 @@ namespace Solmevex
                             log.Debug("DIAG: Ping Operation Successful Occurred");
                             break;
                         }
+                    case MedinaSession.Operations.Trending:
+                        {
+                            log.Debug("DIAG: Trending Operation Successful Occurred");
+                            break;
+                        }
                     case MedinaSession.Operations.RtuSettingsConfirmation:
                         {
                             log.Debug("DIAG: RtuSettingsConfirmation Active Notification Occurred");
@@ -266,6 +276,12 @@ namespace Solmevex
                     case MedinaSession.Operations.UploadFile:
                         {
                             log.Debug("DIAG: UploadFile Operation Successful Occurred");
+                            // The connection's own PCC upload, not the user's Upload command or a
+                            // diagnostics fetch, is read for the unit's state first.
+                            if (!syncTime_ && !fileTransferWasSuccessful_)
+                            {
+                                Dispatcher.BeginInvoke((Action)SetConnectedRtuSecurityLevel);
+                            }
                             Dispatcher.BeginInvoke((Action)RtuConnected);
                             break;
                         }

@@ -80,9 +80,9 @@ namespace Solmevex
         public WindowMain()
         {
 
-            // Read before InitializeComponent and ConfigureLogging, so the stored level is already
-            // in logLevel when logging is configured.
-            logLevel = Solmevex.Properties.Settings.Default.LogLevel;
+            // Read before InitializeComponent and ConfigureLogging, so the stored level, if it is
+            // remembered, is already in logLevel when logging is configured.
+            logLevel = Solmevex.Properties.Settings.Default.RememberLogLevel ? Solmevex.Properties.Settings.Default.LogLevel : "Default";
             InitializeComponent();
             DataContext = this.PointConfig;
 

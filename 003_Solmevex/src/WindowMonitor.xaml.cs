@@ -497,9 +497,9 @@ namespace Solmevex
                                             }
                                             else
                                             {
-                                                // This break leaves the whole analogue loop, so no
-                                                // later analogue point is added on this refresh.
-                                                break;
+                                                // An unconfigured point is skipped; later analogue
+                                                // points are still added on this refresh.
+                                                continue;
                                             }
                                         }
                                         else if (pointFromPcc.Nature == PointNature.SensorInput && pointFromPcc != null ||
@@ -526,9 +526,8 @@ namespace Solmevex
                                             }
                                             else
                                             {
-                                                // As above, this ends the analogue loop rather than
-                                                // skipping just this point.
-                                                break;
+                                                // As above, only this point is skipped.
+                                                continue;
                                             }
                                         }
                                         MonitorPoints.Add(analoguePoint);

@@ -92,7 +92,7 @@ namespace Solmevex
 
         /// <summary>
         /// This is the actual set time command, which when invoked sends either the system time or the specified time
-        /// to the connected PRTU (located in the Session member). The system time is sent as UTC.
+        /// to the connected PRTU (located in the Session member). Either time is sent as UTC.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -127,6 +127,9 @@ namespace Solmevex
             else if (radioButtonSetTimeSpecified.IsChecked == true)
             {
                 DateTime specTime = DateTime.Parse(dateTimePickerSetTimeSpecified.Text);
+                // The picker shows local time in local mode, so it is converted like the system time.
+                if (Properties.Settings.Default.UseLocalTimeInUi)
+                    specTime = specTime.ToUniversalTime();
 
                 if (_Parent.Session.OpSetTimeLong(specTime) == false)
                 {

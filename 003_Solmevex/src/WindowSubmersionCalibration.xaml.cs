@@ -42,6 +42,8 @@ namespace Solmevex
                 WorkerReportsProgress = true,
                 WorkerSupportsCancellation = true
             };
+            _bwSubmersionCalibration.DoWork += BackgroundWorkerOnDoWork;
+            _bwSubmersionCalibration.ProgressChanged += BackgroundWorkerOnProgressChanged;
             _submersionList = new List<int>();
 
 
@@ -95,10 +97,6 @@ namespace Solmevex
             CalibrationRunning = true;
 
             _submersionList.Clear();
-            // DoWork and ProgressChanged are attached here rather than in the constructor.
-            _bwSubmersionCalibration.DoWork += BackgroundWorkerOnDoWork;
-            _bwSubmersionCalibration.ProgressChanged += BackgroundWorkerOnProgressChanged;
-
             _bwSubmersionCalibration.RunWorkerAsync();
         }
 

@@ -59,7 +59,7 @@ namespace Solmevex
                 bool isAllData = false;
                 bool isModbus = false;
                 PointConfiguration pcc = null;
-                if (PointConfigurationSerializer.ReadPccFile(ref pcc, value, ref isAllData, ref isModbus))
+                if (value != null && PointConfigurationSerializer.ReadPccFile(ref pcc, value, ref isAllData, ref isModbus))
                 {
                     _uploadedPcc = pcc;
                     ApplyScalingIfNecessary();

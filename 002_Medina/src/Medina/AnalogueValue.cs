@@ -194,10 +194,10 @@ namespace Medina
                     case AnaloguePointWidth.SignedThirteen:
                     {
                         // The 3-byte form is a header byte followed by the magnitude, high byte
-                        // first. The header starts at 12, adds 4 for a negative value and 2 for
-                        // out of range. For example, -5 gives {16, 0, 5}.
+                        // first. The header starts at 8, adds 4 for a negative value and 2 for
+                        // out of range. For example, -5 gives {12, 0, 5}.
                         byte[] v = new byte[3];
-                        v[0] = 12;
+                        v[0] = 8;
                         int val = Convert.ToInt32(ValueI64);
                         if (val < 0)
                         {

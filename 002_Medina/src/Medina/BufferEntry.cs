@@ -6,8 +6,7 @@ using System.Xml.Serialization;
 namespace Medina
 {
     /// <summary>
-    /// One received byte with the time it arrived; dataPresent always starts false in every
-    /// constructor.
+    /// One received byte with the time it arrived; only the entry without a byte has no data.
     /// </summary>
     public class BufferEntry
     {
@@ -17,11 +16,11 @@ namespace Medina
         public BufferEntry(byte b)
         {
             // Without an explicit time the byte is stamped with the local clock at construction.
-            dataPresent = false; data = b; time = DateTime.Now;
+            dataPresent = true; data = b; time = DateTime.Now;
         }
         public BufferEntry(byte b, DateTime d)
         {
-            dataPresent = false; data = b; time = d;
+            dataPresent = true; data = b; time = d;
         }
         public BufferEntry(DateTime d) 
         { 

@@ -21,9 +21,9 @@ namespace Medina
             _messageIdent = "";
 
 			m_ShoppingList = shoppingList;
-			// 0x08 selects the point list form and 0x09 the range form. Encode and ToString branch
-			// on this byte.
-			m_Mode = (byte)(isFloatingPoint ? 0x09 : 0x08);
+			// 0x08 and 0x0A select the point list form, 0x09 and 0x0B the range form (integer,
+			// float). Encode and ToString branch on this byte.
+			m_Mode = (byte)(isFloatingPoint ? 0x0B : 0x09);
 
             if (m_ShoppingList.PointRanges.Count < 1)
             {
@@ -53,7 +53,7 @@ namespace Medina
             _messageName = "ReadAnalogueInputs";
             _messageIdent = "";
 
-			m_Mode = (byte)(selectiveAccess ? 0x09 : 0x08);
+			m_Mode = (byte)(selectiveAccess ? 0x0A : 0x08);
 
 			m_points = requestedPoints;
 		}

@@ -174,9 +174,8 @@ namespace Medina {
                             )
                             {
                                 // The real points are polled first if there are any. Otherwise the
-                                // poll goes straight to the derived ones. Both use the same
-                                // request, and the POLL_PULSE_COUNTERS case sorts out a real reply
-                                // from a derived one.
+                                // poll goes straight to the derived ones. The POLL_PULSE_COUNTERS
+                                // case sorts out a real reply from a derived one.
                                 if(
                                     currentRtu.PulseCounterShoppingList.NumReal
                                     >   0
@@ -191,7 +190,7 @@ namespace Medina {
                                             ,   currentRtu.OutstationNumber
                                             ,   isAlternate
                                             ,   currentRtu.PulseCounterShoppingList
-                                            ,   true
+                                            ,   false
                                         )
                                         ;
 

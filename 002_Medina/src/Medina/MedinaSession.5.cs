@@ -246,12 +246,21 @@ namespace Medina
 
 		/// <summary>
 		/// Frames the last poll, writes it to the connection and starts the response timer. A write
-		/// the connection refuses ends the operation as Disconnected.
+		/// the connection refuses ends the operation as Disconnected, a poll whose code is not known
+		/// as Unsupported.
 		/// </summary>
 		private bool Transmit()
 		{
 			attemptCount++;
-			lastErrorCode = connection.SendData(LowLevel.EncodeData(lastMessage.Encode()));
+			try
+			{
+				lastErrorCode = connection.SendData(LowLevel.EncodeData(lastMessage.Encode()));
+			}
+			catch (NotSupportedException)
+			{
+				CompleteOperation(OperationCompletionState.Unsupported);
+				return false;
+			}
 
 			if (lastErrorCode < 0)
 			{

@@ -329,12 +329,12 @@ namespace Medina
 			if (!CanStartOperation(Operations.UploadFile))
 				return false;
 
+			MedMesFileReadPoll poll = new MedMesFileReadPoll(currentRtu.GroupAddress, currentRtu.OutstationNumber, isAlternate, blockSize, remoteFileSpec);
 			writer = new BinaryWriter(File.Create(localFileSpec));
 			fileLength = 0;
 			fileTransferred = 0;
 			fileBlockSequence = 1;
 			currentRtu.InFileRead = false;
-			MedMesFileReadPoll poll = new MedMesFileReadPoll(currentRtu.GroupAddress, currentRtu.OutstationNumber, isAlternate, blockSize, remoteFileSpec);
 			return StartOperation(Operations.UploadFile, poll, SessionState.UploadFileSize);
 		}
 

@@ -5,12 +5,12 @@ namespace Medina
     /// <summary>
     /// This class presents a range of Medina points as often used in point request messages, and
     /// help building up the content for those messages.
-    /// These ranges are always one-based.
+    /// These ranges are always zero-based.
     /// </summary>
     public class PointRange
     {
         /// <summary>
-        /// Indexes are one-based and inclusive; the constructor guarantees 1 &lt;= first &lt;=
+        /// Indexes are zero-based and inclusive; the constructor guarantees 0 &lt;= first &lt;=
         /// last.
         /// </summary>
         private PointType _pointType;
@@ -26,12 +26,12 @@ namespace Medina
         /// <param name="derived">Bool flag to indicate derived points (true) or real points (false).</param>
         public PointRange(PointType pointType, int first, int last, bool derived = false)
         {
-            // Checks run in order first, last, then ordering, so a range such as (0, 0) reports
+            // Checks run in order first, last, then ordering, so a range such as (-1, -1) reports
             // the problem with first.
-            if (first < 1)
-                throw new ArgumentOutOfRangeException("first", "Cannot be less than 1. first=" + first.ToString() + "!");
-            if (last < 1)
-                throw new ArgumentOutOfRangeException("last", "Cannot be less than 1. Last=" + last.ToString() + "!");
+            if (first < 0)
+                throw new ArgumentOutOfRangeException("first", "Cannot be less than 0. first=" + first.ToString() + "!");
+            if (last < 0)
+                throw new ArgumentOutOfRangeException("last", "Cannot be less than 0. Last=" + last.ToString() + "!");
             // Equal first and last is allowed and describes a single point, e.g. (5, 5).
             if (last < first)
                 throw new ArgumentException("Last cannot be less than first. last=" + last.ToString() + ", first=" + first.ToString() + ".", "last");

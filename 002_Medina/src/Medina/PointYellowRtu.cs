@@ -21,7 +21,7 @@ namespace Medina
         {
             // The hardware and software types must be set before CreatePoints builds the point
             // set.
-            _hwType = hwType;
+            _hwType = HardwareType.PointYellow;
             _swType = (SoftwareType)ConstantResources.ReadInt32(10878);
             CreatePoints();
         }
@@ -35,7 +35,7 @@ namespace Medina
             _pulseCounterCount = ConstantResources.ReadInt32(10886);
             _analogueCount = ConstantResources.ReadInt32(10890);
             _digitalOutputCount = ConstantResources.ReadInt32(10894);
-            _hwType = hwType;
+            _hwType = HardwareType.PointYellow;
             _swType = (SoftwareType)ConstantResources.ReadInt32(10898);
             CreatePoints();
         }

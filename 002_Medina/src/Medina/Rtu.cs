@@ -310,7 +310,7 @@ namespace Medina
         /// _configInfo is then null.
         /// </summary>
         public int FirmwareVersionFull { get { return Convert.ToInt16(_configInfo.VersionAndConfigString.Substring(0)); } }
-        public int FirmwareVersionShort { get { return Convert.ToInt16(_configInfo.VersionAndConfigString.Substring(3)); } }
+        public int FirmwareVersionShort { get { return Convert.ToInt16(_configInfo.VersionAndConfigString.Substring(0, 3)); } }
 
         // Lowest FirmwareVersionShort of the features the program offers. No release numbers are
         // known here, so no firmware is refused.

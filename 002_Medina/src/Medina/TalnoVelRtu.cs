@@ -498,11 +498,10 @@ namespace Medina
         {
             PointScalingLookup scale = new PointScalingLookup();
             scale.AddEntry(0, "No Data Connection");
-            // Only odd codes 1, 3 up to 31 get labels, 16 in total. Each covers a 2 dBm band: code
-            // 1 gives "-113 to -111 dBm" and code 31 gives "-83 to -81 dBm". Even codes other than
-            // 0 have no entry.
+            // Codes 1 to 31 each cover a 2 dBm band: code 1 gives "-113 to -111 dBm" and code 31
+            // gives "-53 to -51 dBm".
             int lo = -113;
-            for (int i = 1; i <= 31; i += 2)
+            for (int i = 1; i <= 31; i++)
             {
                 StringBuilder sb = new StringBuilder();
                 sb.Append(lo.ToString() + " to ");
@@ -707,26 +706,26 @@ namespace Medina
         }
 
         /// <summary>
-        /// Entries are keyed by bit position 0 to 13 rather than by value, so several labels can
-        /// apply at once. NoBitsValue is shown when no listed bit is set.
+        /// Entries are keyed by the values of bits 0 to 13, so several labels can apply at once.
+        /// NoBitsValue is shown when no listed bit is set.
         /// </summary>
         protected IPointScaling GetIINBitmap()
         {
             PointScalingBitmap scale = new PointScalingBitmap();
-            scale.AddEntry(0, "Service Requested");
-            scale.AddEntry(1, "First Data");
-            scale.AddEntry(2, "Reserved");
-            scale.AddEntry(3, "Needs Time");
-            scale.AddEntry(4, "Local Control");
-            scale.AddEntry(5, "Defunct Setting");
-            scale.AddEntry(6, "Corrupt");
-            scale.AddEntry(7, "Device Restart");
-            scale.AddEntry(8, "No Func. For Request");
-            scale.AddEntry(9, "Bad Argument");
-            scale.AddEntry(10, "Buffer Overflow");
-            scale.AddEntry(11, "Bad State");
-            scale.AddEntry(12, "Data Lost");
-            scale.AddEntry(13, "Busy");
+            scale.AddEntry(1 << 0, "Service Requested");
+            scale.AddEntry(1 << 1, "First Data");
+            scale.AddEntry(1 << 2, "Reserved");
+            scale.AddEntry(1 << 3, "Needs Time");
+            scale.AddEntry(1 << 4, "Local Control");
+            scale.AddEntry(1 << 5, "Defunct Setting");
+            scale.AddEntry(1 << 6, "Corrupt");
+            scale.AddEntry(1 << 7, "Device Restart");
+            scale.AddEntry(1 << 8, "No Func. For Request");
+            scale.AddEntry(1 << 9, "Bad Argument");
+            scale.AddEntry(1 << 10, "Buffer Overflow");
+            scale.AddEntry(1 << 11, "Bad State");
+            scale.AddEntry(1 << 12, "Data Lost");
+            scale.AddEntry(1 << 13, "Busy");
             scale.NoBitsValue = "Not known or not detectable";
             return scale;
         }

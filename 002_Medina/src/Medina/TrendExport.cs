@@ -46,9 +46,7 @@ namespace Medina
 
 			using( StreamWriter sw = new StreamWriter( filename ) )
 			{
-				// The header names five columns but every data row writes six values, with the
-				// serial first, so the columns line up one place to the left of the data.
-				sw.WriteLine("Point,Interval,DateTime,Value,ScaledValue");
+				sw.WriteLine("Serial,Point,Interval,DateTime,Value,ScaledValue");
 
 				// go through the trend lists
 				foreach( Trend t in trendLists.TrendListArray )

@@ -182,7 +182,7 @@ namespace Medina {
               // These drop the last entry and then the first entry. The last is removed first so
               // index 0 still refers to the original first entry.
               lastDecodedData.Remove(lastDecodedData.Count - 1);
-              lastDecodedData.Remove(0);
+              if (lastDecodedData.Count > 0) lastDecodedData.Remove(0);
               // Escapes are removed before the checksum is checked, because the checksums were
               // computed over unescaped bytes.
               EncapsulateData(lastDecodedData);
@@ -509,9 +509,7 @@ namespace Medina {
         // in the range.
         byte  d = (byte)(b[x] ^ ret);               // use data with previous checksum added
         for (int i = 0; i < 8; i+=4) {              // lower nibble to upper nibble order
-          if ((d & 0xf) == 0) {                     // lower nibble
-            v = (byte)(v ^ CRC8Table[i]);
-          }
+          v = (byte)(v ^ CRC8Table[(d & 0xf) << i]); // nibble at its position
           d = (byte)(d>>4);                         // shift to lower nibble
         }
         ret = v;

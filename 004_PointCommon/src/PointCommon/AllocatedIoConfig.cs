@@ -193,7 +193,6 @@ namespace PointCommon
         if ((_pinUses[pinIndex] == PinType.AnalogueInput)||
             (_pinUses[pinIndex] == PinType.PassiveLoop) ||
             (_pinUses[pinIndex] == PinType.ActiveLoop) ||
-            (_pinUses[pinIndex] == PinType.CounterInput) ||
             (_pinUses[pinIndex] == PinType.AiSupply1))
         {
             _pinAllocatedNumber[pinIndex] = ++aiLoopAllocNumber;

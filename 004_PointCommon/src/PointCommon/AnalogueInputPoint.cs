@@ -55,7 +55,7 @@ namespace PointCommon
             if (this.Nature == Point.PointNature.InternalUnsigned)
             {
                 _scaled = false;
-                ValueChangeScaling = new AnalogueScaling(1, 0, "", ips.LowerRawScaling, ips.UpperRawScaling);
+                ValueChangeScaling = new AnalogueScaling(ips.LowerRawScaling, ips.UpperRawScaling, "", 1, 0);
                 _levelChange = new LevelChangeEvent(ValueChangeScaling, _scaled);
             }
             else
@@ -482,11 +482,11 @@ namespace PointCommon
                     _scaled = true;
                     if (nature == Point.PointNature.InternalUnsigned)
                     {
-                        ValueChangeScaling = new AnalogueScaling(1, 0, "", ips.LowerRawScaling, ips.UpperRawScaling);
+                        ValueChangeScaling = new AnalogueScaling(ips.LowerRawScaling, ips.UpperRawScaling, "", 1, 0);
                     }
                     else
                     {
-                        ValueChangeScaling = new AnalogueScaling(0.1F, 0, "", ips.LowerRawScaling, ips.UpperRawScaling);
+                        ValueChangeScaling = new AnalogueScaling(ips.LowerRawScaling, ips.UpperRawScaling, "", 0.1F, 0);
                     }
                     break;
             }

@@ -75,7 +75,7 @@ namespace PointCommon
         /// <param name="units">Units.</param>
         /// <param name="rawMin">Raw minimum.</param>
         /// <param name="rawMax">Raw maximum.</param>
-        public AnalogueScaling(float multiplier, float offset, string units, int rawMin, int rawMax)
+        public AnalogueScaling(int rawMin, int rawMax, string units, float multiplier, float offset)
         {
             this.MultiplierAsFloat = multiplier;
             this.OffsetAsFloat = offset;

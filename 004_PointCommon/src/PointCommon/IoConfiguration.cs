@@ -128,7 +128,7 @@ namespace PointCommon
       int i = 0;
       int j = 0;
       int k = 0;
-      for (int l = 0; l < 8; l += 2)
+      for (int l = 0; l < 8; l += 1)
       {
         StoredSettleTimes[l] = 500;
         StoredInitialValues[l] = 0;
@@ -174,7 +174,7 @@ namespace PointCommon
       int i = 0;
       int j = 0;
       int k = 0;
-      for (int l = 0; l < 8; l += 2)
+      for (int l = 0; l < 8; l += 1)
       {
         StoredSettleTimes[l] = 500;
         StoredInitialValues[l] = 0;

@@ -652,7 +652,7 @@ namespace PointCommon
                     if (value != _TrendingFrequencyTimeSpan)
                     {
                         this._TrendingFrequencyTimeSpan = value;
-                        this.NotifyPropertyChanged("TrendingFrequency");
+                        this.NotifyPropertyChanged("DynamicTrendingFrequency");
                     }
                 }
             }

@@ -171,6 +171,7 @@ namespace PointCommon
 			bootLoopEnabled = existingPcc.bootLoopEnabled;
 			batteryWarningLevel = existingPcc.batteryWarningLevel;
 			isTimeSynchronized = existingPcc.isTimeSynchronized;
+			isAutoRestart = existingPcc.isAutoRestart;
 			timeAdjustmentMethod = existingPcc.timeAdjustmentMethod;
 
 			// The hardware type is offset the same way, so cases 0 to 2 select the I/O

@@ -82,9 +82,7 @@ namespace PointCommon
                     }
                     connectionRetryLimit = value;
                     Dirty = true;
-                    // This setter raises only the filling-threshold names, not
-                    // LogFileNoLongerFillingThreshold. Views bound to this property alone get no
-                    // change event from it.
+                    OnPointConfigChanged(new PropertyChangedEventArgs(nameof(LogFileNoLongerFillingThreshold)));
                     OnPointConfigChanged(new PropertyChangedEventArgs(nameof(LogFileFillingThreshold)));
                     OnPointConfigChanged(new PropertyChangedEventArgs(nameof(LogFileFillThreshold)));
                 }
