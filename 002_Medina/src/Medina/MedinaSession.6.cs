@@ -44,11 +44,7 @@ namespace Medina
 		/// </summary>
 		public bool OpGetOperationalState()
 		{
-			if (!CanStartOperation(Operations.OperationalState))
-				return false;
-
-			OperationalStateWritePoll poll = new OperationalStateWritePoll(currentRtu.GroupAddress, currentRtu.OutstationNumber, isAlternate, OperationalState.Request);
-			return StartOperation(Operations.OperationalState, poll, SessionState.OpCtrlOperationalStateRead);
+			return OpSetOperationalState(OperationalState.Request);
 		}
 
 		/// <summary>
@@ -394,12 +390,12 @@ namespace Medina
 			if (!CanStartOperation(Operations.DownloadFile))
 				return false;
 
+			fileLength = (uint)new FileInfo(localFileSpec).Length;
+			MedMesFileWritePoll poll = new MedMesFileWritePoll(currentRtu.GroupAddress, currentRtu.OutstationNumber, isAlternate, remoteFileSpec, fileLength, blockSize, 0);
 			reader = new BinaryReader(File.OpenRead(localFileSpec));
-			fileLength = (uint)reader.BaseStream.Length;
 			fileTransferred = 0;
 			fileBlockSequence = 1;
 			currentRtu.InFileWrite = false;
-			MedMesFileWritePoll poll = new MedMesFileWritePoll(currentRtu.GroupAddress, currentRtu.OutstationNumber, isAlternate, remoteFileSpec, fileLength, blockSize, 0);
 			return StartOperation(Operations.DownloadFile, poll, SessionState.DownloadFileRead);
 		}
 

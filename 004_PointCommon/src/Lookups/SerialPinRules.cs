@@ -8,62 +8,43 @@ namespace Lookups
     // siblings read theirs from the hidden embedded data). Each one claims no pins and hands on to
     // the next step of the chain, so a layout is still searched for the other channel types.
 
-    /// <summary>Step for a ModbusRS232 channel pair.</summary>
-    internal class SinglePinRule : PinMatchStep
+    /// <summary>A step whose pin pattern is not in the repository: it hands on to the next step.</summary>
+    internal abstract class UnknownPinRule : PinMatchStep
     {
         internal override bool TryMatch(PinType[] pins, List<PinMatchStep> steps, int stepIndex, ref int assigned)
         {
             return TryMatchNext(pins, steps, stepIndex + 1, ref assigned);
         }
+    }
+
+    /// <summary>Step for a ModbusRS232 channel pair.</summary>
+    internal class SinglePinRule : UnknownPinRule
+    {
     }
 
     /// <summary>Step for a ModbusRS485Full channel pair.</summary>
-    internal class DualSwapPinRule : PinMatchStep
+    internal class DualSwapPinRule : UnknownPinRule
     {
-        internal override bool TryMatch(PinType[] pins, List<PinMatchStep> steps, int stepIndex, ref int assigned)
-        {
-            return TryMatchNext(pins, steps, stepIndex + 1, ref assigned);
-        }
     }
 
     /// <summary>Step for an SDI-12 channel pair.</summary>
-    internal class SwapPinPairsRule : PinMatchStep
+    internal class SwapPinPairsRule : UnknownPinRule
     {
-        internal override bool TryMatch(PinType[] pins, List<PinMatchStep> steps, int stepIndex, ref int assigned)
-        {
-            return TryMatchNext(pins, steps, stepIndex + 1, ref assigned);
-        }
     }
 
     /// <summary>Step for a group of four Mainstream channels.</summary>
-    internal class IndexedPinChainRule : PinMatchStep
+    internal class IndexedPinChainRule : UnknownPinRule
     {
-        private readonly bool isPointGreen;
-
         public IndexedPinChainRule(bool isPointGreen)
         {
-            this.isPointGreen = isPointGreen;
-        }
-
-        internal override bool TryMatch(PinType[] pins, List<PinMatchStep> steps, int stepIndex, ref int assigned)
-        {
-            return TryMatchNext(pins, steps, stepIndex + 1, ref assigned);
         }
     }
 
     /// <summary>Step for an SDI-12 multidrop channel pair.</summary>
-    internal class AltIndexedPinChainRule : PinMatchStep
+    internal class AltIndexedPinChainRule : UnknownPinRule
     {
-        private readonly bool isPointGreen;
-
         public AltIndexedPinChainRule(bool isPointGreen)
         {
-            this.isPointGreen = isPointGreen;
-        }
-
-        internal override bool TryMatch(PinType[] pins, List<PinMatchStep> steps, int stepIndex, ref int assigned)
-        {
-            return TryMatchNext(pins, steps, stepIndex + 1, ref assigned);
         }
     }
 }
