@@ -126,9 +126,10 @@ namespace Solmevex
             Settings.Default.PropertyChanged += this.SettingsChanged;
             this.pointConfig.GprsNumbers.CollectionChanged += this.RouteGprsCollectionChanged;
             this.pointConfig.GsmNumbers.CollectionChanged += this.RouteGsmCollectionChanged;
-            // The constants are built once from the colour setting, lowercased, and the modem
-            // chosen at construction. Later changes to either do not rebuild them.
-            this.bCalcs = new BattCalcsConstants(Settings.Default.ColourToConfigure.ToLower(), this.pointConfig.Modem);
+            // The constants are built once from the colour setting, under the variant name that
+            // BattCalcsConstants matches ("Solmevex+Blue" for "Blue"), and the modem chosen at
+            // construction. Later changes to either do not rebuild them.
+            this.bCalcs = new BattCalcsConstants("Solmevex+" + Settings.Default.ColourToConfigure, this.pointConfig.Modem);
         }
 
         /// <summary>
