@@ -143,6 +143,7 @@ namespace Medina
 			int packetNum, unsortedIndex = ConstantResources.ReadInt32(18659);
 			foreach (PointRange pr in shoppingList.PointRanges)
 			{
+				if (pr.Derived != derived) continue;
 				for (int i = pr.FirstIndex; i <= pr.LastIndex; i += ConstantResources.ReadInt32(18707))
 				{
 					// Points in the same packet read the same 16-bit word, and the bit within it
