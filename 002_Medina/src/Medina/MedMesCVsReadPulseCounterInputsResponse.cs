@@ -99,7 +99,7 @@ namespace Medina
 			// indexed by point number, not by response order.
 			foreach (PointRange pr in _shoppingList.PointRanges)
 				if (pr.Derived == _derived)
-					for (int i = pr.FirstIndex; i < pr.LastIndex; i += ConstantResources.ReadInt32(18839))
+					for (int i = pr.FirstIndex; i <= pr.LastIndex; i += ConstantResources.ReadInt32(18839))
 						AddUInt16MSBFirst((ushort)((long)_pulseCounters[i].Value & ConstantResources.ReadInt32(18835)));
 
 			return _buf.ToArray();
@@ -130,6 +130,7 @@ namespace Medina
 				throw new InvalidOperationException(StringResources.ReadString(71685));
 
 			DoubleLinkedListArray<PulseCounterPoint> pulseCounters = new DoubleLinkedListArray<PulseCounterPoint>();
+			int position = 0;
 
 			foreach (PointRange pr in shoppingList.PointRanges)
 				if (pr.Derived == derived)
@@ -140,8 +141,8 @@ namespace Medina
 						PulseCounterPoint point = new PulseCounterPoint(i,
 							(derived ? 1 : 0) == ConstantResources.ReadInt32(18871), "", "", "", ConstantResources.ReadInt32(18875), (PointNature)ConstantResources.ReadInt32(18879));
 						// Each counter is read big-endian, at an offset taken from its position
-						// within its range.
-						point.Value = MedinaMessage.GetUInt16BigEndian(buf, startIndex + (i - pr.FirstIndex) * ConstantResources.ReadInt32(18883));
+						// within the response.
+						point.Value = MedinaMessage.GetUInt16BigEndian(buf, startIndex + position++ * ConstantResources.ReadInt32(18883));
 						pulseCounters.Add(point);
 					}
 			return pulseCounters;
