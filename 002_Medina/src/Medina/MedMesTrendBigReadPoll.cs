@@ -128,7 +128,7 @@ namespace Medina
                     // The first reading's time is written as the block start time, so _rdgs32 must
                     // hold at least one entry.
                     AddTimeEntry(_rdgs32[0].Time);
-                    bc = Math.Min(bc, Convert.ToByte(_rdgs32.Count()));
+                    bc = (Byte)Math.Min(bc, _rdgs32.Count());
                     _buf.Add(bc);
 
                     // If readings were held back, the next start is the time of the first unsent
