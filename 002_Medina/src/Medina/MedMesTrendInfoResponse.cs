@@ -53,10 +53,8 @@ namespace Medina
         /// <exception cref="MedinaException">In event of error in construction of frame</exception>
         public override byte[] Encode()
         {
-            // Day counts in this frame are taken from the start of 2010, while GetTrendInfo reads
-            // its day counts from the start of 1976, so an encoded frame does not decode back to
-            // the same dates.
-            DateTime start = new DateTime(2010, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            // Day counts in this frame are taken from the start of 1976, as GetTrendInfo reads them.
+            DateTime start = new DateTime(1976, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
             EncodeMessageStart('Q');
             _buf.Add(Convert.ToByte('I'));
@@ -69,14 +67,14 @@ namespace Medina
             Array.Reverse(num); // get MSB first
             AddUInt16(BitConverter.ToUInt16(num, 0));
 
-            // The 5 bytes written in the else branch do not match the 8 bytes (two hour, minute
-            // and day groups) written here, so an empty list gives a shorter frame.
+            // The 8 bytes written in the else branch match the 8 bytes (two hour, minute
+            // and day groups) written here, so an empty list gives a frame of the same length.
             if (_trendInfo.NumberRetrieved > 0) // not interested if zero
             {
                 _buf.Add(Convert.ToByte(_first.Hour));
                 _buf.Add(Convert.ToByte(_first.Minute));
-                // Example: a first entry at 2010-01-03 14:30 gives bytes 14, 30, then days 0x0002.
-                // A date before 2010 makes the day count negative, and Convert.ToUInt16 throws.
+                // Example: a first entry at 1976-01-03 14:30 gives bytes 14, 30, then days 0x0002.
+                // A date before 1976 makes the day count negative, and Convert.ToUInt16 throws.
                 AddUInt16MSBFirst(Convert.ToUInt16((_first - start).Days));
 
                 _buf.Add(Convert.ToByte(_last.Hour));
@@ -85,7 +83,7 @@ namespace Medina
             }
             else
             {
-                AddByteArray(new byte[5]);  // send us dummy data if no entries
+                AddByteArray(new byte[8]);  // send us dummy data if no entries
             }
 
             return _buf.ToArray<byte>();
