@@ -133,7 +133,10 @@ namespace Medina
                             if (trendReadIndex < ConnectedRtu.TrendLists.TrendListArray.Count<Trend>())
                             {
                                 Trend nextTrend = ConnectedRtu.TrendLists.TrendListArray[trendReadIndex];
-                                OpTrendRead(nextTrend, ConstantResources.ReadInt32(17835) != 0);
+                                if (nextTrend != null)
+                                {
+                                    OpTrendRead(nextTrend, ConstantResources.ReadInt32(17835) != 0);
+                                }
                             }
                             else
                             {
@@ -180,7 +183,10 @@ namespace Medina
                                 Trend nextTrend = ConnectedRtu.TrendLists.TrendListArray[trendReadIndex];
                                 // The next trend in the walk is started with the flag taken from a
                                 // constant, not with the mode of the read that just finished.
-                                OpTrendRead(nextTrend, ConstantResources.ReadInt32(17887) != 0);
+                                if (nextTrend != null)
+                                {
+                                    OpTrendRead(nextTrend, ConstantResources.ReadInt32(17887) != 0);
+                                }
                             }
                             else
                             {
