@@ -198,7 +198,7 @@ namespace Medina
 
 						// Point number (inside text until white space)
 
-						readPoint.number = Convert.ToInt32 (items[2].Trim (splitters));
+						readPoint.number = Convert.ToInt32 (items[0].Trim (splitters), 16);
 
 						readPoints.Add (readPoint);
 					}
@@ -288,8 +288,8 @@ namespace Medina
 		/// <summary>
 		/// Splits one point array into ranges of consecutive numbers that share direction and
 		/// derived setting. Each range is added to the per-type list sl and to allShopping. Passes
-		/// run in this order: Read non-derived, then Read derived, then ReadWrite non-derived. Each
-		/// pass restarts from number 0 and moves past the last range it found.
+		/// run in this order: Read non-derived, then Read derived, then ReadWrite non-derived, then
+		/// ReadWrite derived. Each pass restarts from number 0 and moves past the last range it found.
 		/// </summary>
 		private void findContiguous<T>(PointArray<T> points, PointType type, ShoppingList sl, ShoppingList allShopping) where T : Point
 		{	int subsumed = 0;
@@ -302,7 +302,7 @@ namespace Medina
 			while (subsumed < points.Length)
 			{	int numCon = points.numContiguous (nextFirst + 1, nextDirection, nextDerived, out actualFirst);
 				// When the current pass finds nothing more, move to the next direction/derived
-				// combination and rescan from the start. After the ReadWrite non-derived pass
+				// combination and rescan from the start. After the ReadWrite derived pass
 				// there is nothing left to try, so the loop breaks.
 				while (numCon == 0)
 				{	if ((nextDirection == PointDirection.Read) && (nextDerived == false))
@@ -312,6 +312,10 @@ namespace Medina
 					else if ((nextDirection == PointDirection.Read) && (nextDerived))
 					{	nextDirection = PointDirection.ReadWrite;
 						nextDerived = false;
+						nextFirst = -1;
+					}
+					else if ((nextDirection == PointDirection.ReadWrite) && (nextDerived == false))
+					{	nextDerived = true;
 						nextFirst = -1;
 					}
 					else
