@@ -47,13 +47,13 @@ namespace Medina
 
         /// <summary>
         /// Linear search by point number that returns the first match, or null when no point has
-        /// that number. It scans the full capacity, so every slot must already be filled.
+        /// that number. It scans only the slots filled so far.
         /// </summary>
         public T Number(int num)
         {
             int x = -1;
 
-            for (int j = 0; j < _pointList.Count(); j++)
+            for (int j = 0; j < _pointCounter; j++)
             {
                 if (_pointList[j].Number == num)
                 {
@@ -86,7 +86,7 @@ namespace Medina
             T[] points = _pointList;
             // Finds the first point numbered at least `first` that has the requested direction and
             // derived setting. Slot order does not matter here.
-            for (int i = 0; i < points.Length; i++)
+            for (int i = 0; i < _pointCounter; i++)
 			{
 				if (points[i].Number >= first)
 				{	if ((points[i].Direction == direction) && (points[i].Derived == derived))
@@ -106,7 +106,7 @@ namespace Medina
                 {
                     last = num;
 
-					for (int i = 0; i < points.Length; i++)
+					for (int i = 0; i < _pointCounter; i++)
 					{	if (points[i].Number == (actualFirst + num))
 						{	if ((points[i].Direction == direction) && (points[i].Derived == derived))
 								num++;
