@@ -359,9 +359,8 @@ namespace Medina
         protected string _fileExsistsName;
         public string FileExsistsName
         {
-            // Returns an empty string while an exists check is in progress; the stored name is
-            // returned only when no check is running.
-            get { return _inFileExists ? "" : _fileExsistsName; }
+            // Returns the stored name, including while an exists check is in progress.
+            get { return _fileExsistsName; }
             set { _fileExsistsName = value; }
         }
 
