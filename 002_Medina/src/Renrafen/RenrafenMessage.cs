@@ -523,9 +523,9 @@ namespace Medina
                         if (mesType == ConstantResources.ReadInt32(13011))
                         {
                             #region AcknowledgeInternalOSFaults Poll
-                            ErrorBits errorBits = new ErrorBits(mb[offset], mb[offset + ConstantResources.ReadInt32(13047)]);
                             if (ConstantResources.ReadInt32(13051) == mb.Length - offset)
                             {
+                                ErrorBits errorBits = new ErrorBits(mb[offset], mb[offset + ConstantResources.ReadInt32(13047)]);
                                 returnMessage = new MedMesAcknowledgeInternalOSFaultsPoll(DecodedGroupAddress, DecodedOutstationNumber, alternate, errorBits);
                             }
                             else
@@ -576,7 +576,7 @@ namespace Medina
                     else if (mesType == ConstantResources.ReadInt32(13035))
                     {
                         #region ReadAnalogueInputs Float Poll & UInt16 Poll
-                        if (mb[offset] == ConstantResources.ReadInt32(13075))
+                        if (mb.Length > offset + ConstantResources.ReadInt32(13079) && mb[offset] == ConstantResources.ReadInt32(13075))
                         {
                             byte read = mb[offset + ConstantResources.ReadInt32(13079)];
                             // One pair of read codes means a contiguous range. The other pair
@@ -809,6 +809,10 @@ namespace Medina
             byte fileCommand = buffer[offset];
             if (fileCommand == ConstantResources.ReadInt32(13323))
             {
+                if (buffer.Length <= offset + ConstantResources.ReadInt32(13331))
+                {
+                    return new MedMesDecodeError(buffer, StringResources.ReadString(47264));
+                }
                 if (buffer[offset + ConstantResources.ReadInt32(13331)] == Convert.ToByte((char)ConstantResources.ReadInt32(13335)))
                 {
                     return new MedMesFilesystemFormatResponse(groupAddress, outstationNumber, alternate, osErr);
@@ -1159,7 +1163,7 @@ namespace Medina
 
         private static MedinaMessage DecodeOperationalStatePoll(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset)
         {
-            if (buffer[offset] == ConstantResources.ReadInt32(13715) && buffer[offset + ConstantResources.ReadInt32(13719)] == ConstantResources.ReadInt32(13723))
+            if (buffer.Length > offset + ConstantResources.ReadInt32(13719) && buffer[offset] == ConstantResources.ReadInt32(13715) && buffer[offset + ConstantResources.ReadInt32(13719)] == ConstantResources.ReadInt32(13723))
             {
                 OperationalState state = (OperationalState)ConstantResources.ReadInt32(13727);
                 if (buffer.Length > offset + ConstantResources.ReadInt32(13731))
@@ -1312,7 +1316,7 @@ namespace Medina
 
         private static MedinaMessage TrendResponse(int groupAddress, int outstationNumber, bool alternate, bool osErr, byte[] buffer, int offset, Rtu rtu)
         {
-            if (buffer.Length < offset)
+            if (buffer.Length <= offset)
             {
                 return new MedMesDecodeError(buffer, StringResources.ReadString(49498));
             }
