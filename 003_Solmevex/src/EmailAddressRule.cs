@@ -15,7 +15,7 @@ namespace Solmevex
         {
             string emailAdd = (string)value;
 
-            if ((emailAdd.Length > 0) && (Regex.IsMatch(emailAdd, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$")))
+            if ((emailAdd.Length > 0) && (Regex.IsMatch(emailAdd, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$")))
             {
                 return new ValidationResult(true, null);
 
