@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Net;
 using System.Windows.Controls;
 
 
@@ -20,7 +19,6 @@ namespace Solmevex
 
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
-            IPAddress ip;
             int ipFinalByte;
 
 
@@ -39,7 +37,7 @@ namespace Solmevex
             }
 
             // Fewer than four dot-separated parts fails here. For example, "10.0.0" gives three.
-            if ((_bits.Length > 3) && IPAddress.TryParse(_bits[0], out ip))
+            if ((_bits.Length == 4) && _bits.Take(3).All(b => { byte part; return byte.TryParse(b, out part); }))
             {
                 bool theSame;
                 if (theSame = int.TryParse(_bits[3], out ipFinalByte))
