@@ -238,7 +238,11 @@ namespace Solmevex
                 {
                     // The first line holds the BCF version, which is the single line
                     // OperationComplete writes into this same file before downloading it.
-                    string firstLineOfText = (new StreamReader(destpath).ReadLine());
+                    string firstLineOfText;
+                    using (StreamReader firstLineReader = new StreamReader(destpath))
+                    {
+                        firstLineOfText = firstLineReader.ReadLine();
+                    }
 
                     if (!String.IsNullOrEmpty(firstLineOfText))
                     {
