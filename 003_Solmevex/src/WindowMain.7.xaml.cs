@@ -102,6 +102,10 @@ namespace Solmevex
                                         MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
+                else
+                {
+                    serialPort = null;
+                }
 
                 // The label is refreshed whether or not the port or the device answered.
                 RefreshPortLabel();
