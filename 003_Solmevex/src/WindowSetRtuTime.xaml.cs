@@ -56,6 +56,7 @@ namespace Solmevex
             // 100 ms, so the whole-second text lags the clock by at most about one tick.
             _SystemTimeTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
             _SystemTimeTimer.Start();
+            this.Closed += (s, args) => _SystemTimeTimer.Stop();
 
             CommandBinding setTimeCommand = new CommandBinding(SetTimeCommand, ExecutedSetTimeCommand, CanExecuteRadioButtonSelected);
             this.CommandBindings.Add(setTimeCommand);//note: add the command bindings BEFORE calling acivate as this is where focus is set, and can result in un-updated button state.
