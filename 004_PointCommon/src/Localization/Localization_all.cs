@@ -111,8 +111,8 @@ namespace Lookups
                 if (TryMatchNext(pins, steps, index + 2, ref cost)) return true;
 
                 //Swap Backward
-                pins[3] = (PinType)3;
-                pins[4] = (PinType)2;
+                pins[3] = (PinType)2;
+                pins[4] = (PinType)3;
             }
             if (1 == (int)pins[4])
             {
