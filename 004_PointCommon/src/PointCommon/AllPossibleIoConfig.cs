@@ -189,11 +189,6 @@ namespace PointCommon {
 					pinChoices.Add(new Lookups.AltIndexedPinChainRule(IsPointGreen));
 				}
 			}
-			if (channelCount.GetChannelCount(ChannelType.Analog) > 0) {
-				for (int i = 0; i < channelCount.GetChannelCount(ChannelType.Analog); ++i) {
-					pinChoices.Add(new Lookups.GreenPinAllocator());
-				}
-			}
 			return pinChoices;
 		}
 		#endregion
