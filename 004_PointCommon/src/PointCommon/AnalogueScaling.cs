@@ -221,11 +221,15 @@ namespace PointCommon
         /// <returns></returns>
         public string GetValue(bool scaled, bool forceFloat)
         {
-            // A forced float raw value is shown as the scaled value, because the float raw is
-            // never returned; output always has two decimals.
-            if (scaled || forceFloat)
+            // A forced float raw value is returned from the float raw; float output always has
+            // two decimals.
+            if (scaled)
             {
                 return this.scaledValue.ToString("F2");
+            }
+            else if (forceFloat)
+            {
+                return this.rawValueFloat.ToString("F2");
             }
             else
             {
