@@ -70,6 +70,7 @@ namespace PointCommon
 
                         this.groupDescription = gv.GroupDescription;
                         this.variationDescription = gv.VariationDescription;
+                        this.isForEvent = gv.IsForEvent;
 
                         found = true;
                         break;
