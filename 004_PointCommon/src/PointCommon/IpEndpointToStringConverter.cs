@@ -21,9 +21,12 @@ namespace PointCommon
         /// <returns>バインディング ターゲットのプロパティ値</returns>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A value that is not an IPEndPoint gives null here, and the next line then throws
-            // NullReferenceException.
+            // A value that is not an IPEndPoint gives null here, and an empty string is returned.
             IPEndPoint endpoint = value as IPEndPoint;
+            if (endpoint == null)
+            {
+                return string.Empty;
+            }
 
             // Address ":" Port
             return endpoint.Address + ":" + endpoint.Port;
