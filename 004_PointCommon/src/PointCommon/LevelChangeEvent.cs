@@ -149,7 +149,7 @@ namespace PointCommon
 
             levelDeadband = new AnalogueScaling(levelChangeEvent.levelDeadband);
 
-            // The contact flags are set first. A false contact clears its dial-in flag through the
+            // The contact flags are set first. A true contact clears its dial-in flag through the
             // setter, but the dial-in fields are copied straight after and overwrite that.
             LoLoCausesContact = levelChangeEvent.LoLoCausesContact;
             LoCausesContact = levelChangeEvent.LoCausesContact;
@@ -751,7 +751,7 @@ namespace PointCommon
             }
         }
         /// <summary>
-        /// Contact and dial-in are exclusive for each level. Turning contact off clears dial-in
+        /// Contact and dial-in are exclusive for each level. Turning contact on clears dial-in
         /// through its setter, which raises its own notice before this one.
         /// </summary>
         public bool LoLoCausesContact
@@ -768,7 +768,7 @@ namespace PointCommon
                     // call back here, and this change check then ends the loop.
                     this._LoLoCausesContact = value;
                     //can't have both dial in and contact
-                    if(!_LoLoCausesContact)
+                    if(_LoLoCausesContact)
                         LoLoCausesDynamicDialin = false;
 
                     this.NotifyPropertyChanged("LoLoCausesContact");
@@ -787,7 +787,7 @@ namespace PointCommon
                 {
                     this._LoCausesContact = value;
                     //can't have both dial in and contact
-                    if (!_LoCausesContact)
+                    if (_LoCausesContact)
                         LoCausesDynamicDialin = false;
                     this.NotifyPropertyChanged("LoCausesContact");
                 }
@@ -805,7 +805,7 @@ namespace PointCommon
                 {
                     this._HiCausesContact = value;
                     //can't have both dial in and contact
-                    if (!_HiCausesContact)
+                    if (_HiCausesContact)
                         HiCausesDynamicDialin = false;
                     this.NotifyPropertyChanged("HiCausesContact");
                 }
@@ -823,7 +823,7 @@ namespace PointCommon
                 {
                     this._HiHiCausesContact = value;
                     //can't have both dial in and contact
-                    if (!_HiHiCausesContact)
+                    if (_HiHiCausesContact)
                         HiHiCausesDynamicDialin = false;
                     this.NotifyPropertyChanged("HiHiCausesContact");
                 }
@@ -842,7 +842,7 @@ namespace PointCommon
                 {
                     this._UnderRangeCausesContact = value;
                     //can't have both dial in and contact
-                    if (!_UnderRangeCausesContact)
+                    if (_UnderRangeCausesContact)
                         UnderrangeCausesDynamicDialin = false;
                     this.NotifyPropertyChanged("UnderrangeCausesContact");
                 }
@@ -861,7 +861,7 @@ namespace PointCommon
                 {
                     this._OverRangeCausesContact = value;
                     //can't have both dial in and contact
-                    if (!_OverRangeCausesContact)
+                    if (_OverRangeCausesContact)
                         OverrangeCausesDynamicDialin = false;
                     this.NotifyPropertyChanged("OverrangeCausesContact");
                 }
@@ -869,8 +869,8 @@ namespace PointCommon
         }
 
         /// <summary>
-        /// Turning dial-in on clears contact. If contact was on, the contact setter then clears
-        /// this flag again, so the pair ends with both off and this property's notice fires twice.
+        /// Turning dial-in on clears contact, and the contact setter then leaves this flag on, so
+        /// the pair ends with only dial-in on.
         /// </summary>
         public bool LoLoCausesDynamicDialin
         {
