@@ -364,7 +364,7 @@ namespace PointCommon
             }
         }
         
-        [XmlAttribute]
+        [XmlElement]
         public Trend CurrentTrend
         {
             get
@@ -377,7 +377,11 @@ namespace PointCommon
                 // still raises a notification.
                 if (value != _currentTrend)
                 {
+                    if (_currentTrend != null)
+                        _currentTrend.PropertyChanged -= TrendInnerPropertyChanged;
                     _currentTrend = value;
+                    if (_currentTrend != null)
+                        _currentTrend.PropertyChanged += TrendInnerPropertyChanged;
                     NotifyPropertyChanged(Strings.PointClass_PropertyCurrentTrend);
                 }
             }
