@@ -380,15 +380,16 @@ namespace PointCommon
     }
 
     /// <summary>
-    /// Every Count or Configurable point must be an AnalogueInputPoint, and every Multidrop_SDI12
-    /// point must be an SDI12MultidropAnaloguePoint, or the cast throws. ForceFloat is cleared and
-    /// the data, event and trend variations all take the Float format value.
+    /// Every Count point must be an AnalogueInputPoint, and every Multidrop_SDI12 point must be an
+    /// SDI12MultidropAnaloguePoint, or the cast throws. Configurable points that are not analogue
+    /// are skipped. ForceFloat is cleared and the data, event and trend variations all take the
+    /// Float format value.
     /// </summary>
     public void SetSerialPointsToFloatingPoint()
     {
       foreach (Point point in Points)
       {
-        if (point.Nature == Point.PointNature.Count || point.Nature == Point.PointNature.Configurable)
+        if (point.Nature == Point.PointNature.Count || (point.Nature == Point.PointNature.Configurable && point is AnalogueInputPoint))
         {
           ((AnalogueInputPoint)point).ForceFloat = false;
           ((AnalogueInputPoint)point).DataFormat = DataFormatType.Float;
