@@ -139,9 +139,8 @@ namespace PointCommon
                                         // the constructor.
                                         if (configuration.PccVersion >= 2)
                                         {
-                                            // For a PSTN/GWL value the protocol key is i2 + 6, but
-                                            // for an IP value it is i2 + 7, so the two branches
-                                            // read different keys.
+                                            // For a PSTN/GWL value and for an IP value alike the
+                                            // protocol key is i2 + 6, one past the value key.
                                             if (IsEnabledSetting(split[parseIndex], Resources.HexNumberPrefix + (i2 + 6)))
                                             {
                                                 short mediaProtocol = Convert.ToInt16(ReadCapturedValue(split, ref parseIndex, Resources.HexNumberPrefix + (i2 + 6),
@@ -155,9 +154,9 @@ namespace PointCommon
                                         point = new RouteGprs(base64IPAddress, RouteGprs.EndPointType.IpAddress, MediaProtocolType.TCP, i2 + 4);
                                         if (configuration.PccVersion >= 2)
                                         {
-                                            if (IsEnabledSetting(split[parseIndex], Resources.HexNumberPrefix + (i2 + 7)))
+                                            if (IsEnabledSetting(split[parseIndex], Resources.HexNumberPrefix + (i2 + 6)))
                                             {
-                                                short mediaProtocol = Convert.ToInt16(ReadCapturedValue(split, ref parseIndex, Resources.HexNumberPrefix + (i2 + 7),
+                                                short mediaProtocol = Convert.ToInt16(ReadCapturedValue(split, ref parseIndex, Resources.HexNumberPrefix + (i2 + 6),
                                                     Resources.UnsignedInt));
                                                 point.MediaProtocol = (MediaProtocolType)mediaProtocol;
                                             }
