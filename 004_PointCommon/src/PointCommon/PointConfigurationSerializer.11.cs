@@ -124,12 +124,6 @@ namespace PointCommon
         "Output Select Timeout = ",
         "Problem reading Output Select Timeout from configuration file;  could be that the configuration file version is wrong."));
 
-      ReadCapturedValue(
-        configFileLines,
-        ref lineNumber,
-        "Log Dnp3 = ",
-        "Problem reading Log Dnp3 = true/false from configuration file;  could be that the configuration file version is wrong or no longer supported.");
-
       // Version 2.2.7 added logDNP3 - convert to boolean -
       pointConfiguration.LogDnp3 = Convert.ToBoolean(
         "True" == ReadCapturedValue(
