@@ -83,7 +83,8 @@ namespace PointCommon
                         // any non-zero resource value marks the point as in use.
                         io.GetPoint(group, index2).IsSelectedForUse = Convert.ToBoolean(
                             Lex.ToInt(ResourceRead.ReadString("key_on")));
-                        if (io.Stack == StackType.Micro || io.Stack == StackType.ReducedMicro)
+                        if (io.Stack == StackType.Micro || io.Stack == StackType.ReducedMicro ||
+                            io.Stack == StackType.Outstation)
                         {
                             // Each optional setting is read only when the current line holds it.
                             // Otherwise the point inherits its group's default. This keeps missing
@@ -1084,13 +1085,12 @@ namespace PointCommon
                                             ResourceRead.ReadString("idx_trendFrequency")))
                                         {
                                             // The product of ONE_MINUTE_IN_SECONDS and the file
-                                            // value is passed to the TimeSpan(long) constructor,
-                                            // which treats it as a tick count. TotalMinutes is
-                                            // then truncated by the int cast and used as the enum
-                                            // member.
+                                            // value is taken as a number of seconds. TotalMinutes
+                                            // is then truncated by the int cast and used as the
+                                            // enum member.
                                             p.LevelChange.RegularTrendingFrequencyMedina =
                                                 (MedinaRegularTrendingFrequencyType)(int)
-                                                new TimeSpan(
+                                                TimeSpan.FromSeconds(
                                                 Station.ONE_MINUTE_IN_SECONDS * (Convert.ToInt64(
                                                 ReadCapturedValue(
                                                 lines, ref tempIndex,
@@ -1518,9 +1518,9 @@ namespace PointCommon
                                     lines, ref tempIndex,
                                     ResourceRead.ReadString("idx_trend"),
                                     ResourceRead.ReadString("data_rt")));
-                            // The period is built from the tick-count constructor of TimeSpan,
-                            // using ONE_MINUTE_IN_SECONDS times the file value.
-                            io.GetPoint(group, index2).CurrentTrend.Period = new TimeSpan(
+                            // The period is built as a number of seconds, using
+                            // ONE_MINUTE_IN_SECONDS times the file value.
+                            io.GetPoint(group, index2).CurrentTrend.Period = TimeSpan.FromSeconds(
                                 Station.ONE_MINUTE_IN_SECONDS * trendPeriod);
                             if (io.Stack != StackType.Outstation)
                             {
