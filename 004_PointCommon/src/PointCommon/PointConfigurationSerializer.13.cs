@@ -73,10 +73,10 @@ namespace PointCommon
             while (!done && fileLineNumber < fileByLine.Length
                 && fileByLine[fileLineNumber] != null)
             {
-                // This pattern is not anchored, so any line containing '#' anywhere is skipped as
-                // a comment, as are empty lines and lines of only spaces, non-breaking spaces or
-                // tabs.
-                if (Regex.IsMatch(fileByLine[fileLineNumber], "(#.*)")
+                // This pattern is anchored, so only a line whose first non-blank character is '#'
+                // is skipped as a comment, as are empty lines and lines of only spaces,
+                // non-breaking spaces or tabs.
+                if (Regex.IsMatch(fileByLine[fileLineNumber], @"^[ \xA0\t]*#")
                   || fileByLine[fileLineNumber].Length == 0
                   || Regex.IsMatch(fileByLine[fileLineNumber], @"(^[ \xA0\t]*$)"))
                 {
