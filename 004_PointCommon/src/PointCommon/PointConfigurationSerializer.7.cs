@@ -168,9 +168,10 @@ namespace PointCommon
 					Match match = Regex.Match( pcc[index], @"I/O\sType\s*=\s*(Unconfigured|Input|Output)" );
 					if( match.Success )
 					{
-						// Convert.ToInt32 on the captured word ("Input", "Output" or
-						// "Unconfigured") throws FormatException.
-						AllocatedIoPinsArray[pinIndex] = (PinType) Convert.ToInt32( match.Groups[1].Value );
+						// The captured word gives a digital input, a digital output or, for
+						// "Unconfigured", an unused pin.
+						AllocatedIoPinsArray[pinIndex] = match.Groups[1].Value == "Input" ? PinType.DigitalInput
+							: match.Groups[1].Value == "Output" ? PinType.DigitalOutput : PinType.NotUsed;
 						AllocatedIoPinsArray[pinIndex] = ResolvePinType( pinNumber, AllocatedIoPinsArray[pinIndex] );
 						// Only every second pin slot is filled, starting at PIN_NPWR; the slots in
 						// between stay at the enum default.
