@@ -91,8 +91,11 @@ namespace PointCommon
 			switch( pinType ){
 				case PinType.DigitalInput:
                     // The allocated channel must be a DigitalIoChannel. Otherwise the as-cast
-                    // gives null and the PdbName access below throws NullReferenceException.
+                    // gives null and a format error is thrown.
                     DigitalIoChannel digitalIoChannel = config.IoConfiguration.AllocatedIoConfig.FindIoChannel(channelNum) as DigitalIoChannel;
+                    if( digitalIoChannel == null ){
+                        throw new ConfigFileFormatException("Pin" + pinNum + " type " + pinType + " does not match the allocated channel type " + configured + ".", lines[i]);
+                    }
 
                     ///////////////////////////
                     // Pin-Name
@@ -138,6 +141,9 @@ namespace PointCommon
                 case PinType.PassiveLoop:
                 case PinType.AnalogueInput:
                     PassiveAnalogueIoChannel passiveChannel = config.IoConfiguration.AllocatedIoConfig.FindIoChannel(channelNum) as PassiveAnalogueIoChannel;
+                    if( passiveChannel == null ){
+                        throw new ConfigFileFormatException("Pin" + pinNum + " type " + pinType + " does not match the allocated channel type " + configured + ".", lines[i]);
+                    }
 
                     ///////////////////////////
                     // Pin-Name
@@ -163,6 +169,9 @@ namespace PointCommon
 		        case PinType.AiSupply1:
                 case PinType.AiSupply2:
                     ActiveAnalogueIoChannel activeChannel = config.IoConfiguration.AllocatedIoConfig.FindIoChannel(channelNum) as ActiveAnalogueIoChannel;
+                    if( activeChannel == null ){
+                        throw new ConfigFileFormatException("Pin" + pinNum + " type " + pinType + " does not match the allocated channel type " + configured + ".", lines[i]);
+                    }
 
                     ///////////////////////////
                     // Pin-Name
@@ -197,6 +206,9 @@ namespace PointCommon
 
                 case PinType.CounterInput:
                     CounterIoChannel counterChannel = config.IoConfiguration.AllocatedIoConfig.FindIoChannel(channelNum) as CounterIoChannel;
+                    if( counterChannel == null ){
+                        throw new ConfigFileFormatException("Pin" + pinNum + " type " + pinType + " does not match the allocated channel type " + configured + ".", lines[i]);
+                    }
 
                     ///////////////////////////
                     // Pin-Name
@@ -271,6 +283,9 @@ namespace PointCommon
 
                 case PinType.Uart:
                     SerialIoChannel uartChannel = config.IoConfiguration.AllocatedIoConfig.FindIoChannel(channelNum) as SerialIoChannel;
+                    if( uartChannel == null ){
+                        throw new ConfigFileFormatException("Pin" + pinNum + " type " + pinType + " does not match the allocated channel type " + configured + ".", lines[i]);
+                    }
 
                     // A fresh protocol object is built for each kind, and only the one matching
                     // the channel is assigned. Settings the file omits therefore take that
