@@ -35,7 +35,7 @@ namespace PointCommon
             // This DateTime constructor gives Kind Unspecified, so the UTC origin is not recorded
             // in the value.
             _alignment = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0);
-            _eventClass = TrendEventClassType.Class1;
+            _eventClass = TrendEventClassType.One;
             // This default is overwritten by Point's constructor with the point's default event
             // variation.
             _defaultTrendVariation = 2;

@@ -15,9 +15,6 @@ namespace PointCommon
         Two = 2, // As in flags bit mask
 
         [LocalizableDescription("Three", typeof(StringResources))]
-        Three = 4, // As in flags bit mask
-
-        // Other names the callers use for the members above.
-        Class1 = One
+        Three = 4 // As in flags bit mask
     }
 }
