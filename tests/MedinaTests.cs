@@ -8,9 +8,9 @@ namespace Tests
 {
     /// <summary>
     /// The parts of the Medina protocol library that run without the hidden data: the data link
-    /// framing of LowLevel, the list it works on, the configuration reply's hardware mapping, and
-    /// the linear scaling the monitor shows analogue values through. Every message class reads
-    /// hidden constants when it is built, so none is tested here.
+    /// framing of LowLevel, the list it works on, the point array of an RTU, the configuration
+    /// reply's hardware mapping, and the linear scaling the monitor shows analogue values through.
+    /// Every message class reads hidden constants when it is built, so none is tested here.
     /// </summary>
     public class MedinaTests
     {
@@ -101,6 +101,17 @@ namespace Tests
             AnalogueValue read = new AnalogueValue(AnaloguePointWidth.SignedThirteen) { ValueByte = value.ValueByte };
 
             Assert.Equal(5, read.ValueI64);
+        }
+
+        [Fact]
+        public void NumberSearchLooksOnlyAtFilledSlots()
+        {
+            PointArray<DigitalPoint> points = new PointArray<DigitalPoint>(3);
+            DigitalPoint point = new DigitalPoint(5, true, "DI5", "", "", 0, null, PointNature.Internal, PointDirection.Read);
+            points[0] = point;
+
+            Assert.Same(point, points.Number(5));
+            Assert.Null(points.Number(6));
         }
 
         [Fact]

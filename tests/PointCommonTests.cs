@@ -127,6 +127,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ContactOnALevelClearsItsDialIn()
+        {
+            LevelChangeEvent levels = NewAnaloguePoint(PhysicalPoints.Scaling.Vdc).LevelChange;
+            levels.HiCausesDynamicDialin = true;
+
+            levels.HiCausesContact = true;
+
+            Assert.False(levels.HiCausesDynamicDialin);
+        }
+
+        [Fact]
+        public void ForcedFloatRawValueReadsBackAsEntered()
+        {
+            AnalogueScaling scaling = new AnalogueScaling(0, 100, "", 2, 5);
+
+            scaling.SetValue("2", false, true);
+
+            Assert.Equal(2f.ToString("F2"), scaling.GetValue(false, true));
+            Assert.Equal(9f.ToString("F2"), scaling.GetValue(true, true));
+        }
+
+        [Fact]
         public void CounterRejectsEventModesOtherThanStaticOrTimeOfOccurrence()
         {
             CounterInputPoint point = new CounterInputPoint(20, 1, 1, 5, EventClassType.One, "CI1", "", "",
