@@ -43,7 +43,7 @@ namespace Support
         }
 
         /// <summary>
-        /// Encodes in full this Renrafen.MDT message to its protocol object representation,
+        /// Encodes in full this Medina message to its protocol object representation,
         /// as a passive transmittable array of bytes.
         /// </summary>
         /// <returns>A MDT message as an array of bytes.</returns>

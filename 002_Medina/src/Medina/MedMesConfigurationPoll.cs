@@ -49,7 +49,7 @@ namespace Medina
         }
 
         /// <summary>
-        /// Encodes in full this Renrafen.MDT message to its protocol object representation, as a passive transmittable array of bytes.
+        /// Encodes in full this Medina message to its protocol object representation, as a passive transmittable array of bytes.
         /// </summary>
         /// <returns>A MDT message as an array of bytes.</returns>
         public override byte[] Encode()
