@@ -431,7 +431,7 @@ namespace Medina
                                     // length is a decode error.
                                     if (mb[offset] == Convert.ToByte((char)ConstantResources.ReadInt32(12935)) && mb[offset + ConstantResources.ReadInt32(12939)] == Convert.ToByte((char)ConstantResources.ReadInt32(12943)))
                                     {
-                                        returnMessage = new AckResponse2(DecodedGroupAddress, DecodedOutstationNumber, alternate, osErr);
+                                        returnMessage = new TimeSetAckResponse(DecodedGroupAddress, DecodedOutstationNumber, alternate, osErr);
                                     }
                                     else
                                         returnMessage = new MedMesDecodeError(DecodedGroupAddress, DecodedOutstationNumber, mb, StringResources.ReadString(45602));

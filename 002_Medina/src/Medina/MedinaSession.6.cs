@@ -127,7 +127,7 @@ namespace Medina
 				currentRtu.LastKnownTime = new Time(((TimeSetResponse)message).Timestamp);
 				CompleteOperation(OperationCompletionState.OK);
 			}
-			else if (currentState == SessionState.TimeSetLong && message is AckResponse2)
+			else if (currentState == SessionState.TimeSetLong && message is TimeSetAckResponse)
 			{
 				CompleteOperation(OperationCompletionState.OK);
 			}

@@ -5,10 +5,10 @@ namespace Support
     /// <summary>
     /// Response with no payload: only the message start and two fixed bytes are encoded.
     /// </summary>
-    internal class AckResponse2 : Medina.MedinaMessageResponse
+    internal class TimeSetAckResponse : Medina.MedinaMessageResponse
     {
 
-        public AckResponse2( System.Int32 address,
+        public TimeSetAckResponse( System.Int32 address,
             System.Int32 sequence,
             System.Boolean isRepeat,
             System.Boolean isAcknowledged )
