@@ -22,7 +22,7 @@ namespace Xceed.Wpf.Toolkit
             get
             {
                 DateTime value;
-                return DateTime.TryParse(Text, out value) ? value : (DateTime?)null;
+                return DateTime.TryParse(Text, out value) ? value : null;
             }
             set { Text = value.HasValue ? value.Value.ToString() : string.Empty; }
         }

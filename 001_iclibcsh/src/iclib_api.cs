@@ -231,7 +231,7 @@ namespace iclib_csh
                 { 
                    // The native SetObjectFlagActions takes a 32-bit point number while every other
                    // per-point call here takes 16 bits; widening from UInt16 never loses a value.
-                   return SetObjectFlagActions(pointType, (UInt32)pointNum, bit0Action, bit1Action, bit2Action, bit3Action, bit4Action,
+                   return SetObjectFlagActions(pointType, pointNum, bit0Action, bit1Action, bit2Action, bit3Action, bit4Action,
                     bit5Action, bit6Action, bit7Action);
                 }
 

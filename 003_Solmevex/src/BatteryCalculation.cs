@@ -571,8 +571,8 @@ namespace Solmevex
                             loop0.SettleTime = 300;
                         }
 
-                        loop0OnSeconds = (long)loop0.SettleTime * Convert.ToInt32(loop0TrendsPerDay);
-                        loop0DynamicOnSeconds = (long)loop0.SettleTime * Convert.ToInt32(loop0DynamicTrendsPerDay);
+                        loop0OnSeconds = loop0.SettleTime * Convert.ToInt32(loop0TrendsPerDay);
+                        loop0DynamicOnSeconds = loop0.SettleTime * Convert.ToInt32(loop0DynamicTrendsPerDay);
                     }
 
                     if (loop1.SettleTime > 60)
@@ -582,8 +582,8 @@ namespace Solmevex
                             loop1.SettleTime = 300;
                         }
 
-                        loop1OnSeconds = (long)loop1.SettleTime * Convert.ToInt32(loop1TrendsPerDay);
-                        loop1DynamicOnSeconds = (long)loop1.SettleTime * Convert.ToInt32(loop1DynamicTrendsPerDay);
+                        loop1OnSeconds = loop1.SettleTime * Convert.ToInt32(loop1TrendsPerDay);
+                        loop1DynamicOnSeconds = loop1.SettleTime * Convert.ToInt32(loop1DynamicTrendsPerDay);
                     }
 
                     // w is the regular-trend charge and x the dynamic-trend charge: on-time times
@@ -729,22 +729,22 @@ namespace Solmevex
 
                                     if (this.pointConfig.Stack != StackType.Medina && point.CurrentTrend.Enabled)
                                     {
-                                        trendFrequencies.Add((bPoint as PointCommon.Point).CurrentTrend.Period);
-                                        if ((bPoint as AnalogueInputPoint).LevelChange.DynamicTrendingEnabled)
+                                        trendFrequencies.Add(bPoint.CurrentTrend.Period);
+                                        if (bPoint.LevelChange.DynamicTrendingEnabled)
                                         {
-                                            ladFreqs.Add((bPoint as AnalogueInputPoint).LevelChange.DynamicTrendingFrequency);
+                                            ladFreqs.Add(bPoint.LevelChange.DynamicTrendingFrequency);
                                         }
                                     }
                                     else if (this.pointConfig.Stack == StackType.Medina)
                                     {
                                         trendFrequencies.Add(TimeSpan.FromMinutes((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint));
-                                        if ((bPoint as AnalogueInputPoint).LevelChange.DynamicTrendingEnabled)
+                                        if (bPoint.LevelChange.DynamicTrendingEnabled)
                                         {
                                             ladFreqs.Add(TimeSpan.FromMinutes((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint));
                                             // Medina dynamic points add both the fastest-trend
                                             // setting and their own regular frequency, taken as
                                             // minutes, so Min below picks whichever is faster.
-                                            trendFrequencies.Add(TimeSpan.FromMinutes(Convert.ToDouble((bPoint as AnalogueInputPoint).LevelChange.RegularTrendingFrequencyMedina)));
+                                            trendFrequencies.Add(TimeSpan.FromMinutes(Convert.ToDouble(bPoint.LevelChange.RegularTrendingFrequencyMedina)));
                                         }
                                     }
                                 }
@@ -758,7 +758,7 @@ namespace Solmevex
 
                                     if (this.pointConfig.Stack != StackType.Medina && point.CurrentTrend.Enabled)
                                     {
-                                        trendFrequencies.Add((bPoint as PointCommon.Point).CurrentTrend.Period);
+                                        trendFrequencies.Add(bPoint.CurrentTrend.Period);
                                     }
                                 }
                                 else if (point is ModbusCounterInputPoint)
@@ -771,7 +771,7 @@ namespace Solmevex
 
                                     if (this.pointConfig.Stack != StackType.Medina && point.CurrentTrend.Enabled)
                                     {
-                                        trendFrequencies.Add((bPoint as PointCommon.Point).CurrentTrend.Period);
+                                        trendFrequencies.Add(bPoint.CurrentTrend.Period);
                                     }
                                 }
                                 else if (point is ModbusStringPoint)
@@ -784,7 +784,7 @@ namespace Solmevex
 
                                     if (this.pointConfig.Stack != StackType.Medina && point.CurrentTrend.Enabled)
                                     {
-                                        trendFrequencies.Add((bPoint as PointCommon.Point).CurrentTrend.Period);
+                                        trendFrequencies.Add(bPoint.CurrentTrend.Period);
                                     }
                                 }
                             }
@@ -797,7 +797,7 @@ namespace Solmevex
                                 var aPoint = point as AnalogueInputPoint;
                                 if (this.pointConfig.Stack != StackType.Medina && point.CurrentTrend.Enabled)
                                 {
-                                    trendFrequencies.Add((aPoint as PointCommon.Point).CurrentTrend.Period);
+                                    trendFrequencies.Add(aPoint.CurrentTrend.Period);
                                     if (aPoint.LevelChange.DynamicTrendingEnabled)
                                     {
                                         ladFreqs.Add(aPoint.LevelChange.DynamicTrendingFrequency);
@@ -831,7 +831,7 @@ namespace Solmevex
                                         {
                                             if (this.pointConfig.Stack != StackType.Medina && point.CurrentTrend.Enabled)
                                             {
-                                                trendFrequencies.Add((aPoint as PointCommon.Point).CurrentTrend.Period);
+                                                trendFrequencies.Add(aPoint.CurrentTrend.Period);
                                                 if (aPoint.LevelChange.DynamicTrendingEnabled)
                                                 {
                                                     ladFreqs.Add(aPoint.LevelChange.DynamicTrendingFrequency);
@@ -1129,7 +1129,7 @@ namespace Solmevex
                 // those getters last stored, which is 0 on a new instance. Example: 86400 - (200 +
                 // 288 + 240 + 0) leaves 85672 sleep seconds.
                 var totalAvailableSleep = this.bCalcs.SecondsInDay - (this.OnSecondsPerDay + this.secondsPerDayTrending + this.ModemSecondsPerDay + this.LoopSecondsPerDay);
-                var totalSleepFactor = this.bCalcs.CurrentDrawSleep / (double)1;
+                var totalSleepFactor = this.bCalcs.CurrentDrawSleep / 1;
                 return totalAvailableSleep * totalSleepFactor / this.bCalcs.SecondsInHour;
             }
         }

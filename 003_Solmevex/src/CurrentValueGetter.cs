@@ -53,9 +53,9 @@ namespace Solmevex
 
                     // Queued to the dispatcher so the title changes on the UI thread, whatever
                     // thread calls this.
-                    mainWindow.Dispatcher.BeginInvoke((Action)(() => {
+                    mainWindow.Dispatcher.BeginInvoke(() => {
                         mainWindow.session_window_title.Text = "";
-                    }));
+                    });
                 }
             }
         }

@@ -244,7 +244,7 @@ namespace Solmevex
 
             // point.GprsNumbers must be an ObservableCollection for the cast below. The handler is
             // added before Clear, so saving zero routes also sets Dirty.
-            ((ObservableCollection<RouteGprs>)point.GprsNumbers).CollectionChanged += GprsNumbers_CollectionChanged;
+            point.GprsNumbers.CollectionChanged += GprsNumbers_CollectionChanged;
             point.GprsNumbers.Clear();
 
             foreach (var item in Routes)

@@ -195,7 +195,7 @@ namespace Solmevex
                             // fileTransferWasSuccessful_ is set.
                             if (TalnoVelConnectedAndReady)
                             {
-                                Dispatcher.BeginInvoke((Action)UploadPccFile);
+                                Dispatcher.BeginInvoke(UploadPccFile);
                             }
                             else if (!syncTime_ && !fileTransferWasSuccessful_)
                             {
@@ -208,13 +208,13 @@ namespace Solmevex
                     case MedinaSession.Operations.UpdateConduitMode:
                         {
                             log.Debug("DIAG: UpdateConduitMode Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)AreTimerDependentControlsEnabled, new object[] { });
+                            Dispatcher.BeginInvoke(AreTimerDependentControlsEnabled, new object[] { });
                             break;
                         }
                     case MedinaSession.Operations.TerminateConduitMode:
                         {
                             log.Debug("DIAG: TerminateConduitMode Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)AreNonTimerDependentControlsEnabled, new object[] { });
+                            Dispatcher.BeginInvoke(AreNonTimerDependentControlsEnabled, new object[] { });
                             break;
                         }
                     case MedinaSession.Operations.DataExport:
@@ -225,7 +225,7 @@ namespace Solmevex
                     case MedinaSession.Operations.ReadRtuSettings:
                         {
                             log.Debug("DIAG: ReadRtuSettings Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)DisplayRtuSettings, new object[] { });
+                            Dispatcher.BeginInvoke(DisplayRtuSettings, new object[] { });
                             break;
                         }
                     case MedinaSession.Operations.Close:
@@ -233,7 +233,7 @@ namespace Solmevex
                             log.Debug("DIAG: Close Operation Successful Occurred");
                             // Invoke blocks this thread until the label is refreshed, so the
                             // telemetry check below runs after the port status is shown.
-                            this.Dispatcher.Invoke((Action)delegate() { RefreshPortLabel(); });
+                            this.Dispatcher.Invoke(delegate () { RefreshPortLabel(); });
 
                             // The flags are tested before anything in this handler clears them.
                             // Only a successful Open resets them.
@@ -246,19 +246,19 @@ namespace Solmevex
                     case MedinaSession.Operations.ReadBusAndDevices:
                         {
                             log.Debug("DIAG: ReadBusAndDevices Active Notification Occurred");
-                            Dispatcher.BeginInvoke((Action)DisplayReadBusAndDevicesFail);
+                            Dispatcher.BeginInvoke(DisplayReadBusAndDevicesFail);
                             break;
                         }
                     case MedinaSession.Operations.PingFail:
                         {
                             log.Debug("DIAG: PingFail Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)ShowPingFail);
+                            Dispatcher.BeginInvoke(ShowPingFail);
                             break;
                         }
                     case MedinaSession.Operations.Disconnect:
                         {
                             log.Debug("DIAG: Disconnect Operation Successful Occurred");
-                            Dispatcher.Invoke((Action)delegate() { RefreshPortLabel(); });
+                            Dispatcher.Invoke(delegate () { RefreshPortLabel(); });
                             break;
                         }
                     case MedinaSession.Operations.Ping:
@@ -284,39 +284,39 @@ namespace Solmevex
                             // diagnostics fetch, is read for the unit's state first.
                             if (!syncTime_ && !fileTransferWasSuccessful_)
                             {
-                                Dispatcher.BeginInvoke((Action)SetConnectedRtuSecurityLevel);
+                                Dispatcher.BeginInvoke(SetConnectedRtuSecurityLevel);
                             }
-                            Dispatcher.BeginInvoke((Action)RtuConnected);
+                            Dispatcher.BeginInvoke(RtuConnected);
                             break;
                         }
                     case MedinaSession.Operations.DownloadFile:
                         {
                             log.Debug("DIAG: DownloadFile Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)OperationComplete);
+                            Dispatcher.BeginInvoke(OperationComplete);
                             break;
                         }
                     case MedinaSession.Operations.GetCVs:
                         {
                             log.Debug("DIAG: GetCVs Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)ProcessGetCVs);
+                            Dispatcher.BeginInvoke(ProcessGetCVs);
                             break;
                         }
                     case MedinaSession.Operations.TimeGetLong:
                         {
                             log.Debug("DIAG: TimeGetLong Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)RefreshFromConnectedRtu);
+                            Dispatcher.BeginInvoke(RefreshFromConnectedRtu);
                             break;
                         }
                     case MedinaSession.Operations.OperationalState:
                         {
                             log.Debug("DIAG: OperationalState Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)SetRtuState);
+                            Dispatcher.BeginInvoke(SetRtuState);
                             break;
                         }
                     case MedinaSession.Operations.CheckFileExists:
                         {
                             log.Debug("DIAG: CheckFileExists Operation Successful Occurred");
-                            Dispatcher.BeginInvoke((Action)RtuConnectionError);
+                            Dispatcher.BeginInvoke(RtuConnectionError);
                             break;
                         }
                     default:
@@ -353,7 +353,7 @@ namespace Solmevex
                     // showing a message.
                     if ((e.Operation == MedinaSession.Operations.Open) && MonitorWindow != null)
                     {
-                        Dispatcher.BeginInvoke((Action)delegate()
+                        Dispatcher.BeginInvoke(delegate ()
                         {
                             MonitorInvalidClearedFromHomeWindow();
                         });
@@ -448,7 +448,7 @@ namespace Solmevex
                     log.Error("DIAG: " + e.Operation.ToString() + " Operation Timeout Occurred");
                     if ((e.Operation == MedinaSession.Operations.Open) && MonitorWindow != null)
                     {
-                        Dispatcher.BeginInvoke((Action)delegate()
+                        Dispatcher.BeginInvoke(delegate ()
                         {
                             MonitorInvalidClearedFromHomeWindow();
                         });
@@ -491,7 +491,7 @@ namespace Solmevex
             // flags, so that completion alone never triggers a save.
             if (!Session.OperationInProgress && !_IsDevicesBusy && _ExitAll)
             {
-                Dispatcher.BeginInvoke((Action)delegate() { SaveProfile(); });
+                Dispatcher.BeginInvoke(delegate () { SaveProfile(); });
             }
         }
 
@@ -510,7 +510,7 @@ namespace Solmevex
         {
             if (DeviceQueryTimer != null)
             {
-                Dispatcher.BeginInvoke((Action)DeviceQueryTimer.Start);
+                Dispatcher.BeginInvoke(DeviceQueryTimer.Start);
             }
         }
 

@@ -55,27 +55,27 @@ namespace Solmevex
                             // branch sets it back to true.
                             Session.PollRetry = false; 
                             // The last argument is ushort.MaxValue, which is 65535.
-                            if (Session.OpFileUpload(PccFileSpec, Solmevex_Strings.PccRemoteFileName, (ushort)ushort.MaxValue))
+                            if (Session.OpFileUpload(PccFileSpec, Solmevex_Strings.PccRemoteFileName, ushort.MaxValue))
                             {
                                 // This flag is set only when the upload was started.
                                 fileTransferWasSuccessful_ = true;
                                 log.Info("WindowMain.ExecutedUploadFileCommand [File " + PccFileSpec + " uploaded successfully to Medina]");
-                                statusTextBlock.Text = (string)Solmevex_Strings.IdleText;
+                                statusTextBlock.Text = Solmevex_Strings.IdleText;
                             }
                             else
                             {
                                 SetLoggingLevel(OldLoggingLevel, true, true);
                                 log.Error("WindowMain.ExecutedUploadFileCommand [Call to OpFileUpload NOT successful]");
                                 Session.PollRetry = true; 
-                                MessageBox.Show( (string)Solmevex_Strings.UploadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                                MessageBox.Show(Solmevex_Strings.UploadFileToPointFailureText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                             }
                         }
                     }
                 }
                 else
                 {
-                    log.Error((string)Solmevex_Strings.UploadTempFileErrorPrefix + App.GetUserAppDataPath() + " - operation aborted");
-                    MessageBox.Show((string)Solmevex_Strings.UploadTempFileErrorPrefix + App.GetUserAppDataPath(), AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                    log.Error(Solmevex_Strings.UploadTempFileErrorPrefix + App.GetUserAppDataPath() + " - operation aborted");
+                    MessageBox.Show(Solmevex_Strings.UploadTempFileErrorPrefix + App.GetUserAppDataPath(), AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -171,18 +171,18 @@ namespace Solmevex
                             SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
                         Session.PollRetry = false;
-                        if (Session.OpFileDownload(dlg.FileName, Solmevex_Strings.UpgrdRemoteFileName, (ushort)ushort.MaxValue))
+                        if (Session.OpFileDownload(dlg.FileName, Solmevex_Strings.UpgrdRemoteFileName, ushort.MaxValue))
                         {
-                            statusTextBlock.Text = (string)Solmevex_Strings.UpgrdText;
+                            statusTextBlock.Text = Solmevex_Strings.UpgrdText;
 
                             // Unlike the PEM update, a firmware download also sets this flag.
                             _IsFirmwareDownload = true;
                             // The progress bar leaves indeterminate mode and is reset to a zero
                             // range (Minimum = Maximum = Value = 0) before the download begins.
                             operationProgress.IsIndeterminate = false;
-                            operationProgress.Minimum = (double)0;
-                            operationProgress.Maximum = (double)0;
-                            operationProgress.Value = (double)0;
+                            operationProgress.Minimum = 0;
+                            operationProgress.Maximum = 0;
+                            operationProgress.Value = 0;
 
                             log.Info("Performing firmware upgrade with file " + dlg.FileName + " (firmware download started)");
                             return;
@@ -196,7 +196,7 @@ namespace Solmevex
 
                             log.Error("Call to OpFileDownload was NOT successful");
 
-                            MessageBoxResult result = MessageBox.Show((string)Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                            MessageBoxResult result = MessageBox.Show(Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
                     }
@@ -204,7 +204,7 @@ namespace Solmevex
 
                 // This is reached only when the unit is not ready or an operation is already
                 // running. Both a started and a failed download return before this point.
-                MessageBox.Show( (string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                 log.Error("User tried to upgrade firmware when 'TalnoVelConnectedAndReady' flag is false");
             }
         }
@@ -231,14 +231,14 @@ namespace Solmevex
                             SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
                         Session.PollRetry = false; 
-                        if (Session.OpFileDownload(dlg.FileName, Solmevex_Strings.PointPemRemoteFileName, (ushort)ushort.MaxValue))
+                        if (Session.OpFileDownload(dlg.FileName, Solmevex_Strings.PointPemRemoteFileName, ushort.MaxValue))
                         {
-                            statusTextBlock.Text = (string)Solmevex_Strings.PemUploading;
+                            statusTextBlock.Text = Solmevex_Strings.PemUploading;
 
                             operationProgress.IsIndeterminate = false;
-                            operationProgress.Minimum = (double)0;
-                            operationProgress.Maximum = (double)0;
-                            operationProgress.Value = (double)0;
+                            operationProgress.Minimum = 0;
+                            operationProgress.Maximum = 0;
+                            operationProgress.Value = 0;
 
                             log.Info("Performing PEM update with file " + dlg.FileName + " (PEM download started)");
                             return;
@@ -250,7 +250,7 @@ namespace Solmevex
 
                             log.Error("Call to OpFileDownload was NOT successful");
 
-                            MessageBoxResult result = MessageBox.Show((string)Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                            MessageBoxResult result = MessageBox.Show(Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
                     }
@@ -258,7 +258,7 @@ namespace Solmevex
 
                 // This is reached only when the unit is not ready or an operation is in progress.
                 // Both download outcomes return earlier.
-                MessageBoxResult resultNotReady = MessageBox.Show( (string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBoxResult resultNotReady = MessageBox.Show(Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                 log.Error("User tried to update PEM file when 'TalnoVelConnectedAndReady' flag is false");
             }
         }
@@ -297,7 +297,7 @@ namespace Solmevex
 
         private void ExecutedSleepRTUCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            MessageBoxResult result = MessageBox.Show((string)Solmevex_Strings.SleepText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.WarningCaption, MessageBoxButton.OKCancel, MessageBoxImage.Warning);
+            MessageBoxResult result = MessageBox.Show(Solmevex_Strings.SleepText, AppHelper.GetAppHelper().Product + Solmevex_Strings.WarningCaption, MessageBoxButton.OKCancel, MessageBoxImage.Warning);
             if (result == MessageBoxResult.Cancel)
             {
                 return;
@@ -343,9 +343,9 @@ namespace Solmevex
                         Session.PollRetry = false; 
                         // The command file goes to the same remote name, PccRemoteFileName, that
                         // the configuration upload reads from.
-                        if (Session.OpFileDownload(folderPath, Solmevex_Strings.PccRemoteFileName, (ushort)ushort.MaxValue))
+                        if (Session.OpFileDownload(folderPath, Solmevex_Strings.PccRemoteFileName, ushort.MaxValue))
                         {
-                            statusTextBlock.Text = (string)Solmevex_Strings.DownloadingFileToPointText;
+                            statusTextBlock.Text = Solmevex_Strings.DownloadingFileToPointText;
                             // This flag is set only after the sleep command download has started.
                             _IsConfigDownload = true;
                             log.Info("Downloading sleepRTU commands to RTU using file " + folderPath + " (sleep command download started)");
@@ -358,13 +358,13 @@ namespace Solmevex
 
                             log.Error("Call to OpFileDownload was NOT successful");
 
-                            MessageBox.Show( (string)Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                            MessageBox.Show(Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
                     }
                     else
                     {
-                        MessageBox.Show( "TEMP FOLDER NOT FOUND = " + App.GetUserAppDataPath(), AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show( "TEMP FOLDER NOT FOUND = " + App.GetUserAppDataPath(), AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                         log.Error("TEMP FOLDER NOT FOUND = " + App.GetUserAppDataPath() + " - sleep command not sent");
                         return;
                     }
@@ -373,14 +373,14 @@ namespace Solmevex
 
             // This is reached only when the unit is not ready or an operation is in progress. Both
             // download outcomes and the folder branch return earlier.
-            MessageBoxResult result2 = MessageBox.Show( (string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBoxResult result2 = MessageBox.Show(Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
             log.Error("User tried to download sleepRTU commands when 'TalnoVelConnectedAndReady' flag is false");
         }
 
         private void ExecutedSuspendRTUCommand(object sender, ExecutedRoutedEventArgs e)
         {
             // Cancel, which includes closing the box, aborts before any state change is sent.
-            MessageBoxResult result = MessageBox.Show((string)Solmevex_Strings.SuspendProtocolText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.OperationSucceededCaption, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+            MessageBoxResult result = MessageBox.Show(Solmevex_Strings.SuspendProtocolText, AppHelper.GetAppHelper().Product + Solmevex_Strings.OperationSucceededCaption, MessageBoxButton.OKCancel, MessageBoxImage.Question);
             if (result == MessageBoxResult.Cancel)
             {
                 return;
@@ -473,9 +473,9 @@ namespace Solmevex
                         SetLoggingLevel(SuppressedLoggingLevel, false, false);
                     }
                     Session.PollRetry = false;
-                    if (Session.OpFileDownload(localFileSpec, Solmevex_Strings.PccRemoteFileName, (ushort)ushort.MaxValue))
+                    if (Session.OpFileDownload(localFileSpec, Solmevex_Strings.PccRemoteFileName, ushort.MaxValue))
                     {
-                        statusTextBlock.Text = (string)Solmevex_Strings.DownloadingFileToPointText;
+                        statusTextBlock.Text = Solmevex_Strings.DownloadingFileToPointText;
                         _IsConfigDownload = true;
                         log.Info("Downloading configuration to RTU using file " + localFileSpec + " (configuration download started)");
                         return;
@@ -487,13 +487,13 @@ namespace Solmevex
 
                         log.Error("Call to OpFileDownload was NOT successful");
 
-                        MessageBox.Show((string)Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show(Solmevex_Strings.DownloadFileToPointFailureText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
                     }
                 }
             }
 
-            MessageBox.Show((string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
             log.Error("User tried to download the configuration when 'TalnoVelConnectedAndReady' flag is false");
         }
 
@@ -530,7 +530,7 @@ namespace Solmevex
                 {
                     log.Error("Unable to export the configuration to " + dlg.FileName);
                     log.Error(ex.ToString());
-                    MessageBox.Show("Unable to export the configuration to " + dlg.FileName + "." + Environment.NewLine + ex.Message, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show("Unable to export the configuration to " + dlg.FileName + "." + Environment.NewLine + ex.Message, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -560,7 +560,7 @@ namespace Solmevex
                             SetLoggingLevel(SuppressedLoggingLevel, false, false);
                         }
                         Session.PollRetry = false;
-                        if (Session.OpFileUpload(DiagFileSpec, remoteFileName, (ushort)ushort.MaxValue))
+                        if (Session.OpFileUpload(DiagFileSpec, remoteFileName, ushort.MaxValue))
                         {
                             syncTime_ = true;
                             statusTextBlock.Text = "Fetching diagnostic file " + remoteFileName;
@@ -572,13 +572,13 @@ namespace Solmevex
                             SetLoggingLevel(OldLoggingLevel, true, true);
                             Session.PollRetry = true;
                             log.Error("Call to OpFileUpload was NOT successful");
-                            MessageBox.Show((string)Solmevex_Strings.UploadFileToPointFailureText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                            MessageBox.Show(Solmevex_Strings.UploadFileToPointFailureText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
                         }
                     }
                 }
 
-                MessageBox.Show((string)Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Solmevex_Strings.NotOperationalText, AppHelper.GetAppHelper().Product + Solmevex_Strings.ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Error);
                 log.Error("User tried to upload diagnostics when 'TalnoVelConnectedAndReady' flag is false");
             }
         }
@@ -593,7 +593,7 @@ namespace Solmevex
             {
                 return true;
             }
-            MessageBoxResult result = MessageBox.Show("The configuration has unsaved changes.\r\n\r\nSave them first?", AppHelper.GetAppHelper().Product + (string)Solmevex_Strings.WarningCaption, MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
+            MessageBoxResult result = MessageBox.Show("The configuration has unsaved changes.\r\n\r\nSave them first?", AppHelper.GetAppHelper().Product + Solmevex_Strings.WarningCaption, MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
             if (result == MessageBoxResult.Cancel)
             {
                 return false;

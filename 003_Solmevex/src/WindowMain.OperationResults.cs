@@ -534,7 +534,7 @@ namespace Solmevex
         /// </summary>
         private void EnableOperations()
         {
-            statusTextBlock.Text = (string)Solmevex_Strings.IdleText;
+            statusTextBlock.Text = Solmevex_Strings.IdleText;
             operationProgress.IsIndeterminate = false;
             System.Windows.Input.CommandManager.InvalidateRequerySuggested();
         }

@@ -338,7 +338,7 @@ namespace Solmevex
 			// The title is queued onto the UI thread because change notifications can come from
 			// elsewhere. Filename and asterisk are read before queueing, so the update shows the
 			// state at call time.
-			this.Dispatcher.BeginInvoke((System.Delegate)new System.Action(() =>
+			this.Dispatcher.BeginInvoke(new System.Action(() =>
 			{
 				this.Title = " Medina - Point Configuration Application (" + filename + ")" + asterisk + " ";
 				this.AllowDrop = true;

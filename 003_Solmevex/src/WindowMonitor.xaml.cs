@@ -148,7 +148,7 @@ namespace Solmevex
                 XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
                 using (XmlTextWriter xmlTextWriterA = xmlTextWriter)
                 {
-                    xmlSerializer.Serialize((XmlWriter)(xmlTextWriter), placement);
+                    xmlSerializer.Serialize(xmlTextWriter, placement);
                     byte[] xmlBytes = memoryStream.ToArray();
                     string placementXml = encoding.GetString(xmlBytes);
                     return placementXml;
@@ -460,16 +460,16 @@ namespace Solmevex
                                         }
                                         else if (analoguePoint.Nature == Medina.PointNature.Analogue && pointFromPcc.Nature == PointNature.Analogue)
                                         {
-                                            if (((AnalogueInputPoint)pointFromPcc).Scaled)
+                                            if (pointFromPcc.Scaled)
                                             {
                                                 // The raw value is stored into the configuration
                                                 // point's scaling object, and the scaled value plus
                                                 // units is read back from it. The uploaded
                                                 // configuration therefore changes on every tick.
-                                                bool success = ((AnalogueInputPoint)pointFromPcc).ValueChangeScaling.SetValue(analoguePoint.ValueString, false, false);
+                                                bool success = pointFromPcc.ValueChangeScaling.SetValue(analoguePoint.ValueString, false, false);
 
-                                                analoguePoint.ScaledValueString = ((AnalogueInputPoint)pointFromPcc).ValueChangeScaling.GetValue(false, false) + " " +
-                                                                                  ((AnalogueInputPoint)pointFromPcc).ValueChangeScaling.GetUnits(false);
+                                                analoguePoint.ScaledValueString = pointFromPcc.ValueChangeScaling.GetValue(false, false) + " " +
+                                                                                  pointFromPcc.ValueChangeScaling.GetUnits(false);
                                             }
                                         }
                                         else if (pointFromPcc.Nature == PointNature.Calculation && pointFromPcc != null)

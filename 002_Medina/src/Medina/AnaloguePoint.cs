@@ -181,7 +181,7 @@ namespace Medina
                     case AnaloguePointWidth.SignedThirtyTwo :
                     case AnaloguePointWidth.SignedSixtyFour:
 
-                        return _scale.GetScaledValueString((long)_value.ValueI64);
+                        return _scale.GetScaledValueString(_value.ValueI64);
 
                     case AnaloguePointWidth.FloatThirtyTwo :
 

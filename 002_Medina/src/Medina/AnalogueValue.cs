@@ -222,7 +222,7 @@ namespace Medina
                         // The 4-byte form puts flags in byte 0: 2 marks a negative value and 1
                         // marks out of range.
                         byte[] v = new byte[4];
-                        v[0] = (byte)0;
+                        v[0] = 0;
                         int val = Convert.ToInt32(ValueI64);
                         if (val < 0)
                         {

@@ -211,7 +211,7 @@ namespace Medina
                     
                     _buf.Add(Convert.ToByte((elapsedtime.Minutes) * 0x40 + elapsedtime.Seconds));
 
-                    _buf.Add((byte)0x00);
+                    _buf.Add(0x00);
 
                     _buf.Add(Convert.ToByte(alert.Point));
                 }
@@ -364,7 +364,7 @@ namespace Medina
                                     n = buf.Length;
                                     break;
                                 }
-                                newSpecial.State = (AlertState)0;
+                                newSpecial.State = 0;
                                 days = MedinaMessage.GetUInt16BigEndian(buf, n + 3);
                                 log.Info(@"MedMesAlertReadResponse: message says less than 1: Value [" + days);
                                 day = daystart.AddDays(days);
@@ -380,7 +380,7 @@ namespace Medina
                                     n = buf.Length;
                                     break;
                                 }
-                                newSpecial.State = (AlertState)0;
+                                newSpecial.State = 0;
                                 new Alert();
                                 newSpecial.SetPstnNumber(buf, n + 3);
                                 newSpecial.Series = series++;

@@ -120,7 +120,7 @@ namespace Medina
 
             // A response carries at most 0x42 (66) readings. Any readings beyond that are left for
             // the next request.
-            Byte bc = (Byte) 0x42;
+            Byte bc = 0x42;
 
             switch (_width)
             {
@@ -197,8 +197,8 @@ namespace Medina
             DateTime dts = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             UInt16 u16 = MedinaMessage.GetUInt16BigEndian(buf, startIndex + 13);
 
-            DateTime dtd = dts.AddDays((double)u16);
-            return dtd.AddHours((double)buf[startIndex + 15]).AddMinutes((double)buf[startIndex + 16]);
+            DateTime dtd = dts.AddDays(u16);
+            return dtd.AddHours(buf[startIndex + 15]).AddMinutes(buf[startIndex + 16]);
         }
 
         public static TrendDataEntry<UInt32>[] GetTrendBigData32(Byte[] buf, Int32 startIndex, Rtu rtu)
@@ -223,7 +223,7 @@ namespace Medina
             { 
                 UInt32 u32 = MedinaMessage.GetUInt32LittleEndian(buf, startIndex + 43 + (i * 4));
                 // With no scaling, the raw count is shown as text.
-                String val = scale == null ? u32.ToString() : scale.GetScaledValueString((long)u32);
+                String val = scale == null ? u32.ToString() : scale.GetScaledValueString(u32);
                 // Readings are evenly spaced tps minutes apart from the block start. For example,
                 // with tps 15, entry 3 is 45 minutes after the first.
                 u32s[i] = new TrendDataEntry<UInt32>(firstTRstamp.AddMinutes(i*tps), u32, val);
@@ -310,9 +310,9 @@ namespace Medina
             tps = MedinaMessage.GetUInt16LittleEndian(buf, startIndex + 39);
             firstTime = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             days = MedinaMessage.GetUInt16BigEndian(buf, startIndex + 13);
-            start = firstTime.AddDays((double)days);
-            date = start.AddHours((double)buf[startIndex + 15]);
-            firstTRstamp = date.AddMinutes((double)buf[startIndex + 16]);
+            start = firstTime.AddDays(days);
+            date = start.AddHours(buf[startIndex + 15]);
+            firstTRstamp = date.AddMinutes(buf[startIndex + 16]);
             count = buf[startIndex + 42];
         }
 

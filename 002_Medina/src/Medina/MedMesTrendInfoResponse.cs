@@ -199,13 +199,13 @@ namespace Medina
                 // get the time of the first
                 UInt16 _dateBit = MedinaMessage.GetUInt16BigEndian(buf, startIndex + 17);
                 DateTime _start = new DateTime(1976, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                DateTime _dFirst = _start.AddDays((double)_dateBit);   
+                DateTime _dFirst = _start.AddDays(_dateBit);   
                 _t.DateTimeFirst = _dFirst.AddHours(buf[startIndex + 19])
                     .AddMinutes(buf[startIndex + 20]);
 
                 // now for the last
                 _dateBit = MedinaMessage.GetUInt16BigEndian(buf, startIndex + 21);
-                _dFirst = _start.AddDays((double)_dateBit);
+                _dFirst = _start.AddDays(_dateBit);
                 _t.DateTimeLast = _dFirst.AddHours(buf[startIndex + 23])
                     .AddMinutes(buf[startIndex + 24]);
             }

@@ -73,7 +73,7 @@ namespace Medina
 
             // At most 10 readings go in one frame, whatever the array holds. The first reading not
             // sent becomes the start time for the next poll.
-            byte _responded = (byte)10;
+            byte _responded = 10;
 
             switch (_id.PointType)
             {
@@ -257,7 +257,7 @@ namespace Medina
                 // Readings start at offset 0x0A and take 2 bytes each.
                 Int16 _val = (Int16)MedinaMessage.GetUInt16BigEndian(buf, 
                     startIndex + 0xa + (_index * 2));
-                String _valText = _scale != null ? _scale.GetScaledValueString((long)_val) : _val.ToString();
+                String _valText = _scale != null ? _scale.GetScaledValueString(_val) : _val.ToString();
                 // Each reading is spaced by the time base in minutes. Example: a time base of 15
                 // gives the third reading (index 2) at the start time plus 30 minutes.
                 _tdea[_index] = new TrendDataEntry<Int16>(_tNext.AddMinutes(_index * _timebase),_val, _valText);
@@ -293,9 +293,9 @@ namespace Medina
             {
                 // Slots are 4 bytes apart and start at offset 0x0B, but only 16 bits of each slot
                 // are read, so counter values above 65535 cannot be shown.
-                UInt32 _val = (UInt32)MedinaMessage.GetUInt16BigEndian(buf,
+                UInt32 _val = MedinaMessage.GetUInt16BigEndian(buf,
                         startIndex + 0xb + (_index * 4));
-                String _valText = _scale != null ? _scale.GetScaledValueString((long)_val) : _val.ToString();
+                String _valText = _scale != null ? _scale.GetScaledValueString(_val) : _val.ToString();
                 _tdec[_index] = new TrendDataEntry<UInt32>(_tNext.AddMinutes(_index * _timebase), _val, _valText);
             }
 

@@ -1709,7 +1709,7 @@ namespace Medina
             {
             throw new NullReferenceException(StringResources.ReadString(51376));
             }
-            _buf.Add((byte)((val & (Int64)(UInt32)ConstantResources.ReadInt32(14531))>>ConstantResources.ReadInt32(14535)));
+            _buf.Add((byte)((val & (UInt32)ConstantResources.ReadInt32(14531))>>ConstantResources.ReadInt32(14535)));
             _buf.Add((byte)((val & ConstantResources.ReadInt32(14539))>>ConstantResources.ReadInt32(14543)));
             _buf.Add((byte)((val & ConstantResources.ReadInt32(14547))>>ConstantResources.ReadInt32(14551)));
             _buf.Add((byte)(val & ConstantResources.ReadInt32(14555)));
@@ -1727,7 +1727,7 @@ namespace Medina
             _buf.Add((byte)(val & ConstantResources.ReadInt32(14559)));
             _buf.Add((byte)((val & ConstantResources.ReadInt32(14563))>>ConstantResources.ReadInt32(14567)));
             _buf.Add((byte)((val & ConstantResources.ReadInt32(14571))>>ConstantResources.ReadInt32(14575)));
-            _buf.Add((byte)((val & (Int64)(UInt32)ConstantResources.ReadInt32(14579))>>ConstantResources.ReadInt32(14583)));
+            _buf.Add((byte)((val & (UInt32)ConstantResources.ReadInt32(14579))>>ConstantResources.ReadInt32(14583)));
         }
 
         /// <summary>

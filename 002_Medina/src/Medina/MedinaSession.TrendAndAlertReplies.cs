@@ -260,7 +260,7 @@ namespace Medina
                         // The read resumes one interval after the last stored entry. Interval is
                         // in minutes, so a last entry of 10:00 with Interval 15 gives a start of
                         // 10:15.
-                        start = last.AddMinutes((double)tl.Interval);
+                        start = last.AddMinutes(tl.Interval);
                     }
                 }
                 else if (pointType == (TrendPointType)ConstantResources.ReadInt32(17919))
@@ -272,7 +272,7 @@ namespace Medina
                     if (tl.TrendDataCounter.Count > ConstantResources.ReadInt32(17927))
                     {
                         DateTime last = tl.TrendDataCounter.LastEntry;
-                        start = last.AddMinutes((double)tl.Interval);
+                        start = last.AddMinutes(tl.Interval);
                     }
                 }
             }
@@ -291,7 +291,7 @@ namespace Medina
                     if (tl.TrendBigData.Count > ConstantResources.ReadInt32(17939))
                     {
                         DateTime last = tl.TrendBigData.LastEntry;
-                        start = last.AddMinutes((double)tl.Interval);
+                        start = last.AddMinutes(tl.Interval);
                     }
                 }
                 else if (pointType == (TrendPointType)ConstantResources.ReadInt32(17935))
@@ -303,7 +303,7 @@ namespace Medina
                     if (tl.TrendDataCounter.Count > ConstantResources.ReadInt32(17943))
                     {
                         DateTime last = tl.TrendDataCounter.LastEntry;
-                        start = last.AddMinutes((double)tl.Interval);
+                        start = last.AddMinutes(tl.Interval);
                     }
                 }
             }

@@ -135,7 +135,7 @@ namespace Medina
                                 bool _success = OpFileUpload(
                                                         tmpFilename,
                                                         @"NAP_355RCAS_" + MedinaSwVer.ToString() + ".CAB",
-                                                        (ushort)(uint)Medina.Resources.Resources.MedinaSwFileNum_minor);
+                                                        (ushort)Resources.Resources.MedinaSwFileNum_minor);
                             }
                             else if ((currentRtu.hwType == HwType.Standalone_M) || (currentRtu.hwType == HwType.Standalone_S) ||
                                 (currentRtu.hwType == HwType.NAPCOM_M))

@@ -235,21 +235,21 @@ namespace Medina
 							case PointType.Digital: 
 								_digitalPoints[dNum] = new DigitalPoint (point.number, point.derived, point.Name, point.Name, 
 									point.Name, 255, PointNature.Alarm, point.Direction);
-								_allPoints[i++] = (Point)_digitalPoints[dNum];
+								_allPoints[i++] = _digitalPoints[dNum];
 								dNum++;
 								break;
 							case PointType.Analogue: 
 								_analoguePoints[lNum] = new AnaloguePoint (point.number, point.derived, point.Name, point.Name, 
 									point.Name, _analogueWidth, 0, PointNature.Undefined, point.Direction);
-								_allPoints[i++] = (Point)_analoguePoints[lNum]; 
-								_trendPoints[trendIndex++] = (Point)_analoguePoints[lNum]; 
+								_allPoints[i++] = _analoguePoints[lNum]; 
+								_trendPoints[trendIndex++] = _analoguePoints[lNum]; 
 								lNum++;
 								break;
 							case PointType.PulseCounter: 
 								_pulseCounterPoints[aNum] = new PulseCounterPoint (point.number, point.derived, point.Name, point.Name,
 									point.Name, 0, PointNature.Undefined);
-								_allPoints[i++] = (Point)_pulseCounterPoints[aNum]; 
-								_trendPoints[trendIndex++] = (Point)_pulseCounterPoints[aNum]; 
+								_allPoints[i++] = _pulseCounterPoints[aNum]; 
+								_trendPoints[trendIndex++] = _pulseCounterPoints[aNum]; 
 								aNum++;
 								break;
 						}

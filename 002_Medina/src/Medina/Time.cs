@@ -15,9 +15,9 @@ namespace Medina
 
         public Time()
         {
-            _medinaHour = (byte)0;
-            _minute = (byte)0;
-            _second = (byte)0;
+            _medinaHour = 0;
+            _minute = 0;
+            _second = 0;
             // Midnight on the base date, matching an hour of the week of 0.
             _cached = new DateTime(1, 1, 1, 0, 0, 0);
         }
@@ -67,7 +67,7 @@ namespace Medina
         {
             // Integer division turns the hour of the week back into a day, so hour 86 gives 86 /
             // 24 = 3, Wednesday.
-            get { return (DayOfWeek)(this._medinaHour / (byte)(int)(24)); }
+            get { return (DayOfWeek)(this._medinaHour / 24); }
         }
 
         public DateTime AsDateTime
@@ -84,7 +84,7 @@ namespace Medina
         {
             // Hour of the week, 0..167: DayOfWeek (Sunday = 0) times 24 plus the hour. Wednesday
             // 14:00 gives 3 * 24 + 14 = 86, which always fits in a byte.
-            return (byte)((int)t.DayOfWeek * (int)24 + t.Hour);
+            return (byte)((int)t.DayOfWeek * 24 + t.Hour);
         }
 
         /// <summary>

@@ -393,7 +393,7 @@ namespace PointCommon
         {
           case PinType.DigitalInput:
             {
-              iochan = new DigitalIoChannel((ChannelType)PointCommon.DiChannel, i, ChannelPrefix[(int)_pinUses[i]] + _pinAllocatedNumber[i], (uint)OBBEVIK.Phoenix.Modbus.AddrMap.DigInputValueBits.dimid_None);
+              iochan = new DigitalIoChannel(PointCommon.DiChannel, i, ChannelPrefix[(int)_pinUses[i]] + _pinAllocatedNumber[i], (uint)OBBEVIK.Phoenix.Modbus.AddrMap.DigInputValueBits.dimid_None);
               break;
             }
           case PinType.AnalogueInput:
@@ -514,7 +514,7 @@ namespace PointCommon
     {
       if (!(e.PropertyName == null) && ChannelSpecificsUpdated!= null)
       {
-        ChannelSpecificsUpdated(sender, (EventArgs)e);
+        ChannelSpecificsUpdated(sender, e);
       }
         
     }
@@ -583,7 +583,7 @@ namespace PointCommon
       //DI1A+DI1B
       else if ((pinUse[PinCommon.DI1A_IoPort] == PinType.DigitalInput) && (pinUse[PinCommon.DI1B_IoPort] == PinType.DigitalInput))
       {
-        cc.AddChannel((ChannelType)PointCommon.DiChannel);
+        cc.AddChannel(PointCommon.DiChannel);
         analsed[PinCommon.DI1A_IoPort] = true;
         analsed[PinCommon.DI1B_IoPort] = true;
       }
@@ -598,7 +598,7 @@ namespace PointCommon
         }
         if (i <= PinCommon.DI12B_IoPort)
         {
-          cc.AddChannel((ChannelType)PointCommon.DiChannel);
+          cc.AddChannel(PointCommon.DiChannel);
           analsed[PinCommon.DI1A_IoPort] = true;
           analsed[i] = true;
         }

@@ -84,8 +84,8 @@ namespace PointCommon
             this.RawMax = rawMax;
             // Scaled range is the straight line scaled = raw * multiplier + offset at each raw
             // end, e.g. raw -128..127 with multiplier 0.5 and offset 10 gives -54..73.5.
-            this.ScaledMin = (float)(this.RawMin) * this.MultiplierAsFloat + this.OffsetAsFloat;
-            this.ScaledMax = (float)(this.RawMax) * this.MultiplierAsFloat + this.OffsetAsFloat;
+            this.ScaledMin = this.RawMin * this.MultiplierAsFloat + this.OffsetAsFloat;
+            this.ScaledMax = this.RawMax * this.MultiplierAsFloat + this.OffsetAsFloat;
         }
 
         /// <summary>
@@ -143,8 +143,8 @@ namespace PointCommon
             // decides the top of the raw range.
             this.RawMax = System.Convert.ToInt32(rawMax);
             this.Units = psl.Units;
-            this.ScaledMin = (float)(this.RawMin) * this.MultiplierAsFloat + this.OffsetAsFloat;
-            this.ScaledMax = (float)(this.RawMax) * this.MultiplierAsFloat + this.OffsetAsFloat;
+            this.ScaledMin = this.RawMin * this.MultiplierAsFloat + this.OffsetAsFloat;
+            this.ScaledMax = this.RawMax * this.MultiplierAsFloat + this.OffsetAsFloat;
         }
     
         /// <summary>
@@ -209,8 +209,8 @@ namespace PointCommon
             this.RawMin = System.Convert.ToInt32((psl.RawMin));
             this.RawMax = System.Convert.ToInt32(rawMax);
             this.Units = psl.Units;
-            this.ScaledMin = (float)(this.RawMin) * this.MultiplierAsFloat + this.OffsetAsFloat;
-            this.ScaledMax = (float)(this.RawMax) * this.MultiplierAsFloat + this.OffsetAsFloat;
+            this.ScaledMin = this.RawMin * this.MultiplierAsFloat + this.OffsetAsFloat;
+            this.ScaledMax = this.RawMax * this.MultiplierAsFloat + this.OffsetAsFloat;
         }
 
         /// <summary>

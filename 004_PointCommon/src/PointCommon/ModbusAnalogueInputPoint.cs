@@ -148,7 +148,7 @@ namespace PointCommon
         }
         public ModbusAnalogueInputPoint(int groupNumber, int pointNumber, int defaultVariation, int defaultEventVariation,
             EventClassType defaultEventClass, string name, string descriptionShort, string descriptionLong)
-            : base(groupNumber, pointNumber, defaultVariation, defaultEventVariation, defaultEventClass, name, descriptionShort, descriptionLong, Point.PointNature.ModbusAnalogueInput, (IPointScaling)null)
+            : base(groupNumber, pointNumber, defaultVariation, defaultEventVariation, defaultEventClass, name, descriptionShort, descriptionLong, Point.PointNature.ModbusAnalogueInput, null)
         {
             // -1 marks the start register as not yet assigned.
             registerOne = -1;

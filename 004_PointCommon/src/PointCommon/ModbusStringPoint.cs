@@ -29,7 +29,7 @@ namespace PointCommon {
       /// Copy constructor; the base copies the shared StringPoint state.
       /// </summary>
       public ModbusStringPoint(ModbusStringPoint _existing)
-        : base((StringPoint) _existing)
+        : base(_existing)
       {
         this.registerOne = _existing.RegisterOne;
         this.lengthInChars = _existing.lengthInChars;

@@ -19,13 +19,13 @@ namespace PointCommon
             // and WITS, uses 20000 for both.
             if (stackState == StackType.Medina)
             {
-                primaryPort = (ushort) 43866;
-                secondaryPort = (ushort) 1079;
+                primaryPort = 43866;
+                secondaryPort = 1079;
             }
             else
             {
-                primaryPort = (ushort) 20000;
-                secondaryPort = (ushort) 20000;
+                primaryPort = 20000;
+                secondaryPort = 20000;
             }
             modemType = modem;
             smsCentreNumber = Lookups.StringTable.ReadString(12901);

@@ -268,7 +268,7 @@ namespace PointCommon
                 {
                     // Only configured points are considered, and a nature of zero is always
                     // skipped, so unconfigured or nature-less points keep their current type.
-                    if ((int)point.Nature != EmbeddedDataReader.ReadInt32(7859) && (int)point.Nature != 0)
+                    if ((int)point.Nature != EmbeddedDataReader.ReadInt32(7859) && point.Nature != 0)
                     {
                         bool typeNameMatches = Regex.IsMatch(
                             point.GetType().ToString(), EmbeddedStringReader.ReadString(10592));

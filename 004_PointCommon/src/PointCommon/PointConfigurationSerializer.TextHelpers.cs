@@ -183,7 +183,7 @@ namespace PointCommon
             // ticks, which is 1.5 s after the chosen start date.
             TimeSpan t = new TimeSpan(TimeSpan.TicksPerMillisecond * ticks);
 
-            if ((int)AlignmentMode.Local == (int)i)
+            if ((int)AlignmentMode.Local == i)
             {
                 return LocalEpoch + t;
             }
@@ -197,7 +197,7 @@ namespace PointCommon
         {
             TimeSpan diff;
 
-            if ((int)AlignmentMode.Local == (int)e)
+            if ((int)AlignmentMode.Local == e)
             {
                 // Times before the start date are clamped to it, so the result is never negative.
                 // This mirrors the negative-input clamp in ConvertTicksToDateTime.

@@ -17,7 +17,7 @@ namespace PointCommon {
       private bool sensorRequiresCrc = true;
 
       public SDI12MultidropAnaloguePoint(int groupNumber, int pointNumber, int defaultVariation, int defaultEventVariation, EventClassType defaultEventClass, string name, string descriptionShort, string descriptionLong)
-        : base(groupNumber, pointNumber, defaultVariation, defaultEventVariation, defaultEventClass, name, descriptionShort, descriptionLong, Point.PointNature.Setting, (IPointScaling) null)
+        : base(groupNumber, pointNumber, defaultVariation, defaultEventVariation, defaultEventClass, name, descriptionShort, descriptionLong, Point.PointNature.Setting, null)
       {
         // Assigning through the properties keeps the same code path as later edits; the values
         // already match the field initialisers, so no notification fires.
@@ -32,7 +32,7 @@ namespace PointCommon {
       /// Copies every SDI-12 field so the copy is independent of the source's later edits.
       /// </summary>
       public SDI12MultidropAnaloguePoint(SDI12MultidropAnaloguePoint _existing)
-        : base((AnalogueInputPoint) _existing)
+        : base(_existing)
       {
         this.SensorAddress = _existing.SensorAddress;
         this.AdditMeas = _existing.AdditMeas;

@@ -24,7 +24,7 @@ namespace PointCommon
         /// </summary>
         /// <param name="_existing"></param>
         public StringPoint(StringPoint _existing)
-            : base((Point)_existing) { }
+            : base(_existing) { }
 
         #region Public properties
 
