@@ -450,12 +450,12 @@ namespace Solmevex
                                                     // The Medina setting is in minutes. Example: 15
                                                     // gives 86400 / 900 = 96 trends per day when
                                                     // SecondsInDay is 86400.
-                                                    loop0TrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint * 60);
+                                                    loop0TrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint * Station.ONE_MINUTE_IN_SECONDS);
                                                 }
                                                 else if (this.pointConfig.Points[cp].Number == 1)
                                                 {
                                                     loop1.TrendPeriod = TimeSpan.FromMinutes((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint);
-                                                    loop1TrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint * 60);
+                                                    loop1TrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint * Station.ONE_MINUTE_IN_SECONDS);
                                                 }
 
                                                 if (point.EventMode == PointEventModeType.LevelChange)
@@ -471,26 +471,26 @@ namespace Solmevex
                                                             // value is taken as minutes. A dynamic setting of 0
                                                             // means off and gives 0 dynamic trends instead of
                                                             // dividing by zero.
-                                                            loop0TrendsPerDay = this.bCalcs.SecondsInDay / ((int)levelChange.RegularTrendingFrequencyMedina * 60);
+                                                            loop0TrendsPerDay = this.bCalcs.SecondsInDay / ((int)levelChange.RegularTrendingFrequencyMedina * Station.ONE_MINUTE_IN_SECONDS);
                                                             if (Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint == 0)
                                                             {
                                                                 loop0DynamicTrendsPerDay = 0;
                                                             }
                                                             else
                                                             {
-                                                                loop0DynamicTrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint * 60);
+                                                                loop0DynamicTrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint * Station.ONE_MINUTE_IN_SECONDS);
                                                             }
                                                         }
                                                         else if (this.pointConfig.Points[cp].Number == 1)
                                                         {
-                                                            loop1TrendsPerDay = this.bCalcs.SecondsInDay / ((int)levelChange.RegularTrendingFrequencyMedina * 60);
+                                                            loop1TrendsPerDay = this.bCalcs.SecondsInDay / ((int)levelChange.RegularTrendingFrequencyMedina * Station.ONE_MINUTE_IN_SECONDS);
                                                             if (Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint == 0)
                                                             {
                                                                 loop1DynamicTrendsPerDay = 0;
                                                             }
                                                             else
                                                             {
-                                                                loop1DynamicTrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint * 60);
+                                                                loop1DynamicTrendsPerDay = this.bCalcs.SecondsInDay / ((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint * Station.ONE_MINUTE_IN_SECONDS);
                                                             }
                                                         }
                                                     }
@@ -1056,13 +1056,13 @@ namespace Solmevex
                                 && (int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint < (int)this.MedinaRegularTrends.Min())
                             {
                                 bestSecondsPerDay = Convert.ToInt32(this.bCalcs.SecondsInDay
-                                    / ((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint * 60) * slider);
+                                    / ((int)Settings.Default.BattCalcsMedinaFastestDynamicTrendingPoint * Station.ONE_MINUTE_IN_SECONDS) * slider);
                             }
                         }
                         else
                         {
                             bestSecondsPerDay = Convert.ToInt32(this.bCalcs.SecondsInDay
-                                / ((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint * 60) * slider);
+                                / ((int)Settings.Default.BattCalcsMedinaFastestTrendingPoint * Station.ONE_MINUTE_IN_SECONDS) * slider);
                         }
                     }
                 }
