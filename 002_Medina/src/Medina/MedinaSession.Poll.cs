@@ -285,6 +285,12 @@ namespace Medina {
                             startNextPollOperation_();
                             return;
                         }
+
+                        // Nothing is left to read, so the poll completes here.
+                        CompleteOperation(
+                            OperationCompletionState.Returned
+                        );
+                        return;
                     }
                     else
                     {
@@ -531,8 +537,7 @@ namespace Medina {
                         )
                         {
                             // Narrow analogue outstations go to the next poll operation, but only
-                            // when an analogue list exists. Without one, control reaches the break
-                            // and nothing is sent.
+                            // when an analogue list exists. Without one, the poll completes.
                             if(
                                 currentRtu.AnalogueWidth
                                 ==
@@ -548,6 +553,11 @@ namespace Medina {
                                     startNextPollOperation_();
                                     return;
                                 }
+
+                                CompleteOperation(
+                                    OperationCompletionState.Returned
+                                );
+                                return;
                             }
                             else
                             {
