@@ -94,13 +94,17 @@ namespace Tests
             Assert.Equal(lines[1].Split(',').Length, lines[0].Split(',').Length);
         }
 
-        [Fact]
-        public void ThirteenBitValueKeepsItsSign()
+        [Theory]
+        [InlineData(AnaloguePointWidth.SignedThirteen, 5)]
+        [InlineData(AnaloguePointWidth.SignedFourteen, 100)]
+        [InlineData(AnaloguePointWidth.SignedFourteen, -10)]
+        public void WireBytesReadBackAsTheValue(AnaloguePointWidth width, int number)
         {
-            AnalogueValue value = new AnalogueValue(AnaloguePointWidth.SignedThirteen) { ValueI32 = 5 };
-            AnalogueValue read = new AnalogueValue(AnaloguePointWidth.SignedThirteen) { ValueByte = value.ValueByte };
+            AnalogueValue value = new AnalogueValue(width) { ValueI32 = number };
+            AnalogueValue read = new AnalogueValue(width) { ValueByte = value.ValueByte };
 
-            Assert.Equal(5, read.ValueI64);
+            Assert.Equal(number, read.ValueI64);
+            Assert.False(read.OverRange || read.UnderRange);
         }
 
         [Fact]

@@ -219,20 +219,20 @@ namespace Medina
 
                     case AnaloguePointWidth.SignedFourteen:
                     {
-                        // The 4-byte form puts flags in byte 0: 2 marks a negative value and 1
-                        // marks out of range.
+                        // The 4-byte form puts flags in byte 0, as the setter reads them: 4 marks
+                        // a negative value, 1 over range and 2 under range.
                         byte[] v = new byte[4];
                         v[0] = 0;
                         int val = Convert.ToInt32(ValueI64);
                         if (val < 0)
                         {
                             val *= -1;
-                            v[0] |= 2;
+                            v[0] |= 4;
                             // Reading this property clears the stored flag that was written out,
                             // so a second read can give different bytes.
-                            if (val < 8192 || UnderRange)
+                            if (val > 8192 || UnderRange)
                             {
-                                v[0] |= 1;
+                                v[0] |= 2;
                                 UnderRange = false;
                             }
                         }
@@ -243,7 +243,7 @@ namespace Medina
                         }
 
                         v[1] |= Convert.ToByte((val & 0x3F00) >> 8);
-                        v[2] |= Convert.ToByte((val & 0xFF) << 6);
+                        v[2] |= Convert.ToByte(((val & 0xFF) << 6) & 0xFF);
                         v[3] = Convert.ToByte(val & 0xFF);
                         return v;
                     }
