@@ -333,7 +333,7 @@ namespace Solmevex
                                 || this.pointConfig.Stack == StackType.Medina)
                             {
                                 var aPoint = point as AnalogueInputPoint;
-                                if (aPoint.EventMode == PointEventModeType.LevelChange)
+                                if (aPoint != null && aPoint.EventMode == PointEventModeType.LevelChange)
                                 {
                                     if (aPoint.LevelChange.DynamicTrendingEnabled)
                                     {
@@ -1673,9 +1673,9 @@ namespace Solmevex
                 var calcs = this.Calcs;
                 switch (calcs)
                 {
-                    case "best": this.batUsage = this.TotalLoopmAh;
+                    case "best": this.batUsage = this.TotalModemmAh;
                         break;
-                    case "loop": this.batUsage = this.TotalModemmAh;
+                    case "loop": this.batUsage = this.TotalLoopmAh;
                         break;
                     case "sensor": this.batUsage = this.TotalSensorSupplymAh;
                         break;
