@@ -36,7 +36,7 @@ namespace Medina
             _id = id;
 
             // With a null trend list, _trendInfo stays null and the dates stay at
-            // DateTime.MinValue. Encode then throws when it reads NumberRetrieved.
+            // DateTime.MinValue. Encode then sends it as a list with no entries.
             if (tl != null)
             {
                 _trendInfo = tl;
@@ -63,13 +63,13 @@ namespace Medina
             // Reversing the bytes by hand and then calling AddUInt16 is meant to put the count on
             // the wire MSB first. This relies on AddUInt16 writing in host order. Convert.ToUInt16
             // throws if the count is negative or above 65535.
-            byte[] num = BitConverter.GetBytes(Convert.ToUInt16(_trendInfo.NumberRetrieved));
+            byte[] num = BitConverter.GetBytes(Convert.ToUInt16(_trendInfo == null ? 0 : _trendInfo.NumberRetrieved));
             Array.Reverse(num); // get MSB first
             AddUInt16(BitConverter.ToUInt16(num, 0));
 
             // The 8 bytes written in the else branch match the 8 bytes (two hour, minute
             // and day groups) written here, so an empty list gives a frame of the same length.
-            if (_trendInfo.NumberRetrieved > 0) // not interested if zero
+            if (_trendInfo != null && _trendInfo.NumberRetrieved > 0) // not interested if zero
             {
                 _buf.Add(Convert.ToByte(_first.Hour));
                 _buf.Add(Convert.ToByte(_first.Minute));
