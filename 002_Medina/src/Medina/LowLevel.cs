@@ -356,7 +356,7 @@ namespace Medina {
                 lastErrorMessage = "SOD.MAXFRAM";
                 prevDecodedEntry = null;
                 ret = DecodeReturnValue2.Completed;
-                dnextState = ReceiveState.Receiving;
+                dnextState = ReceiveState.Searching;
               } else {
                 prevDecodedEntry.Add(be);
                 ret = DecodeReturnValue2.Incomplete;
@@ -367,7 +367,7 @@ namespace Medina {
               lastErrorMessage = "SOD.FTLD";
               prevDecodedEntry = null;
               ret = DecodeReturnValue2.Completed;
-              dnextState = ReceiveState.Receiving;
+              dnextState = ReceiveState.Searching;
             } else {
               ret = DecodeReturnValue2.Incomplete;
               dnextState = ReceiveState.Receiving;
@@ -409,10 +409,11 @@ namespace Medina {
       int   i, j;
       bool  valid = true;
 
-      // Work through the data frames backwards, checking and removing the checksum of each frame
-      i = Globals.CTS_MAX_DATAFRAME_LENGTH * ((b.Count - 1) / Globals.CTS_MAX_DATAFRAME_LENGTH);
+      // Work through the data frames backwards, checking and removing the checksum of each frame;
+      // each frame is its data bytes and the checksum that AddChecksum put after them
+      i = (Globals.CTS_MAX_DATAFRAME_LENGTH + 1) * ((b.Count - 1) / (Globals.CTS_MAX_DATAFRAME_LENGTH + 1));
       j = b.Count - 1;
-      for (; i >= 0 && valid; i -= Globals.CTS_MAX_DATAFRAME_LENGTH) {
+      for (; i >= 0 && valid; i -= Globals.CTS_MAX_DATAFRAME_LENGTH + 1) {
         valid = IsValidChecksum(b, i, j);
         if (valid) {
           b.Remove(j);
