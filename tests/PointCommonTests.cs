@@ -78,6 +78,23 @@ namespace Tests
         }
 
         [Fact]
+        public void CopiedPointIsEditedApartFromItsOriginal()
+        {
+            AnalogueInputPoint point = NewAnaloguePoint(PhysicalPoints.Scaling.Vdc);
+            string units = point.ValueChangeUnits;
+            point.Scaled = false;
+            point.ForceFloat = true;
+            point.ValueChangeNoOffset = "2.5";
+
+            AnalogueInputPoint copy = new AnalogueInputPoint(point);
+            Assert.Equal(point.ValueChangeNoOffset, copy.ValueChangeNoOffset);
+            copy.ValueChangeUnits = units + "x";
+
+            point.Scaled = true;
+            Assert.Equal(units, point.ValueChangeUnits);
+        }
+
+        [Fact]
         public void EventFormatsAreThoseOfTheMatchingEventGroup()
         {
             var analogueEvents = GroupAndVariation.GetMatchingEventGroupsAndVariations(30);

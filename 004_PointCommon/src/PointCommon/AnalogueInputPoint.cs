@@ -87,7 +87,7 @@ namespace PointCommon
             _dataFormat = _existing._dataFormat;
             _valueCausesContact = _existing._valueCausesContact;
             _scaled = _existing._scaled;
-            ValueChangeScaling = _existing.ValueChangeScaling;
+            ValueChangeScaling = new AnalogueScaling(_existing.ValueChangeScaling);
             _correspondingIoChanneltype = _existing._correspondingIoChanneltype;
             // The level-change event is copied, so edits to the copy do not reach the existing
             // point's event, and the copy gets its own handler below.

@@ -94,9 +94,8 @@ namespace PointCommon
         /// <param name="scale">The scaling object to copy.</param>
         public AnalogueScaling(AnalogueScaling scale)
         {
-            // rawValueFloat is not copied, so a copy starts with it at zero even if the source had
-            // one set by a forced-float SetValue.
             this.rawValueInt = scale.rawValueInt;
+            this.rawValueFloat = scale.rawValueFloat;
             this.scaledValue = scale.scaledValue;
             this.MultiplierAsFloat = scale.MultiplierAsFloat;
             this.OffsetAsFloat = scale.OffsetAsFloat;
