@@ -94,6 +94,18 @@ namespace Tests
             Assert.Equal(units, point.ValueChangeUnits);
         }
 
+        [Theory]
+        [InlineData(Point.PointNature.External, "Flow Perspective", "0", "0.00288")]
+        [InlineData(Point.PointNature.Internal, "512 +5V 1", "4.0", "6.0")]
+        [InlineData(Point.PointNature.Internal, "SPARE", "", "")]
+        public void WitsRangeDefaultsFollowThePointName(Point.PointNature nature, string name, string lower, string upper)
+        {
+            AnalogueInputPoint point = new AnalogueInputPoint(30, 1, 1, 1, EventClassType.One, name, "", "",
+                nature, new PointScalingLinear(true, 0, 4095, 0.0, 10.0, "V"));
+
+            Assert.Equal(Tuple.Create(lower, upper), PointConfiguration.OverrangeUnderrangeDefaultsWits(point));
+        }
+
         [Fact]
         public void EventFormatsAreThoseOfTheMatchingEventGroup()
         {

@@ -45,10 +45,13 @@ namespace PointCommon
 							break;
 						case "510 +6V 1":
 						case "511 +6V 2":
-						case "512 +5V 1":
-						case "513 +5V 2":
 							lowerLimit = "4.8";
 							upperLimit = "7.2";
+							break;
+						case "512 +5V 1":
+						case "513 +5V 2":
+							lowerLimit = "4.0";
+							upperLimit = "6.0";
 							break;
 						case "514 -6V":
 							lowerLimit = "-7.2";
@@ -116,20 +119,18 @@ namespace PointCommon
 							upperLimit = "100";
 							break;
 						default:
-							// An unlisted internal point gets its own point number as the lower
-							// limit and keeps an empty upper limit.
-							lowerLimit = aiPoint.Number.ToString();
+							// An unlisted internal point gets no default limits.
+							lowerLimit = "";
 							break;
 					}
 					break;
 				case Point.PointNature.External:
 					// This name check runs before the number check, so a matching name wins even
-					// when Number exceeds 8000. Here the upper limit "0" is smaller than the lower
-					// limit.
+					// when Number exceeds 8000.
 					if (aiPoint.Name.Contains("Flow Perspective"))
 					{
-						lowerLimit = "0.00288";
-						upperLimit = "0";
+						lowerLimit = "0";
+						upperLimit = "0.00288";
 					}
 					else if (aiPoint.Number > 8000)
 					{
