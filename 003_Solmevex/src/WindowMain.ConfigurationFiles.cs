@@ -69,11 +69,16 @@ namespace Solmevex
             {
                 if (SavePccAs.WriteToFile == fileKind)
                 {
+                    // The previous path is kept so it can be restored if the write fails.
+                    string pointConfigFileSpecSave = PointConfigFileSpec;
                     PointConfigFileSpec = saveConfigFileDialog.FileName;
                     // Passing true clears the dirty state and refreshes the title once the write
                     // completes.
-                    TransferConfigurationFile(PointConfigFileSpec, true);
-                    result = true;
+                    result = TransferConfigurationFile(PointConfigFileSpec, true);
+                    if (!result)
+                    {
+                        PointConfigFileSpec = pointConfigFileSpecSave;
+                    }
                 }
                 else
                 {
@@ -171,7 +176,7 @@ namespace Solmevex
             }
             return result;
         }
-        private void TransferConfigurationFile(string fileSpec, bool markClean)
+        private bool TransferConfigurationFile(string fileSpec, bool markClean)
         {
             ConfigurationTransfer transfer = new ConfigurationTransfer();
             transfer.FileSpec = fileSpec;
@@ -197,7 +202,7 @@ namespace Solmevex
                 }
                 // On failure the method returns early, so the file is not marked clean and the
                 // success line is not logged.
-                return;
+                return false;
             }
             else // task.Status == System.Threading.Tasks.TaskStatus.RanToCompletion
             { 
@@ -209,6 +214,7 @@ namespace Solmevex
                 }
             }
             log.Info("Configuration data imported/exported with " + transfer.FileSpec + ".");
+            return true;
         }
         private void SaveDiagnosticFile(string diagnosticId)
         {
