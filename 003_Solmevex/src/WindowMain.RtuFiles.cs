@@ -213,7 +213,7 @@ namespace Solmevex
                         // point of none of these types stays Unknown.
                         if (trendSelectedPoint is AnalogueInputPoint)
                         {
-                            trendPointType = TrendPointType.BinaryInput;
+                            trendPointType = TrendPointType.Analogue;
                         }
                        if (trendSelectedPoint is BinaryInputPoint)
                         {
