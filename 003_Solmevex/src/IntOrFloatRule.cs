@@ -28,8 +28,8 @@ namespace Solmevex
         }
 
         /// <summary>
-        /// Min and Max default to 0 and apply to whole numbers only. With Max 100, "150" fails but
-        /// "150.5" passes because it contains a dot.
+        /// Min and Max default to 0 and apply to whole and decimal numbers alike. With Max 100,
+        /// "150" and "150.5" both fail.
         /// </summary>
         public override ValidationResult Validate(object value,
             CultureInfo cultureInfo)
@@ -43,8 +43,12 @@ namespace Solmevex
 
             if (value.ToString().Contains(".")) {
                 float f;
-                if (float.TryParse((string)value, out f))
+                if (float.TryParse((string)value, out f)) {
+                    if ((f < Min) || (f > Max)) {
+                        return new ValidationResult(false, "Test expects value\r\nbe between" + @" " + Min + " and " + Max + ".");
+                    }
                     return new ValidationResult(true, null);
+                }
                 else
                     return new ValidationResult(false, "Illegal characters or empty string");
             }
