@@ -70,12 +70,13 @@ namespace Solmevex
             // The channel's protocol must be a SerialProtocolSdi12. Any other type makes sp null,
             // and the reads below throw.
             SerialProtocolSdi12 sp = _SerialIoChannel.SerialProtocol as SerialProtocolSdi12;
-            this.DataContext = this;
 
-            // Loaded from the protocol. Edits stay in this window until OK copies them back.
+            // Loaded from the protocol before the bindings read them. Edits stay in this window
+            // until OK copies them back.
             _SensorAddress = sp.SensorAddress;
             _SensorBootTime = sp.SensorBootTime;
             _SensorRequiresAdditionalBreak = sp.SensorRequiresAdditionalBreak;
+            this.DataContext = this;
 
             CommandBinding okCommand = new CommandBinding(OkCommand, ExecutedOkCommand, CanExecuteNumberNoValidationErrors);
             this.CommandBindings.Add(okCommand);
