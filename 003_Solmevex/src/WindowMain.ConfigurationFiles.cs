@@ -104,7 +104,8 @@ namespace Solmevex
         private bool OpenPointConfigFile(string fileSpec)
         {
             bool result = false;
-            // The previous path is kept so it can be restored if the read fails or throws.
+            // The previous path is kept so it can be restored if the read fails or throws, or the
+            // older-format file is declined.
             string pointConfigFileSpecSave = PointConfigFileSpec;
             bool isCurrentVersion = false;
             bool modbusSettingsChanged = false;
@@ -144,6 +145,10 @@ namespace Solmevex
                             log.Info("Point configuration " + fileSpec + " is serialized in an older format" );
                             log.Warn("Point configuration " + fileSpec + " is switched from older format to current point application format");
                             result = true;
+                        }
+                        else
+                        {
+                            PointConfigFileSpec = pointConfigFileSpecSave;
                         }
                     }
                     else
