@@ -96,15 +96,18 @@ namespace Tests
 
         [Theory]
         [InlineData(AnaloguePointWidth.SignedThirteen, 5)]
+        [InlineData(AnaloguePointWidth.SignedThirteen, -5000)]
         [InlineData(AnaloguePointWidth.SignedFourteen, 100)]
         [InlineData(AnaloguePointWidth.SignedFourteen, -10)]
         public void WireBytesReadBackAsTheValue(AnaloguePointWidth width, int number)
         {
             AnalogueValue value = new AnalogueValue(width) { ValueI32 = number };
+            bool underRange = value.UnderRange;
             AnalogueValue read = new AnalogueValue(width) { ValueByte = value.ValueByte };
 
             Assert.Equal(number, read.ValueI64);
-            Assert.False(read.OverRange || read.UnderRange);
+            Assert.False(read.OverRange);
+            Assert.Equal(underRange, read.UnderRange);
         }
 
         [Fact]

@@ -352,15 +352,15 @@ namespace Medina
                             this.ValueI64 = value[2];
                             this.ValueI64 += (value[1] & 0b00011111) << 8;
                             this.OverRange = (value[0] & 0b00000010) == 0b00000010;
-                            // A negative value with the range bit set clears both flags, so
-                            // UnderRange is never set by this decode.
+                            // On a negative value the range bit means under range, as the getter
+                            // and ValueI32 set it.
                             if ((value[0] & 0b00000100) == 0b00000100)
                             {
                                 ValueI64 *= -1;
                                 if (OverRange)
                                 {
                                     this.OverRange = false;
-                                    this.UnderRange = false;
+                                    this.UnderRange = true;
                                 }
                             }
                         }
