@@ -175,6 +175,8 @@ namespace Tests
 
             Assert.Equal(2f.ToString("F2"), scaling.GetValue(false, true));
             Assert.Equal(9f.ToString("F2"), scaling.GetValue(true, true));
+            scaling.SetValue("19", true, true);
+            Assert.Equal(7f.ToString("F2"), scaling.GetValue(false, true));
         }
 
         [Fact]

@@ -255,9 +255,11 @@ namespace PointCommon
                 if (System.Single.TryParse(value, out f))
                 {
                     this.scaledValue = f;
-                    // Raw is derived by inverting the line and truncating toward zero; a zero
-                    // multiplier gives infinity or NaN, and the int cast of that is unspecified.
+                    // Both raws are derived by inverting the line, the int raw truncated toward
+                    // zero; a zero multiplier gives infinity or NaN, and the int cast of that is
+                    // unspecified.
                     this.rawValueInt = (int)((scaledValue - OffsetAsFloat) / MultiplierAsFloat);
+                    this.rawValueFloat = (scaledValue - OffsetAsFloat) / MultiplierAsFloat;
                     success = true;
                 }
             }
@@ -341,6 +343,7 @@ namespace PointCommon
                     // Same as SetValue but the offset is left out in both directions, so scaled =
                     // raw * multiplier only.
                     this.rawValueInt = (int)((scaledValue) / MultiplierAsFloat);
+                    this.rawValueFloat = scaledValue / MultiplierAsFloat;
                     success = true;
                 }
             }
