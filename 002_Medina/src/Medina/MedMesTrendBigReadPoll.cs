@@ -278,15 +278,12 @@ namespace Medina
             Byte[] buffer = new Byte[size];
             for (Byte i = 0; i < count; i++)
             {
-                // Only the first four bytes of each entry are copied into the value. The stride
-                // still follows size.
+                // The whole entry is copied, and the value reads as many bytes as its width
+                // takes, so a 64-bit value gets all eight.
                 if (size > 3)
                 {
                     AnalogueValue a = new AnalogueValue(w);
-                    buffer[0] = buf[startIndex + 43 + (i * size)];
-                    buffer[1] = buf[startIndex + 43 + (i * size) + 1];
-                    buffer[2] = buf[startIndex + 43 + (i * size) + 2];
-                    buffer[3] = buf[startIndex + 43 + (i * size) + 3];
+                    Array.Copy(buf, startIndex + 43 + (i * size), buffer, 0, size);
                     a.ValueByte = buffer;
 
                     // The same analogue's scaling applies to every entry. If it has none,
