@@ -255,11 +255,11 @@ namespace PointCommon
                 if (System.Single.TryParse(value, out f))
                 {
                     this.scaledValue = f;
-                    // Both raws are derived by inverting the line, the int raw truncated toward
-                    // zero; a zero multiplier gives infinity or NaN, and the int cast of that is
-                    // unspecified.
-                    this.rawValueInt = (int)((scaledValue - OffsetAsFloat) / MultiplierAsFloat);
+                    // The float raw is derived by inverting the line and the int raw truncates it
+                    // toward zero; a zero multiplier gives infinity or NaN, and the int cast of
+                    // that is unspecified.
                     this.rawValueFloat = (scaledValue - OffsetAsFloat) / MultiplierAsFloat;
+                    this.rawValueInt = (int)this.rawValueFloat;
                     success = true;
                 }
             }
@@ -342,8 +342,8 @@ namespace PointCommon
                     this.scaledValue = f;
                     // Same as SetValue but the offset is left out in both directions, so scaled =
                     // raw * multiplier only.
-                    this.rawValueInt = (int)((scaledValue) / MultiplierAsFloat);
                     this.rawValueFloat = scaledValue / MultiplierAsFloat;
+                    this.rawValueInt = (int)this.rawValueFloat;
                     success = true;
                 }
             }
