@@ -670,6 +670,9 @@ namespace Solmevex
                                     // Keeps the restored sort marked, so it is saved again on the
                                     // next disconnect.
                                     _sorting = true;
+                                    // Restored once: the view keeps it, and later ticks leave the
+                                    // user's sorts alone.
+                                    _sortDirection = null;
                                 }
                             }
                         }
