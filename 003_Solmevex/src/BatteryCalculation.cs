@@ -41,6 +41,8 @@ namespace Solmevex
 
         private PointConfiguration pointConfig;
 
+        private DispatcherTimer timer;
+
         private BattCalcsConstants bCalcs;
 
         /// <summary>
@@ -70,7 +72,7 @@ namespace Solmevex
             // instances are built on the UI thread. Point configuration edits only set a flag (see
             // PointConfigChanged). This tick turns a burst of edits into one round of
             // notifications, at most once per second.
-            var timer = new DispatcherTimer();
+            timer = new DispatcherTimer();
             timer.Tick += (s, e) =>
             {
                 if (this.regularPointConfigChange)
@@ -1255,7 +1257,7 @@ namespace Solmevex
         public static List<BatteryCalculation> Calculate(PointConfiguration p)
         {
             // Each instance subscribes to the configuration and the settings and starts its own
-            // timer. Calcs selects which total BattUsage returns. Setting Calcs here raises
+            // timer, until Release. Calcs selects which total BattUsage returns. Setting Calcs here raises
             // nothing, because no handler is attached yet.
             BatteryCalculation bestCalcs = new BatteryCalculation(p) { Calcs = "best" },
             loopCalcs = new BatteryCalculation(p) { Calcs = "loop" },
@@ -1744,6 +1746,19 @@ namespace Solmevex
                 this.RaisePropertyChangeEvent("VisibilityLblFastestDynamicTrend");
                 this.RaisePropertyChangeEvent("VisibilityCmbFastestDynamicTrend");
             }
+        }
+
+        /// <summary>
+        /// Stops the timer and drops the handlers the constructor attached, so a calculation the
+        /// calculator window no longer shows is released.
+        /// </summary>
+        public void Release()
+        {
+            this.timer.Stop();
+            this.pointConfig.PropertyChanged -= this.PointConfigChanged;
+            Settings.Default.PropertyChanged -= this.SettingsChanged;
+            this.pointConfig.GprsNumbers.CollectionChanged -= this.RouteGprsCollectionChanged;
+            this.pointConfig.GsmNumbers.CollectionChanged -= this.RouteGsmCollectionChanged;
         }
 
         private void SettingsChanged(object sender, PropertyChangedEventArgs e)

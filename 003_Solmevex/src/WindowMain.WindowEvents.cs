@@ -222,6 +222,10 @@ namespace Solmevex
 			// open.
 			if (batteryLifeWindow != null)
 			{
+				foreach (BatteryCalculation oldCalc in batteryLifeWindow.calcs)
+				{
+					oldCalc.Release();
+				}
 				ObservableCollection<BatteryCalculation> calcs = new ObservableCollection<BatteryCalculation>(BatteryCalculation.Calculate(PointConfig));
 				batteryLifeWindow.calcs = calcs;
 				batteryLifeWindow.DataContext = calcs;
@@ -478,7 +482,11 @@ namespace Solmevex
 
 		private void batteryLifeWindow_Closing(object sender, CancelEventArgs e)
         {
-            // The shared calculations are cleared before the window reference is dropped.
+            // The shared calculations are released and cleared before the window reference is dropped.
+            foreach (BatteryCalculation calc in batteryLifeWindow.calcs)
+            {
+                calc.Release();
+            }
             batteryLifeWindow.calcs.Clear();
             menuItemBatteryCalculator.IsChecked = false;
 			buttonBatteryLife.IsChecked = false;
