@@ -1257,8 +1257,8 @@ namespace Solmevex
         public static List<BatteryCalculation> Calculate(PointConfiguration p)
         {
             // Each instance subscribes to the configuration and the settings and starts its own
-            // timer, until Release. Calcs selects which total BattUsage returns. Setting Calcs here raises
-            // nothing, because no handler is attached yet.
+            // timer, until Release. Calcs selects which total BattUsage returns. Setting Calcs
+            // here raises nothing, because no handler is attached yet.
             BatteryCalculation bestCalcs = new BatteryCalculation(p) { Calcs = "best" },
             loopCalcs = new BatteryCalculation(p) { Calcs = "loop" },
             sensorCalcs = new BatteryCalculation(p) { Calcs = "sensor" },

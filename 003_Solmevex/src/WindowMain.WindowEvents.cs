@@ -482,7 +482,8 @@ namespace Solmevex
 
 		private void batteryLifeWindow_Closing(object sender, CancelEventArgs e)
         {
-            // The shared calculations are released and cleared before the window reference is dropped.
+            // The shared calculations are released and cleared before the window reference is
+            // dropped.
             foreach (BatteryCalculation calc in batteryLifeWindow.calcs)
             {
                 calc.Release();
